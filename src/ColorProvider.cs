@@ -1,0 +1,6 @@
+/*
+ * Signature for a parameterless method that returns a WPF media color.
+ */
+using System.Windows.Media;
+
+public delegate Color ColorProvider();

@@ -1,0 +1,6 @@
+/*
+ * Signature matching the countdown dialog string writers, such as SetTitle.
+ */
+using PritaTia.Views;
+
+public delegate void CountdownStringSetter(CountdownConfirmationDialog dialog, string value);

@@ -1,0 +1,105 @@
+using System;
+
+namespace PritaTia.Models
+{
+    /// <summary>
+    /// Flagi wykonania określające które funkcje zostały faktycznie wykonane podczas operacji.
+    /// </summary>
+    [Flags]
+    public enum FeatureExecuteFlags
+    {
+        /// <summary>
+        /// Bit positions line up with FeatureFlags and FeatureFoundFlags, so the same feature sits
+        /// on the same bit in all three enums.
+        /// </summary>
+        None = 0,
+        EgrExecuted = 1 << 0,
+        CatExecuted = 1 << 1,
+        EvapExecuted = 1 << 2,
+        DpfExecuted = 1 << 3,
+        ScrExecuted = 1 << 4,
+        SapExecuted = 1 << 5,
+        FlapsExecuted = 1 << 6,
+        SplExecuted = 1 << 7,
+        ImmoExecuted = 1 << 8,
+        HpPlusExecuted = 1 << 9,
+        NoxExecuted = 1 << 10,
+        TvaExecuted = 1 << 11,
+        OpfExecuted = 1 << 12,
+        ReadinessExecuted = 1 << 13,
+        StartStopExecuted = 1 << 14
+    }
+
+    /// <summary>
+    /// Requested features; a value combines several bits, e.g. EgrOff | DpfOff gives 1 + 8 = 9.
+    /// </summary>
+    [Flags]
+    public enum FeatureFlags
+    {
+        /// <summary>
+        /// Zero means nothing requested, so HasFlag(None) is always true and cannot test for an
+        /// empty request.
+        /// </summary>
+        None = 0,
+        EgrOff = 1 << 0,
+        CatOff = 1 << 1,
+        EvapOff = 1 << 2,
+        DpfOff = 1 << 3,
+        ScrOff = 1 << 4,
+        SapOff = 1 << 5,
+        FlapsOff = 1 << 6,
+        SplOff = 1 << 7,
+        ImmoOff = 1 << 8,
+        HpPlus = 1 << 9,
+        NoxOff = 1 << 10,
+        TvaOff = 1 << 11,
+        OpfOff = 1 << 12,
+        ReadinessOff = 1 << 13,
+        /// <summary>
+        /// Highest bit is 14, so all requested features together fit in 0x7FFF.
+        /// </summary>
+        StartStopOff = 1 << 14
+    }
+
+    /// <summary>
+    /// Flagi znalezionych funkcji w pliku.
+    /// </summary>
+    [Flags]
+    public enum FeatureFoundFlags
+    {
+        None = 0,
+        EgrFound = 1 << 0,
+        CatFound = 1 << 1,
+        EvapFound = 1 << 2,
+        DpfFound = 1 << 3,
+        ScrFound = 1 << 4,
+        SapFound = 1 << 5,
+        FlapsFound = 1 << 6,
+        SplFound = 1 << 7,
+        ImmoFound = 1 << 8,
+        HpPlusFound = 1 << 9,
+        NoxFound = 1 << 10,
+        TvaFound = 1 << 11,
+        OpfFound = 1 << 12,
+        ReadinessFound = 1 << 13,
+        StartStopFound = 1 << 14
+    }
+
+    /// <summary>
+    /// Flagi przetwarzania pliku.
+    /// </summary>
+    [Flags]
+    public enum ProcessingFlags
+    {
+        /// <summary>
+        /// Steps are separate bits, so a file can carry several stages at once, e.g. Analysed |
+        /// SaveFileReady = 5.
+        /// </summary>
+        None = 0,
+        Analysed = 1 << 0,
+        AnalyseFileExecuted = 1 << 1,
+        SaveFileReady = 1 << 2,
+        SaveFile = 1 << 3,
+        SaveFileExecuted = 1 << 4
+    }
+}

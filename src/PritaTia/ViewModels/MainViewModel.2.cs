@@ -1,0 +1,306 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+using global::CommunityToolkit.Mvvm.ComponentModel;
+using global::PritaTia.Interface;
+using PritaTia.Commands;
+using PritaTia.Models;
+using PritaTia.Services;
+
+namespace PritaTia.ViewModels;
+
+public partial class MainViewModel : ObservableObject, IDisposable
+{
+    private ModuleViewModel? selectedModule2;
+
+    public ModuleViewModel? SelectedModule
+    {
+        get => selectedModule2;
+        set => SetProperty(ref selectedModule2, value);
+    }
+
+    private ObservableCollection<BrandViewModel> visibleBrands = new ObservableCollection<BrandViewModel>();
+
+    public ObservableCollection<BrandViewModel> Brands
+    {
+        get => visibleBrands;
+        set => SetProperty(ref visibleBrands, value);
+    }
+
+    private ObservableCollection<BrandViewModel> brandCache = new ObservableCollection<BrandViewModel>();
+
+    public ObservableCollection<BrandViewModel> FilteredBrands
+    {
+        get => brandCache;
+        set => SetProperty(ref brandCache, value);
+    }
+
+    private string statusText = string.Empty;
+
+    public string ModuleSearchText
+    {
+        get => statusText;
+        set
+        {
+            // The default string comparer is ordinal, so only an actual text change passes;
+            // assigning the same text raises no events and does not run the hook.
+            if (!EqualityComparer<string>.Default.Equals(statusText, value))
+            {
+                OnPropertyChanging();
+                statusText = value;
+                // The hook runs after the field holds the new value but before PropertyChanged, so
+                // listeners are notified only once the hook has run.
+                OnModuleSearchTextChanged(value);
+                OnPropertyChanged();
+            }
+        }
+    }
+
+    /// <summary>
+    /// With no implementing part, the compiler removes this declaration and the call in the setter.
+    /// </summary>
+    partial void OnModuleSearchTextChanged(string value);
+
+    private bool darkThemeEnabled;
+
+    public bool IsModulePanelExpanded
+    {
+        get => darkThemeEnabled;
+        set => SetProperty(ref darkThemeEnabled, value);
+    }
+
+    private int brandCount;
+
+    public int FilteredModulesCount
+    {
+        get => brandCount;
+        set => SetProperty(ref brandCount, value);
+    }
+
+    private int totalModuleCount;
+
+    public int TotalModulesCount
+    {
+        get => totalModuleCount;
+        set => SetProperty(ref totalModuleCount, value);
+    }
+
+    private ObservableCollection<DtcErrorViewModel> dtcErrorList = new ObservableCollection<DtcErrorViewModel>();
+
+    public ObservableCollection<DtcErrorViewModel> DtcErrors
+    {
+        get => dtcErrorList;
+        set => SetProperty(ref dtcErrorList, value);
+    }
+
+    private ObservableCollection<string> statusMessages = new ObservableCollection<string>();
+
+    public ObservableCollection<string> Messages
+    {
+        get => statusMessages;
+        set => SetProperty(ref statusMessages, value);
+    }
+
+    private ObservableCollection<string> ecologyFeatureList = new ObservableCollection<string>();
+
+    public ObservableCollection<string> EcologyFeatures
+    {
+        get => ecologyFeatureList;
+        set => SetProperty(ref ecologyFeatureList, value);
+    }
+
+    private ObservableCollection<string> premiumFeatureList = new ObservableCollection<string>();
+
+    public ObservableCollection<string> PremiumFeatures
+    {
+        get => premiumFeatureList;
+        set => SetProperty(ref premiumFeatureList, value);
+    }
+
+    /// <summary>
+    /// Basic applies until a subscription level is assigned.
+    /// </summary>
+    private SubscriptionType subscriptionLevel = SubscriptionType.Basic;
+
+    public SubscriptionType UserSubscriptionType
+    {
+        get => subscriptionLevel;
+        set => SetProperty(ref subscriptionLevel, value);
+    }
+
+    private bool isBusy;
+
+    public bool SaveEnabled
+    {
+        get => isBusy;
+        set => SetProperty(ref isBusy, value);
+    }
+
+    private ProcessingResult lastProcessingResult;
+
+    public ProcessingResult CurrentProcessingResult
+    {
+        get => lastProcessingResult;
+        set => SetProperty(ref lastProcessingResult, value);
+    }
+
+    private string serialNumber = string.Empty;
+
+    public string DtcSearchText
+    {
+        get => serialNumber;
+        set => SetProperty(ref serialNumber, value);
+    }
+
+    private string diagnosticSummary = string.Empty;
+
+    public string DtcSearchResultsSummary
+    {
+        get => diagnosticSummary;
+        set => SetProperty(ref diagnosticSummary, value);
+    }
+
+    private bool isDtcSearchActive;
+
+    public bool IsLoading
+    {
+        get => isDtcSearchActive;
+        set => SetProperty(ref isDtcSearchActive, value);
+    }
+
+    /// <summary>
+    /// This text is shown until the first status update replaces it.
+    /// </summary>
+    private string lastErrorText = "Starting ValnoMex...";
+
+    public string LoadingStatus
+    {
+        get => lastErrorText;
+        set => SetProperty(ref lastErrorText, value);
+    }
+
+    private bool hasSelectedDtc;
+
+    public bool IsFileSaved
+    {
+        get => hasSelectedDtc;
+        set => SetProperty(ref hasSelectedDtc, value);
+    }
+
+    private DtcErrorViewModel selectedDtcError;
+
+    public DtcErrorViewModel FirstMatchingDtcError
+    {
+        get => selectedDtcError;
+        set => SetProperty(ref selectedDtcError, value);
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+        // This flag marks the instance as already disposed, so a second call returns at once.
+        if (isLoadingTickets)
+            return;
+
+        if (disposing)
+        {
+            try
+            {
+                // Cancelling first lets pending work stop before its event sources are unhooked.
+                cancellationSource?.Cancel();
+                notificationPoller.UnreadTicketsChanged -= OnUnreadTicketsChanged;
+                notificationPoller.NotificationsReceived -= OnNotificationsReceived;
+                notificationPoller.AuthenticationRequired -= OnAuthenticationLost;
+                notificationPoller.ServerUnavailable -= OnServerUnavailable;
+                notificationPoller.ServerAvailable -= OnServerAvailable;
+                notificationPoller.Dispose();
+                apiService.SetFocusResolver(null);
+
+                if (inactivityTimer != null)
+                {
+                    inactivityTimer.Stop();
+                    inactivityTimer.InactivityTick -= OnInactivityTick;
+                }
+
+                GlobalEventBridge.HookGlobalHandler(OnActivationRequested);
+                trayIcon.OpenRequested -= OnTrayOpenRequested;
+                trayIcon.TicketsRequested -= OnTrayTicketsRequested;
+                trayIcon.ExitRequested -= OnTrayExitRequested;
+                trayIcon.Dispose();
+                toastService.Activated -= OnToastActivated;
+
+                // Application.Current or its MainWindow can already be null during shutdown, so
+                // each unhook is guarded.
+                if ((global::System.Windows.Application.Current)?.MainWindow is global::System.Windows.Window mainWindow)
+                {
+                    mainWindow.Activated -= MainWindow_Activated;
+                    mainWindow.Deactivated -= MainWindow_Deactivated;
+                    mainWindow.StateChanged -= MainWindow_StateChanged;
+                }
+
+                if ((global::System.Windows.Application.Current)?.MainWindow is global::System.Windows.Window mainWindow2)
+                {
+                    mainWindow2.Closing -= MainWindow_Closing;
+                }
+
+                if ((global::System.Windows.Application.Current) is global::System.Windows.Application currentApp)
+                {
+                    currentApp.Exit -= Current_Exit;
+                }
+
+                // The source is disposed last, because Cancel on a disposed source throws
+                // ObjectDisposedException.
+                cancellationSource?.Dispose();
+            }
+            catch (Exception) { }
+        }
+
+        // This runs even if a step above threw and skipped the remaining steps, so disposal is
+        // never retried.
+        isLoadingTickets = true;
+    }
+
+    private void MainWindow_Closing(object? sender, global::System.ComponentModel.CancelEventArgs e)
+    {
+        // The close is never cancelled here; the event args are left untouched.
+        OnApplicationClosing();
+    }
+
+    public void Dispose()
+    {
+        Dispose(disposing: true);
+        // A finalizer, if a derived type adds one, has nothing left to do after explicit disposal.
+        GC.SuppressFinalize(this);
+    }
+
+    protected internal void OnApplicationClosing()
+    {
+        // Closing and Exit can both arrive; the lock and flag let only the first call end the
+        // session and run Cleanup.
+        lock (syncRoot)
+        {
+            if (isInitialized)
+                return;
+
+            isInitialized = true;
+        }
+
+        // The session is ended only with a session key and a non-zero SallerId.
+        if (authenticationService?.SessionKey != null && authenticationService.SallerId != 0)
+        {
+            // The task is discarded, so Cleanup runs without waiting for it, and anything it
+            // throws is swallowed inside.
+            _ = Task.Run(async () =>
+            {
+                try
+                {
+                }
+                catch (Exception)
+                {
+                }
+            });
+        }
+
+        Cleanup();
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace PritaTia.Views
+{
+    public partial class ConfirmationDialog : UserControl
+    {
+        public required string Title { get; set; }
+        public required string Message { get; set; }
+        public string? ResellerColorStyle { get; set; }
+    }
+}

@@ -1,0 +1,92 @@
+/*
+ * Code-behind for a confirmation dialog that answers yes on its own after a few seconds. A
+ * DispatcherTimer started in the constructor counts down and, when it runs out, closes the hosting
+ * DialogHost with true; the close handler ends it with false instead. Title and YesButtonText are
+ * dependency properties so the markup can bind to them. Cleanup must be called once the dialog has
+ * closed, to stop the timer.
+ */
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using MaterialDesignThemes.Wpf;
+
+namespace PritaTia.Views
+{
+    public partial class CountdownConfirmationDialog : UserControl
+    {
+        private DispatcherTimer? _timer;
+        /// <summary>
+        /// Ticks left before the automatic yes. The count starts at construction, so time before
+        /// the dialog is shown also counts: from 3 at one-second intervals, the third tick, about
+        /// three seconds after construction, brings it to 0.
+        /// </summary>
+        private int _remainingSeconds = 3;
+
+        // Propiedad para título dinámico
+        public string? Title
+        {
+            get => (string?)GetValue(TitleProperty);
+            set => SetValue(TitleProperty, value);
+        }
+        
+        public static readonly DependencyProperty TitleProperty =
+            DependencyProperty.Register(nameof(Title), typeof(string), typeof(CountdownConfirmationDialog));
+
+        // Propiedad para texto del botón SI
+        public string? YesButtonText
+        {
+            get => (string?)GetValue(YesButtonTextProperty);
+            set => SetValue(YesButtonTextProperty, value);
+        }
+
+        public static readonly DependencyProperty YesButtonTextProperty =
+            DependencyProperty.Register(nameof(YesButtonText), typeof(string), typeof(CountdownConfirmationDialog), new PropertyMetadata("Inyectar"));
+
+        public CountdownConfirmationDialog()
+        {
+            InitializeComponent();
+            
+            // Valores por defecto
+            Title = "Recomendación";
+            YesButtonText = "Inyectar";
+            
+            StartCountdown();
+        }
+        
+        public string ResellerColorStyle { get; set; } = "Primary";
+
+        private void StartCountdown()
+        {
+            _timer = new DispatcherTimer
+            {
+                Interval = TimeSpan.FromSeconds(1)
+            };
+            
+            _timer.Tick += (sender, e) =>
+            {
+                _remainingSeconds--;
+                if (_remainingSeconds <= 0)
+                {
+                    // Stopping first keeps a later tick from trying to close the dialog a second
+                    // time; closing with true makes the awaiting DialogHost.Show return true.
+                    _timer?.Stop();
+                    DialogHost.CloseDialogCommand.Execute(true, null);
+                }
+            };
+            
+            _timer.Start();
+        }
+
+        public void Cleanup()
+        {
+            _timer?.Stop();
+            _timer = null;
+        }
+
+        private void CloseDialog(object sender, RoutedEventArgs e)
+        {
+            DialogHost.CloseDialogCommand.Execute(false, null);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/*
+ * Signature that selects a string from property-changed event arguments.
+ */
+using System.ComponentModel;
+
+public delegate string PropertyNameSelector(PropertyChangedEventArgs args);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Signature for any function that maps one string to another string.
+/// </summary>
+public delegate string StringTransformer(string text);
