@@ -36,13 +36,6 @@ public delegate string TicketItemTextSelector(PritaTia.Models.TicketItem item);
 
 public delegate System.Net.NetworkInformation.NetworkInterface[] NetworkInterfacesProvider();
 
-/// <summary>
-/// ProcessingResultStringSetter, ProcessingResultTextSetter and ProcessingResultLabelSetter share
-/// one signature but are distinct types. An instance of one cannot be assigned to another, so each
-/// needs its own instance.
-/// </summary>
-public delegate void ProcessingResultStringSetter(PritaTia.Models.ProcessingResult result, string value);
-
 public delegate void MainBrandsChangedHandler(PritaTia.ViewModels.MainViewModel viewModel, System.Collections.ObjectModel.ObservableCollection<PritaTia.ViewModels.MainViewModel.BrandViewModel> brands);
 
 public delegate void ProcessingResultExecuteFlagsSetter(PritaTia.Models.ProcessingResult result, PritaTia.Models.FeatureExecuteFlags flags);
@@ -98,12 +91,6 @@ public delegate string StringSupplier();
 public delegate string TicketThreadTextSelector(PritaTia.ViewModels.TicketThreadViewModel viewModel);
 
 public delegate Nullable<DateTime> UserDateSelector(PritaTia.Models.User user);
-
-/// <summary>
-/// A false result means the enumerator has moved past its last item, and Current must not be read
-/// after that.
-/// </summary>
-public delegate bool EnumeratorPredicate(System.Collections.IEnumerator enumerator);
 
 public delegate PritaTia.Services.DeviceType AuthenticationDeviceTypeSelector(PritaTia.Services.AuthenticationService service);
 
@@ -208,8 +195,6 @@ public delegate void HardwareInfoTextSetter(PritaTia.Helpers.HardwareInfo info, 
 
 public delegate List<System.Boolean> ProcessingResultFlagListSelector(PritaTia.Models.ProcessingResult result);
 
-public delegate string StringTransformer(System.String text);
-
 public delegate string StringNormalizer(System.String text);
 
 public delegate StringComparer StringComparerProvider();
@@ -304,8 +289,6 @@ public delegate int StringCharIndexFunc(string text, char value, int startIndex)
 public delegate System.TimeSpan LongRangeToTimeSpanFunc(Int64 start, Int64 end);
 
 public delegate System.String ConfigNameProvider();
-
-public delegate System.Windows.Application ApplicationProvider();
 
 public delegate string BrandViewModelLabelSelector(PritaTia.ViewModels.MainViewModel.BrandViewModel brand);
 
