@@ -72,3 +72,48 @@ internal static class Module1
 	{
 	}
 }
+
+/// <summary>Stand-in key wrapper: hands the number back unchanged.</summary>
+internal sealed class ByteLiteralParser
+{
+	private readonly int key;
+
+	private ByteLiteralParser(int key)
+	{
+		this.key = key;
+	}
+
+	public static implicit operator ByteLiteralParser(int key) => new ByteLiteralParser(key);
+
+	public static explicit operator int(ByteLiteralParser value) => value.key;
+}
+
+/// <summary>Stand-in key wrapper: hands the decimal key text back as the number it spells.</summary>
+internal sealed class ILongCodec
+{
+	private readonly int key;
+
+	private ILongCodec(int key)
+	{
+		this.key = key;
+	}
+
+	public static implicit operator ILongCodec(string key) => new ILongCodec(int.Parse(key));
+
+	public static explicit operator int(ILongCodec value) => value.key;
+}
+
+/// <summary>Stand-in key wrapper: hands the two key characters back packed, the first in the high 16 bits.</summary>
+internal sealed class SaltedKeyCode
+{
+	private readonly int key;
+
+	private SaltedKeyCode(int key)
+	{
+		this.key = key;
+	}
+
+	public static implicit operator SaltedKeyCode(string key) => new SaltedKeyCode(key[0] << 16 | key[1]);
+
+	public static explicit operator int(SaltedKeyCode value) => value.key;
+}

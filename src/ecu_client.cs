@@ -222,7 +222,7 @@ internal static class NetworkAdapterInfoDescriptionSetter {
 
 internal static class ProcessInfoNameGetter {
     public static string GetProcessName(PritaTia.Helpers.ProcessInfo process) {
-        return process.ProcessName;
+        return process.Name;
     }
 }
 

@@ -10,7 +10,7 @@ namespace PritaTia
     /// </summary>
     public partial class App : Application
     {
-        protected override void OnStartup(StartupEventArgs e)
+        private void AddDebugExceptionHandlers()
         {
             // Manejar excepciones no controladas
             AppDomain.CurrentDomain.UnhandledException += (s, ex) =>
@@ -33,8 +33,6 @@ namespace PritaTia
                 // the task is finalized.
                 ex.SetObserved();
             };
-
-            base.OnStartup(e);
         }
     }
 }

@@ -14,6 +14,7 @@ namespace PritaTia
 
         protected override void OnStartup(StartupEventArgs e)
         {
+            AddDebugExceptionHandlers();
             base.OnStartup(e);
 
             if (!SingleInstanceManager.Instance.TryFastWindowActivation())
@@ -32,6 +33,8 @@ namespace PritaTia
 
             // Application Shutdown behandeln
             this.Exit += Current_Exit;
+
+            new PritaTia.Views.MainView().Show();
         }
 
         /// <summary>

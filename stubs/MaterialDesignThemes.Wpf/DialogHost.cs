@@ -63,6 +63,7 @@ public class DialogHost : ContentControl
         host._session = new TaskCompletionSource<object?>();
         host.DialogContent = content;
         host.IsOpen = true;
+        CommandManager.InvalidateRequerySuggested();
         return host._session.Task;
     }
 

@@ -1,7 +1,8 @@
 /*
  * Gathers identifiers for this machine into a HardwareInfo: the Windows product id from the
- * registry, the processor id, the serial of disk 0 and the baseboard serial from WMI, and the
- * machine name. Each lookup catches its own errors and returns null, so one missing value never
+ * registry, the processor id, the serial of the first fixed disk and the baseboard serial from WMI,
+ * and the machine name. Each lookup catches its own errors and returns null or an UNKNOWN text
+ * (the lookups of HardwareInfoHelper.cs), so one missing value never
  * stops the others. Fingerprint is not filled here, and BuildVersion takes Constants.AppVersion
  * when the object is created.
  */
@@ -29,15 +30,15 @@ public class HardwareInfo
 /// <summary>
 /// Helper for hardware identification (WMI queries)
 /// </summary>
-public static class HardwareInfoHelper
+public static partial class HardwareInfoHelper
 {
     public static HardwareInfo GetHardwareInfo()
     {
         var hwInfo = new HardwareInfo
         {
-            WindowsSerial = GetWindowsProductId(),
+            WindowsSerial = GetWindowsSerial(),
             CPUSerial = GetCPUSerial(),
-            SSDSerial = GetDiskSerial(),
+            SSDSerial = GetSSDSerial(),
             MotherboardSerial = GetMotherboardSerial(),
             ComputerName = GetComputerName()
         };
@@ -59,24 +60,6 @@ public static class HardwareInfoHelper
         }
     }
 
-    private static string? GetCPUSerial()
-    {
-        try
-        {
-            using var searcher = new ManagementObjectSearcher("SELECT ProcessorId FROM Win32_Processor");
-            // Only the first processor returned is used; with no result the method returns null.
-            foreach (ManagementObject obj in searcher.Get())
-            {
-                return obj["ProcessorId"]?.ToString();
-            }
-        }
-        catch
-        {
-            // Ignore
-        }
-        return null;
-    }
-
     private static string? GetDiskSerial()
     {
         try
@@ -84,23 +67,6 @@ public static class HardwareInfoHelper
             // Index = 0 selects the drive Windows numbers first; when no such drive exists the
             // method returns null.
             using var searcher = new ManagementObjectSearcher("SELECT SerialNumber FROM Win32_DiskDrive WHERE Index = 0");
-            foreach (ManagementObject obj in searcher.Get())
-            {
-                return obj["SerialNumber"]?.ToString();
-            }
-        }
-        catch
-        {
-            // Ignore
-        }
-        return null;
-    }
-
-    private static string? GetMotherboardSerial()
-    {
-        try
-        {
-            using var searcher = new ManagementObjectSearcher("SELECT SerialNumber FROM Win32_BaseBoard");
             foreach (ManagementObject obj in searcher.Get())
             {
                 return obj["SerialNumber"]?.ToString();

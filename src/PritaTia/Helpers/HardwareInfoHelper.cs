@@ -8,7 +8,7 @@ namespace PritaTia.Helpers
     /// <summary>
     /// Helper para obtener información de hardware para recuperación por clonación
     /// </summary>
-    public static class HardwareInfoHelper
+    public static partial class HardwareInfoHelper
     {
         /// <summary>
         /// Obtiene el número de serie del disco duro (C:)
@@ -119,14 +119,6 @@ namespace PritaTia.Helpers
             {
                 return "UNKNOWN";
             }
-        }
-
-        /// <summary>
-        /// Obtiene el nombre de la computadora
-        /// </summary>
-        public static string GetComputerName()
-        {
-            return Environment.MachineName;
         }
 
         /// <summary>

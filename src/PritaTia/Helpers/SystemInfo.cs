@@ -78,6 +78,7 @@ public class SystemInfo
     public List<DiskInfo> Disks { get; set; } = new();
     public List<ProcessInfo> ProcessDetails { get; set; } = new();
     public List<string> RunningServices { get; set; } = new();
+    public List<string> RunningProcesses { get; set; } = new();
     public string OsCaption { get; set; } = string.Empty;
     public string OsVersion { get; set; } = string.Empty;
     public string OsBuildNumber { get; set; } = string.Empty;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 namespace PritaTia.Models
 {
-    public class Brand
+    public partial class Brand
     {
         public required string Name { get; set; } // Name of the brand
         /// <summary>

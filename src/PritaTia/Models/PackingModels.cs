@@ -8,26 +8,6 @@ using Newtonsoft.Json;
 
 namespace PritaTia.Models;
 
-public class ProcessingResult
-{
-    public bool UpdateAvailable { get; set; }
-    public byte[]? UpdateFile { get; set; }
-    public string? UpdateVersion { get; set; }
-    public string? UpdateFileName { get; set; }
-    public string? UpdateReleaseNotes { get; set; }
-    public bool UpdateIsMandatory { get; set; }
-    
-    public string? FileName { get; set; }
-    public string? MethodName { get; set; }
-    public string? ErrorMessage { get; set; }
-    public byte[]? OriFile { get; set; }
-    public byte[]? ModFile { get; set; }
-    public int Version { get; set; }
-    public FeatureFlags? Features { get; set; }
-    public FeatureFoundFlags? FeaturesFound { get; set; }
-    public FeatureExecuteFlags? FeaturesExecuted { get; set; }
-}
-
 public class ProcessingRequest
 {
     /// <summary>

@@ -1,6 +1,6 @@
 namespace PritaTia.Models
 {
-    public class ProcessingResult
+    public class ProcessingResult : IDtcCodeSource, IDtcStateSource, IResultMessageSource, IResultFlagsProvider
     {
         public string UserId { get; set; } = string.Empty;
 
@@ -27,6 +27,11 @@ namespace PritaTia.Models
         public FeatureFlags Features { get; set; } = FeatureFlags.None;
         public FeatureFoundFlags FeaturesFound { get; set; } = FeatureFoundFlags.None;
         public FeatureExecuteFlags FeaturesExecuted { get; set; } = FeatureExecuteFlags.None;
+        public FeatureExecuteFlags DtcOnlyExecuted { get; set; } = FeatureExecuteFlags.None;
+        public FeatureExecuteFlags PatchNotFound { get; set; } = FeatureExecuteFlags.None;
+        public bool GearLimiter { get; set; } = false;
+        public GearLimiterData GearLimiterData { get; set; } = new();
+        public int TvpiValue { get; set; } = 0;
         public ProcessingFlags ProcFlags { get; set; } = ProcessingFlags.None; // Extra processing flags.
 
         public void ClearUpdateData()
@@ -56,7 +61,51 @@ namespace PritaTia.Models
             Features = FeatureFlags.None;
             FeaturesFound = FeatureFoundFlags.None;
             FeaturesExecuted = FeatureExecuteFlags.None;
+            DtcOnlyExecuted = FeatureExecuteFlags.None;
+            PatchNotFound = FeatureExecuteFlags.None;
+            GearLimiter = false;
+            GearLimiterData = new();
+            TvpiValue = 0;
             ProcFlags = ProcessingFlags.None;
         }
+
+        /// <summary>
+        /// The module and file of this result, for a support ticket's context.
+        /// </summary>
+        public string GetContextSummary()
+        {
+            return $"Method: {MethodName}{Environment.NewLine}File: {FileName}";
+        }
+
+        List<string> IDtcCodeSource.GetDtcCodes() => LstDtcs;
+        List<bool> IDtcStateSource.GetDtcStates() => LstDtcsSelected;
+        List<string> IResultMessageSource.GetMessages() => Messages;
+        ProcessingFlags IResultFlagsProvider.GetFlags() => ProcFlags;
+    }
+
+    public class GearLimiterData
+    {
+        public double MinRatio { get; set; }
+        public double MaxRatio { get; set; }
+    }
+
+    public interface IDtcCodeSource
+    {
+        List<string> GetDtcCodes();
+    }
+
+    public interface IDtcStateSource
+    {
+        List<bool> GetDtcStates();
+    }
+
+    public interface IResultMessageSource
+    {
+        List<string> GetMessages();
+    }
+
+    public interface IResultFlagsProvider
+    {
+        ProcessingFlags GetFlags();
     }
 }

@@ -27,7 +27,10 @@ namespace PritaTia.Models
         TvaExecuted = 1 << 11,
         OpfExecuted = 1 << 12,
         ReadinessExecuted = 1 << 13,
-        StartStopExecuted = 1 << 14
+        StartStopExecuted = 1 << 14,
+        SendReportExecuted = 1 << 15,
+        RestoreStockExecuted = 1 << 16,
+        BackUp = 1 << 17
     }
 
     /// <summary>
@@ -55,34 +58,12 @@ namespace PritaTia.Models
         TvaOff = 1 << 11,
         OpfOff = 1 << 12,
         ReadinessOff = 1 << 13,
+        StartStopOff = 1 << 14,
+        SendReport = 1 << 15,
         /// <summary>
-        /// Highest bit is 14, so all requested features together fit in 0x7FFF.
+        /// Highest bit is 16, so all requested features together fit in 0x1FFFF.
         /// </summary>
-        StartStopOff = 1 << 14
-    }
-
-    /// <summary>
-    /// Flagi znalezionych funkcji w pliku.
-    /// </summary>
-    [Flags]
-    public enum FeatureFoundFlags
-    {
-        None = 0,
-        EgrFound = 1 << 0,
-        CatFound = 1 << 1,
-        EvapFound = 1 << 2,
-        DpfFound = 1 << 3,
-        ScrFound = 1 << 4,
-        SapFound = 1 << 5,
-        FlapsFound = 1 << 6,
-        SplFound = 1 << 7,
-        ImmoFound = 1 << 8,
-        HpPlusFound = 1 << 9,
-        NoxFound = 1 << 10,
-        TvaFound = 1 << 11,
-        OpfFound = 1 << 12,
-        ReadinessFound = 1 << 13,
-        StartStopFound = 1 << 14
+        RestoreStock = 1 << 16
     }
 
     /// <summary>
@@ -100,6 +81,8 @@ namespace PritaTia.Models
         AnalyseFileExecuted = 1 << 1,
         SaveFileReady = 1 << 2,
         SaveFile = 1 << 3,
-        SaveFileExecuted = 1 << 4
+        SaveFileExecuted = 1 << 4,
+        RestartedFile = 1 << 5,
+        Warning = 1 << 6
     }
 }

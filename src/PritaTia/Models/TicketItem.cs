@@ -1,6 +1,6 @@
 namespace PritaTia.Models
 {
-    public class TicketItem
+    public class TicketItem : ITicketIdentity2
     {
         public string Number { get; set; } = string.Empty;
         public string Outcome { get; set; } = string.Empty;
@@ -36,5 +36,12 @@ namespace PritaTia.Models
             "closed" => "Closed",
             _ => Checked ? "Checked" : "Pending"
         } ?? "Unknown";
+
+        string ITicketIdentity2.GetTicketNumber() => Number;
+    }
+
+    public interface ITicketIdentity2
+    {
+        string GetTicketNumber();
     }
 }

@@ -34,6 +34,14 @@ namespace PritaTia.Services
     }
 
     /// <summary>
+    /// Notifications the server holds after a cursor
+    /// </summary>
+    public class NotificationsResult
+    {
+        public List<PritaTia.Models.NotificationItem> Data { get; set; } = new();
+    }
+
+    /// <summary>
     /// Login request DTO
     /// </summary>
     public class LoginHardwareDto

@@ -7,6 +7,15 @@ using System.Text.Json;
 
 namespace PritaTia.Services
 {
+    public interface ICompanyInfoService
+    {
+    }
+
+    /// <summary>
+    /// The layout part of a sync configuration answer, as TryParseSyncConfigurationResponse reads it.
+    /// </summary>
+    public record SyncConfigurationResult(string? ServiceTitle, bool SerialVisible, bool SerialEditable, List<string> Columns);
+
     public class CompanyInfoService : ICompanyInfoService
     {
         private readonly HttpClient _httpClient;

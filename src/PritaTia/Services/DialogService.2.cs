@@ -16,71 +16,11 @@ using CommunityToolkit.Mvvm.DependencyInjection; // Para Ioc.Default
 
 namespace PritaTia.Services;
 
-public interface IDialogService
+public partial class DialogService : IDialogService
 {
-    Task ShowMessageAsync(string message, string title = "Información", MessageType type = MessageType.Info);
-    Task<bool> ShowConfirmationAsync(string message, string title = "Confirmación");
-    Task<bool> ShowCountdownConfirmationAsync(string message, int seconds, string title = "Recomendación", string yesButtonText = "Inyectar");
-    string ResellerColorStyle { get; set; }
-}
-
-public enum MessageType
-{
-    Info,
-    Success,
-    Warning,
-    Error
-}
-
-public class DialogService : IDialogService
-{
-    /// <summary>
-    /// One slot shared by all three Show methods, so a second request waits until the open dialog
-    /// closes instead of opening another dialog on the same host.
-    /// </summary>
-    private readonly SemaphoreSlim _dialogSemaphore = new(1, 1);
-
     public string ResellerColorStyle { get; set; } = "Primary"; // Estilo por defecto: Primary
 
-    public async Task ShowMessageAsync(string message, string title = "Información", MessageType type = MessageType.Info)
-    {
-        await _dialogSemaphore.WaitAsync();
-        try
-        {
-            var dialog = new MessageDialog
-            {
-                Title = title,
-                Message = message,
-                MessageType = type,
-                ResellerColorStyle = ResellerColorStyle 
-            };
-
-            var result = await DialogHost.Show(dialog, "RootDialog");
-        }
-        finally
-        {
-            _dialogSemaphore.Release();
-        }
-    }
-
-    public async Task<bool> ShowConfirmationAsync(string message, string title = "Confirmación")
-    {
-        await _dialogSemaphore.WaitAsync();
-        try
-        {
-            var dialog = new ConfirmationDialog
-            {
-                ResellerColorStyle = ResellerColorStyle 
-            };
-            
-            var result = await DialogHost.Show(dialog, "RootDialog");
-            return result is true;
-        }
-        finally
-        {
-            _dialogSemaphore.Release();
-        }
-    }
+    public string Header { get; set; } = string.Empty;
 
     public async Task<bool> ShowCountdownConfirmationAsync(string message, int seconds, string title = "Recomendación", string yesButtonText = "Inyectar")
     {
@@ -90,6 +30,7 @@ public class DialogService : IDialogService
             var dialog = new CountdownConfirmationDialog
             {
                 Title = title,
+                Message = message,
                 ResellerColorStyle = ResellerColorStyle,
                 YesButtonText = yesButtonText
             };

@@ -7,13 +7,10 @@ using PritaTia.Views;
 
 namespace PritaTia.Services
 {
-    public class DialogService : IDialogService
+    public partial class DialogService : IDialogService
     {
         private readonly string DialogIdentifier = "RootDialog";
         private readonly SemaphoreSlim _dialogLock = new SemaphoreSlim(1, 1);
-
-        private string _resellerColorStyle = "White";
-        public string ResellerColorStyle { get => _resellerColorStyle; set => _resellerColorStyle = value; }
 
         public async Task ShowMessageAsync(string title, string message, MessageType messageType)
         {
@@ -25,7 +22,7 @@ namespace PritaTia.Services
                  ResellerColorStyle = ResellerColorStyle // Explicitly set it here
              };
 
-             await ShowDialogInternalAsync(dialog);
+             await EnqueueDialogAsync(dialog);
         }
 
         public async Task<bool> ShowConfirmationAsync(string title, string message)
@@ -36,7 +33,7 @@ namespace PritaTia.Services
                  Message = message,
                  ResellerColorStyle = ResellerColorStyle // Explicitly set it here
              };
-             var result = await ShowDialogInternalAsync(dialog);
+             var result = await EnqueueDialogAsync(dialog);
              return bool.TryParse(result?.ToString(), out var confirmed) && confirmed;
         }
 
@@ -49,7 +46,7 @@ namespace PritaTia.Services
                  ResellerColorStyle = ResellerColorStyle // Explicitly set it here
              };
 
-             var result = await ShowDialogInternalAsync(dialog);
+             var result = await EnqueueDialogAsync(dialog);
              return result is int rating ? rating : 0;
         }
 

@@ -2,39 +2,20 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Threading;
 using MaterialDesignThemes.Wpf;
 using PritaTia.Views;
 
 namespace PritaTia.Services;
 
-public class DialogService : IDialogService
+public partial class DialogService : IDialogService, IDialogHost
 {
     private const string RootDialogIdentifier = "RootDialog";
+    /// <summary>
+    /// One slot shared by all Show methods, so a second request waits until the open dialog
+    /// closes instead of opening another dialog on the same host.
+    /// </summary>
     private readonly SemaphoreSlim _dialogSemaphore = new(1, 1);
-
-    public async Task ShowMessageAsync(string title, string message, MessageType messageType)
-    {
-        var dialog = new MessageDialog();
-        dialog.SetTitle(title);
-        dialog.SetMessage(message);
-        dialog.SetMessageType(messageType);
-
-        var mainWindow = Application.Current.MainWindow;
-        dialog.SetHostWindow(mainWindow);
-
-        await EnqueueDialogAsync(dialog);
-    }
-
-    public async Task<bool> ShowConfirmationAsync(string title, string message)
-    {
-        var dialog = new ConfirmationDialog();
-        dialog.SetTitle(title);
-        dialog.SetMessage(message);
-        dialog.SetHostWindow(Application.Current.MainWindow);
-
-        var result = await EnqueueDialogAsync(dialog);
-        return bool.TryParse(result?.ToString(), out var confirmed) && confirmed;
-    }
 
     public async Task<bool> ShowCountdownConfirmationAsync(string title, string message, string yesButtonText = "Yes (Close Processes)", string noButtonText = "No (Exit Application)")
     {
@@ -45,7 +26,7 @@ public class DialogService : IDialogService
             {
                 Title = title,
                 Message = message,
-                HostWindow = Application.Current.MainWindow,
+                ResellerColorStyle = ResellerColorStyle,
                 YesButtonText = yesButtonText,
                 NoButtonText = noButtonText
             };
@@ -55,27 +36,14 @@ public class DialogService : IDialogService
         }
         finally
         {
-            dialog?.StopTimer();
+            dialog?.Cleanup();
         }
     }
 
     public async Task<bool> ShowReconnectAsync(Func<Task<bool>> attempt)
     {
-        var result = await ShowDialogAsync(new ReconnectDialog(attempt, Application.Current.MainWindow));
+        var result = await ShowDialogAsync(new ReconnectDialog(attempt, ResellerColorStyle));
         return result as bool? ?? false;
-    }
-
-    public async Task<int> ShowStarRatingDialogAsync(string title, int initialRating = 0)
-    {
-        var dialog = new StarRatingDialog
-        {
-            Title = title,
-            SelectedRating = initialRating,
-            HostWindow = Application.Current.MainWindow
-        };
-
-        var result = await EnqueueDialogAsync(dialog);
-        return result is int rating ? rating : 0;
     }
 
     private async Task<object?> EnqueueDialogAsync(object dialog)
@@ -116,6 +84,9 @@ public class DialogService : IDialogService
 
         try
         {
+            // The window's DialogHost registers itself on its own Loaded event, which WPF raises
+            // after the window's: a dialog asked for from Window_Loaded waits until that has run.
+            await Dispatcher.Yield(DispatcherPriority.Loaded);
             return await DialogHost.Show(content, RootDialogIdentifier);
         }
         catch (Exception)
@@ -173,7 +144,7 @@ public class DialogService : IDialogService
 
     public async Task<string?> ShowInputAsync(string title, string prompt)
     {
-        var dialog = new TextInputDialog(title, prompt, Application.Current.MainWindow);
+        var dialog = new TextInputDialog(title, prompt, ResellerColorStyle);
         var result = await EnqueueDialogAsync(dialog);
         return result as string;
     }

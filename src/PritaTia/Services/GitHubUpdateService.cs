@@ -7,4 +7,13 @@ using PritaTia.Services;
 
 namespace PritaTia.Services
 {
+    /// <summary>What IGitHubUpdateService.CheckForUpdatesAsync found.</summary>
+    public class UpdateCheckResult
+    {
+    }
+
+    /// <summary>Progress of IGitHubUpdateService.DownloadAndInstallAsync.</summary>
+    public class DownloadProgressEventArgs : EventArgs
+    {
+    }
 }

@@ -8,6 +8,13 @@ namespace PritaTia.Services;
 /// </summary>
 public interface IDialogService
 {
+    string ResellerColorStyle { get; set; }
+
+    /// <summary>
+    /// The reseller (company) name the signed-in session hands to the dialogs.
+    /// </summary>
+    string Header { get; set; }
+
     /// <summary>
     /// Shows a message dialog with specified title, message, and type
     /// </summary>
@@ -15,7 +22,8 @@ public interface IDialogService
     /// <param name="message">Message content</param>
     /// <param name="messageType">Type of message (Information, Error, Warning, Success)</param>
     /// <returns>Task that completes when dialog is closed</returns>
-    Task ShowMessageAsync(string title, string message, MessageType messageType);
+    /// <remarks>MessageType only selects how the message is presented.</remarks>
+    Task ShowMessageAsync(string title, string message, MessageType messageType = MessageType.Info);
 
     /// <summary>
     /// Shows a confirmation dialog with warning style
@@ -33,9 +41,15 @@ public interface IDialogService
     /// <param name="yesButtonText">Text for the confirmation button</param>
     /// <param name="noButtonText">Text for the decline button</param>
     /// <returns>True if user confirmed, false otherwise</returns>
+    /// <remarks>
+    /// The default button texts name what each answer leads to; callers passing their own texts
+    /// should keep that meaning.
+    /// </remarks>
     Task<bool> ShowCountdownConfirmationAsync(string title, string message,
                                              string yesButtonText = "Yes (Close Processes)",
                                              string noButtonText = "No (Exit Application)");
+
+    Task<bool> ShowCountdownConfirmationAsync(string message, int seconds, string title = "Recomendación", string yesButtonText = "Inyectar");
 
     /// <summary>
     /// Shows a five-star rating dialog
@@ -43,8 +57,13 @@ public interface IDialogService
     /// <param name="title">Dialog title</param>
     /// <param name="initialRating">Initial rating value (0 = no selection, 1-5 = star count)</param>
     /// <returns>Selected rating value (0-5) or 0 if cancelled</returns>
+    /// <remarks>Result is the chosen star count; initialRating defaults to zero stars.</remarks>
     Task<int> ShowStarRatingDialogAsync(string title, int initialRating = 0);
 
+    /// <summary>
+    /// The attempt is passed in rather than run by the caller, so the dialog can invoke it
+    /// itself.
+    /// </summary>
     Task<bool> ShowReconnectAsync(Func<Task<bool>> attempt);
 
     /// <summary>
@@ -52,7 +71,7 @@ public interface IDialogService
     /// </summary>
     /// <param name="content">Content to display in dialog</param>
     /// <returns>Task that completes when dialog is closed</returns>
-    Task<object> ShowDialogAsync(object content);
+    Task<object?> ShowDialogAsync(object content);
 
     /// <summary>
     /// Shows an input dialog where the user can type any text
@@ -61,4 +80,24 @@ public interface IDialogService
     /// <param name="prompt">Label text shown above the input box</param>
     /// <returns>Entered text, or null if cancelled</returns>
     Task<string?> ShowInputAsync(string title, string prompt);
+}
+
+/// <summary>
+/// Shows any content in the window's dialog host and returns the value it closes with.
+/// </summary>
+public interface IDialogHost
+{
+    Task<object?> ShowDialogAsync(object content);
+}
+
+/// <summary>
+/// Information is 0, so default(MessageType) is Information; Info is the same value.
+/// </summary>
+public enum MessageType
+{
+    Information,
+    Info = Information,
+    Error,
+    Warning,
+    Success
 }

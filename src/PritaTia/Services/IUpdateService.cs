@@ -3,6 +3,10 @@ using PritaTia.Models;
 
 namespace PritaTia.Services;
 
+/// <summary>
+/// ProcessUpdateAsync returns a bool for whether the update was processed, and expectedHash is
+/// a string to compare against fileData.
+/// </summary>
 public interface IUpdateService
 {
     /// <summary>
@@ -19,22 +23,4 @@ public interface IUpdateService
     /// <param name="expectedHash">The expected hash value</param>
     /// <returns>True if hash matches, false otherwise</returns>
     bool VerifyUpdateFile(byte[] fileData, string expectedHash);
-}
-
-/// <summary>
-/// Message types for dialog display
-/// </summary>
-public enum MessageType
-{
-    Information,
-    Error,
-    Warning,
-    Success
-}
-
-public enum DeviceType
-{
-    Unknown = 0,
-    Primary = 1,
-    Secondary = 2
 }

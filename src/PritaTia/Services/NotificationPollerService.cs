@@ -1,6 +1,9 @@
 /*
  * Polls for notifications through AuthenticationService every 30 seconds on the UI dispatcher and
- * raises NewMessagesReceived with the support messages that came after the saved cursor. Start
+ * raises NotificationsReceived (also named NewMessagesReceived) with the support messages that came
+ * after the saved cursor, UnreadTicketsChanged with the unread ticket count while HasOpenTickets is
+ * set, AuthenticationLost on a 401 answer, and ServerUnavailable / ServerAvailable when the server
+ * stops and starts answering. Events are raised on the thread that created the poller. Start
  * creates the timer and runs one poll at once; Stop and Dispose tear it down. A single-slot lock
  * keeps an immediate poll, a timer tick and PollNowAsync from overlapping. The cursor in
  * Settings.Default.LastNotificationCursor is advanced and saved before the event fires, so the
@@ -30,9 +33,35 @@ public class NotificationPollerService : IDisposable
     private readonly SemaphoreSlim _pollLock = new(1, 1);
     
     private readonly TimeSpan _pollInterval = TimeSpan.FromSeconds(30);
+    private readonly SynchronizationContext? _uiContext = SynchronizationContext.Current;
+    private bool _serverUnavailable;
 
     /// <summary>Se dispara cuando llegan mensajes nuevos de soporte.</summary>
-    public event EventHandler<List<NotificationItem>>? NewMessagesReceived;
+    public event EventHandler<List<NotificationItem>>? NotificationsReceived;
+
+    public event EventHandler<List<NotificationItem>>? NewMessagesReceived
+    {
+        add => NotificationsReceived += value;
+        remove => NotificationsReceived -= value;
+    }
+
+    /// <summary>The number of tickets with an unread support reply, after each poll while HasOpenTickets.</summary>
+    public event EventHandler<int>? UnreadTicketsChanged;
+
+    /// <summary>The server refused the session's token (401).</summary>
+    public event EventHandler? AuthenticationLost;
+
+    public event EventHandler? AuthenticationRequired
+    {
+        add => AuthenticationLost += value;
+        remove => AuthenticationLost -= value;
+    }
+
+    /// <summary>A poll found the server unreachable; raised once until it answers again.</summary>
+    public event EventHandler? ServerUnavailable;
+
+    /// <summary>The server answered again after ServerUnavailable.</summary>
+    public event EventHandler? ServerAvailable;
 
     public bool IsRunning => _timer != null;
     
@@ -84,9 +113,38 @@ public class NotificationPollerService : IDisposable
             var since = Settings.Default.LastNotificationCursor;
             var (ok, result, message) = await _auth.GetNotificationsAsync(since);
 
-            // A failed call, a null result or an empty list ends the poll with the cursor
-            // unchanged.
-            if (!ok || result?.Data is not { Count: > 0 })
+            if (!ok)
+            {
+                if (message == MessageErrorDescriptions.Unauthorized)
+                {
+                    RaiseOnUiThread(() => AuthenticationLost?.Invoke(this, EventArgs.Empty));
+                }
+                else if (!_serverUnavailable && !await _auth.IsServerReachableAsync())
+                {
+                    _serverUnavailable = true;
+                    RaiseOnUiThread(() => ServerUnavailable?.Invoke(this, EventArgs.Empty));
+                }
+                return;
+            }
+
+            if (_serverUnavailable)
+            {
+                _serverUnavailable = false;
+                RaiseOnUiThread(() => ServerAvailable?.Invoke(this, EventArgs.Empty));
+            }
+
+            if (HasOpenTickets)
+            {
+                var (ticketsOk, tickets, _) = await _auth.GetTicketsAsync();
+                if (ticketsOk && tickets != null)
+                {
+                    var unread = tickets.Count(t => t.IsUnread);
+                    RaiseOnUiThread(() => UnreadTicketsChanged?.Invoke(this, unread));
+                }
+            }
+
+            // A null result or an empty list ends the poll with the cursor unchanged.
+            if (result?.Data is not { Count: > 0 })
                 return;
 
             // Filtrar solo mensajes de soporte (no los propios del usuario)
@@ -108,12 +166,11 @@ public class NotificationPollerService : IDisposable
             }
 
             // Publicar eventos en el hilo de UI
-            System.Windows.Application.Current?.Dispatcher.Invoke(() =>
+            RaiseOnUiThread(() =>
             {
-                // Invoke runs the handlers synchronously on the UI thread while the poll lock is
-                // still held, so a slow handler delays the next poll; with no current Application
-                // the event is not raised.
-                NewMessagesReceived?.Invoke(this, supportMessages);
+                // Send runs the handlers synchronously on the UI thread while the poll lock is
+                // still held, so a slow handler delays the next poll.
+                NotificationsReceived?.Invoke(this, supportMessages);
             });
         }
         catch
@@ -124,6 +181,18 @@ public class NotificationPollerService : IDisposable
         {
             _pollLock.Release();
         }
+    }
+
+    /// <summary>
+    /// Runs the handlers on the UI thread the poller was created on (the WPF dispatcher's context);
+    /// without such a context they run on the polling thread.
+    /// </summary>
+    private void RaiseOnUiThread(Action raise)
+    {
+        if (_uiContext != null)
+            _uiContext.Send(_ => raise(), null);
+        else
+            raise();
     }
 
     /// <summary>Forza una consulta inmediata (útil al abrir la app).</summary>

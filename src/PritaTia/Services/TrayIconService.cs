@@ -21,9 +21,41 @@ using MaterialDesignThemes.Wpf;
 
 namespace PritaTia.Services;
 
-public class TrayIconService : IDisposable
+/// <summary>
+/// Where the unread ticket count is shown; the view model reaches the tray through this.
+/// </summary>
+public interface ITicketStore
+{
+    void UpdateUnreadCount(int count);
+}
+
+public class TrayIconService : IDisposable, ITicketStore
 {
     private NotifyIcon? _notifyIcon;
+    /// <summary>
+    /// What a click on the balloon now shown does: null restores the window only, "" opens the
+    /// tickets (TicketsRequested), any other text is handed to BalloonClicked as the toast's
+    /// arguments.
+    /// </summary>
+    private string? _balloonArguments;
+
+    /// <summary>The Open menu item was chosen.</summary>
+    public event EventHandler? OpenRequested;
+    public event EventHandler? TrayOpenRequested { add => OpenRequested += value; remove => OpenRequested -= value; }
+
+    /// <summary>A support balloon was clicked: the tickets should be shown.</summary>
+    public event EventHandler? TicketsRequested;
+    public event EventHandler? TrayTicketsRequested { add => TicketsRequested += value; remove => TicketsRequested -= value; }
+
+    /// <summary>The exit menu item was chosen; the application shuts down right after.</summary>
+    public event EventHandler? ExitRequested;
+    public event EventHandler? TrayExitRequested { add => ExitRequested += value; remove => ExitRequested -= value; }
+
+    /// <summary>The tray icon was double-clicked: the window should come forward.</summary>
+    public event EventHandler? ActivationRequested;
+
+    /// <summary>A balloon shown with arguments was clicked; carries those arguments.</summary>
+    public event EventHandler<string>? BalloonClicked;
     private Window? _mainWindow;
     /// <summary>
     /// True from MinimizeToTray until the window reaches a non-minimized state, so a repeated
@@ -91,7 +123,20 @@ public class TrayIconService : IDisposable
         {
             // Shows a balloon for a requested 5000 ms with a fixed title and the information icon;
             // nothing happens before CreateTrayIcon has run.
+            _balloonArguments = string.Empty;
             _notifyIcon.ShowBalloonTip(5000, "Soporte IQ - ValnoMex", message, ToolTipIcon.Info);
+        }
+    }
+
+    /// <summary>
+    /// Shows a balloon whose click raises BalloonClicked with the given arguments.
+    /// </summary>
+    public void ShowNotification(string title, string message, string? arguments)
+    {
+        if (_notifyIcon != null)
+        {
+            _balloonArguments = arguments ?? string.Empty;
+            _notifyIcon.ShowBalloonTip(5000, title, message, ToolTipIcon.Info);
         }
     }
 
@@ -122,6 +167,7 @@ public class TrayIconService : IDisposable
         _notifyIcon.ContextMenuStrip = contextMenu;
         // Double-clicking the tray icon restores the window, the same as the Open menu item.
         _notifyIcon.DoubleClick += NotifyIcon_DoubleClick;
+        _notifyIcon.BalloonTipClicked += NotifyIcon_BalloonTipClicked;
     }
 
     /// <summary>
@@ -390,6 +436,7 @@ public class TrayIconService : IDisposable
         _isMinimizedToTray = true;
         _mainWindow?.Hide();
         _notifyIcon!.Visible = true;
+        _balloonArguments = null;
 
         // Each move to the tray is announced with a balloon requested for 3 seconds.
         _notifyIcon.ShowBalloonTip(
@@ -414,15 +461,30 @@ public class TrayIconService : IDisposable
     private void NotifyIcon_DoubleClick(object? sender, EventArgs e)
     {
         RestoreFromTray();
+        ActivationRequested?.Invoke(this, EventArgs.Empty);
+    }
+
+    private void NotifyIcon_BalloonTipClicked(object? sender, EventArgs e)
+    {
+        var arguments = _balloonArguments;
+        _balloonArguments = null;
+        RestoreFromTray();
+        if (arguments == null) return;
+        if (arguments.Length == 0)
+            TicketsRequested?.Invoke(this, EventArgs.Empty);
+        else
+            BalloonClicked?.Invoke(this, arguments);
     }
 
     private void OpenApp_Click(object? sender, EventArgs e)
     {
         RestoreFromTray();
+        OpenRequested?.Invoke(this, EventArgs.Empty);
     }
 
     private void ExitApp_Click(object? sender, EventArgs e)
     {
+        ExitRequested?.Invoke(this, EventArgs.Empty);
         // Hides the icon before Shutdown so it is removed from the notification area before the
         // application ends.
         _notifyIcon!.Visible = false;

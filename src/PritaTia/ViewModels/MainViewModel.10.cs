@@ -17,6 +17,7 @@ namespace PritaTia.ViewModels
             var isBackUpFeature = flag == FeatureExecuteFlags.BackUp;
             var resolvedFeatureName = featureName.EndsWith("DisMask", StringComparison.Ordinal) ? featureName.Substring(0, featureName.Length - 4) : featureName;
             ShowLoadingStatus(isBackUpFeature ? $"{Strings.SelectBackupFolder} {resolvedFeatureName}" : $"{Strings.totalProcessing} {featureName}");
+            CurrentProcessingResult.FeaturesExecuted = flag;
             var result = await authenticationService.ProcessFirmwareAsync(CurrentProcessingResult);
             ClearLoadingStatus();
             var isComplete = result.Item1;
@@ -41,13 +42,13 @@ namespace PritaTia.ViewModels
             if (!isBackUpFeature && !isSendReportFeature && (processingResult.PatchNotFound & flag) != 0)
             {
                 CurrentProcessingResult.ErrorMessage = string.Empty;
-                HandleProcessingResult(CurrentProcessingResult);
+                SubscriptionCheck(CurrentProcessingResult);
                 var dialogSelected = await dialogService.ShowConfirmationAsync(featureName, $"{resolvedFeatureName} {Strings.msgNoPatchFound}. {Strings.MsgAskContinueWithoutPatch} {resolvedFeatureName}");
                 if (dialogSelected)
                 {
                     CurrentProcessingResult.FeaturesExecuted = flag;
                     CurrentProcessingResult.DtcOnlyExecuted = flag;
-                    CurrentProcessingResult.LstDtcsSelected = [.. DtcErrors.Select(e => e.IsReportDtcChecked)];
+                    CurrentProcessingResult.LstDtcsSelected = [.. DtcErrors.Select(e => e.IsSelected)];
                     CurrentProcessingResult.OriFile = null;
                     await RunFeatureAsync(featureName, false);
                 }
@@ -87,7 +88,7 @@ namespace PritaTia.ViewModels
                         MessageType.Info);
                 }
             }
-            HandleProcessingResult(CurrentProcessingResult);
+            SubscriptionCheck(CurrentProcessingResult);
         }
         #endregion
     }

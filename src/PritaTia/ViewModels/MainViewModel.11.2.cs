@@ -15,7 +15,7 @@ namespace PritaTia.ViewModels
     {
         private async Task SelectBinAsync(ProcessingResult result) 
         {
-            var fileName = PassThrough(result.GetFileName());
+            var fileName = result.FileName;
             var prompt = "Do you want to select a BIN file? " + fileName;
 
             var confirm = await dialogService.ShowConfirmationAsync("Open File Dialog", prompt);
@@ -44,7 +44,7 @@ namespace PritaTia.ViewModels
             }
 
             CurrentProcessingResult?.ClearFlags();
-            OnProcessingCompleted(CurrentProcessingResult);
+            SubscriptionCheck(CurrentProcessingResult);
         }
 
         public async Task InitializeAsync()
@@ -52,41 +52,41 @@ namespace PritaTia.ViewModels
             if (isInitialized) return;
 
             isInitialized = true;
-            SetInitialized(true);
+            IsLoading = true;
 
             try
             {
-                await TaskRunner.Run(RefreshUserState);
+                await Task.Run(ResetState);
 
-                if (!await ValidateSessionAsync())
+                if (authenticationService.AccessToken == null)
                 {
-                    SessionHelper.ClearSession();
+                    PritaTia.Helpers.CredentialsHelper.RemoveCredentials();
                     return;
                 }
 
-                CurrentTicket = authenticationService.GetCurrentSession()?.GetTicket();
-                ApplySessionInfo(authenticationService.GetSessionInfo());
-                ApplyModules(authenticationService.GetModules());
-                dialogService.ApplyVersionInfo(GetResellerStyle());
-                ApplyResellerColor();
-                SetWindowTitle();
+                StatusText = authenticationService.CurrentUser?.Login ?? string.Empty;
+                Title = authenticationService.ResellerName;
+                FilterBrands(ModuleSearchText);
+                dialogService.Header = authenticationService.ResellerName;
+                ApplyPrimaryColorStyle();
+                UpdateWindowTitle();
 
-                var userInfoTask = TaskRunner.Run(() => LoadUserInfo());
-                var filtersTask = TaskRunner.Run(() => ResetFilters());
-                var resultTask = TaskRunner.Run(BuildProcessingResult);
+                var userInfoTask = Task.Run(() => ApplyCurrentUser());
+                var filtersTask = Task.Run(() => LoadUserPreferences());
+                var resultTask = Task.Run(BuildProcessingResult);
 
                 await Task.WhenAll(resultTask, userInfoTask, filtersTask);
 
-                await LoadModulesAsync();
+                await CheckModuleUpdates();
                 await RefreshTicketsAsync();
 
                 WireServices();
                 StartInactivityTimer();
-                OnProcessingCompleted(GetProcessingResult());
+                SubscriptionCheck(CurrentProcessingResult);
             }
             finally
             {
-                SetInitialized(false);
+                IsLoading = false;
             }
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using CommunityToolkit.Mvvm.ComponentModel;
+using PritaTia.Helpers;
 using PritaTia.Models;
 using PritaTia.Services;
 using Application = System.Windows.Application;
@@ -10,24 +11,16 @@ namespace PritaTia.ViewModels;
 
 public partial class MainViewModel : ObservableObject, IDisposable
 {
-    public enum SubscriptionType
-    {
-        Standard,
-        Premium,
-
-        PremiumHpPlus
-    }
-
     private async void SubscriptionCheck(ProcessingResult result)
     {
-        await Application.Current.Dispatcher.InvokeAsync(() => ApplyProcessingResult(result));
+        await Application.Current.Dispatcher.InvokeAsync(new DtcErrorUpdater { Owner = this, result = result }.RebuildDtcErrors);
 
         if (result is not null && !string.IsNullOrEmpty(result.ErrorMessage))
         {
             if (result.ErrorMessage.Contains("FLASH_MAX_TRY_REACHED",
                     StringComparison.OrdinalIgnoreCase))
             {
-                await ProcessResultAsync(result);
+                await SaveFileAsync2(result.ErrorMessage, false);
             }
             else
             {
@@ -43,34 +36,34 @@ public partial class MainViewModel : ObservableObject, IDisposable
 
     private async Task CheckAndWarnIfReadFileOpen(bool fileIsBeingReplaced = false)
     {
-        var (username, password, hasSavedCredentials) = SavedCredentialsStore.Load();
+        var (username, password, hasSavedCredentials) = CredentialsHelper.LoadCredentials();
         if (hasSavedCredentials && !string.IsNullOrEmpty(username) && !string.IsNullOrEmpty(password))
         {
-            var (success, _) = await authenticationService.ProcessPairAsync(username, password);
+            var (success, _) = await authenticationService.AuthenticateAsync(username, password);
             if (success)
             {
-                IsProcessing = false;
-                await SaveChangesAsync(fileIsBeingReplaced);
+                IsSessionLocked = false;
+                await InitializeAfterLoginAsync(fileIsBeingReplaced);
                 return;
             }
         }
 
-        if (await TryRestoreSessionAsync())
+        if (await LoginFlowAsync())
         {
-            IsProcessing = false;
-            await SaveChangesAsync(fileIsBeingReplaced);
+            IsSessionLocked = false;
+            await InitializeAfterLoginAsync(fileIsBeingReplaced);
             return;
         }
 
-        RefreshProcessState();
+        App.ShutdownApplication();
     }
 
     private async Task RestoreSessionAndSaveAsync()
     {
-        if (await TryRestoreSessionAsync())
+        if (await LoginFlowAsync())
         {
-            IsProcessing = false;
-            await SaveChangesAsync(false);
+            IsSessionLocked = false;
+            await InitializeAfterLoginAsync(false);
         }
     }
 
@@ -120,8 +113,8 @@ public partial class MainViewModel : ObservableObject, IDisposable
         if (dispatcher == null)
             return false;
 
-        // Delegate to the main RetryUntilConditionAsync method on the UI thread
-        var operation = await dispatcher.InvokeAsync(() => RetryUntilConditionAsync(attempt));
+        // Delegate to the reconnect prompt on the UI thread
+        var operation = await dispatcher.InvokeAsync(() => new ReconnectAttempt { viewModel = this, attempt = attempt }.RunReconnectAsync());
         return await operation;
     }
 }

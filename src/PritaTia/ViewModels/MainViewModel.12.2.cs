@@ -29,7 +29,7 @@ namespace PritaTia.ViewModels
 
                     try
                     {
-                        await ResetSessionAsync();
+                        await ValidateStartupUpdateAsync();
                         if (IsSessionLocked) return;
                         byte[] fileBytes = File.ReadAllBytes(filePath);
 
@@ -50,7 +50,7 @@ namespace PritaTia.ViewModels
                         if (ok && res != null)
                         {
                             CurrentProcessingResult = res;
-                            OnProcessingCompleted(res);
+                            SubscriptionCheck(res);
                             await dialogService.ShowMessageAsync("Success", "Filename:", MessageType.Information);
                         }
                         else

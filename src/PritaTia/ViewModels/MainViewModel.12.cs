@@ -13,9 +13,5 @@ namespace PritaTia.ViewModels
 {
     public partial class MainViewModel : ObservableObject
     {
-        /// <summary>
-        /// Recomputed on every read; null when no DTC error matches the current context.
-        /// </summary>
-        public DtcErrorViewModel? FirstMatchingDtcError => DtcErrors.FirstOrDefault(d => d.MatchesCurrentContext);
     }
 }

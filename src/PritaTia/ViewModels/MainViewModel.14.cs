@@ -24,7 +24,10 @@ namespace PritaTia.ViewModels
         {
             Standard,
             Premium,
-            PremiumHpPlus
+            PremiumHpPlus,
+            // No valid subscription; Basic is the same level under its other name.
+            None,
+            Basic = None
         }
     }
 }

@@ -15,28 +15,15 @@ namespace PritaTia.ViewModels
     /// </summary>
     public partial class MainViewModel : ObservableObject, IDisposable
     {
-        private readonly AuthenticationService authenticationService;
-        private readonly ApiService apiService;
-        private readonly IDialogService dialogService;
-        private readonly MaterialDesignThemes.Wpf.PaletteHelper paletteHelper;
-        private readonly CancellationTokenSource cancellationSource;
-        private readonly NotificationPollerService notificationPoller;
-        private readonly TrayIconService trayIcon;
-        private readonly ToastNotificationService toastService;
         private bool isDisposed;
         private readonly object syncLock = new();
         private bool isServerPaused;
-        private bool isInitialized;
         private string currentTicketId;
         private bool ticketsRefreshPending;
         private bool isLoading;
-        private System.Windows.Threading.DispatcherTimer inactivityTimer;
         private DateTime lastInactivityTick;
         private bool inactivityPrompted;
 
-
-        [ObservableProperty]
-        private ModuleViewModel selectedModule2;
 
         /// <summary>
         /// Collection of filtered brands based on categories.
@@ -55,12 +42,6 @@ namespace PritaTia.ViewModels
         /// </summary>
         [ObservableProperty]
         private string searchText = string.Empty;
-
-        [ObservableProperty]
-        private bool isModulePanelExpanded = true;
-
-        [ObservableProperty]
-        private int unreadTicketCount = 0;
 
         [ObservableProperty]
         private int notificationCount = 0;
@@ -101,12 +82,6 @@ namespace PritaTia.ViewModels
         [ObservableProperty]
         private bool shouldProcessObdTest = false;
 
-        /// <summary>
-        /// Processing result for ECU files.
-        /// </summary>
-        [ObservableProperty]
-        private ProcessingResult? lastProcessingResult;
-
         [ObservableProperty]
         private string statusMessage;
 
@@ -129,12 +104,6 @@ namespace PritaTia.ViewModels
         private bool isHardwareOwnedByOther = false;
 
         private const string RestoreStockLabel = "RESTORE STOCK";
-
-        /// <summary>
-        /// Selected DTC error.
-        /// </summary>
-        [ObservableProperty]
-        private DtcErrorViewModel selectedDtcError;
 
         /// <summary>
         /// Indicates if recent modules are being fetched.
@@ -175,9 +144,6 @@ namespace PritaTia.ViewModels
         [ObservableProperty]
         private bool ticketPanelExpanded = false;
 
-        [ObservableProperty]
-        private bool isSessionLocked;
-
         /// <summary>
         /// Returns true when the user has at least one ticket.
         /// </summary>
@@ -186,7 +152,7 @@ namespace PritaTia.ViewModels
         /// <summary>
         /// Indicates whether the bell icon should show the red dot.
         /// </summary>
-        public bool HasUnreadTickets => UnreadTicketCount > 0;
+        public bool HasUnreadTickets => UnreadTicketsCount > 0;
 
         [ObservableProperty]
         private int badgeCount = 0;
@@ -201,19 +167,19 @@ namespace PritaTia.ViewModels
         /// Returns true when the user is on the Standard subscription.
         /// Used by UI triggers to disable non-ECO brands.
         /// </summary>
-        public bool IsStandardSubscription => SelectedSubscription == SubscriptionType.Standard;
+        public bool IsStandardSubscription => UserSubscriptionType == SubscriptionType.Standard;
 
         /// <summary>
         /// Returns true when the user is on Premium subscription.
         /// Used by UI triggers.
         /// </summary>
-        public bool IsPremiumSubscription => SelectedSubscription == SubscriptionType.Premium;
+        public bool IsPremiumSubscription => UserSubscriptionType == SubscriptionType.Premium;
 
         /// <summary>
         /// Returns true when the user is on Premium HP Plus subscription.
         /// Used by UI triggers.
         /// </summary>
-        public bool IsPremiumHpPlusSubscription => SelectedSubscription == SubscriptionType.PremiumHpPlus;
+        public bool IsPremiumHpPlusSubscription => UserSubscriptionType == SubscriptionType.PremiumHpPlus;
 
         [ObservableProperty]
         private string moduleSearchText2;
@@ -223,9 +189,6 @@ namespace PritaTia.ViewModels
 
         [ObservableProperty]
         private string dtcSearchText2;
-
-        [ObservableProperty]
-        private string supportMessage;
 
         [ObservableProperty]
         private string activationKey;
@@ -247,65 +210,6 @@ namespace PritaTia.ViewModels
             ref int value,
             int size);
 
-        public MainViewModel(AuthenticationService authenticationService, IDialogService dialogService, ApiService apiService)
-        {
-            this.authenticationService = authenticationService;
-            this.dialogService = dialogService;
-            this.apiService = apiService;
-            paletteHelper = new MaterialDesignThemes.Wpf.PaletteHelper();
-            cancellationSource = new CancellationTokenSource();
-            // Every collection is created here, so bindings and event handlers never find these
-            // properties null after construction.
-            Brands = new ObservableCollection<BrandViewModel>();
-            FilteredBrands = new ObservableCollection<BrandViewModel>();
-            DtcErrors = new ObservableCollection<DtcErrorViewModel>();
-            Messages = new ObservableCollection<string>();
-            EcologyFeatures = new ObservableCollection<string>();
-            PremiumFeatures = new ObservableCollection<string>();
-            RecentModules = new ObservableCollection<RecentModuleInfo>();
-            Tickets = new ObservableCollection<TicketItem>();
-            ModuleNews = new ObservableCollection<NotificationItem>();
-
-            // Initialize notification poller
-            notificationPoller = new NotificationPollerService(authenticationService);
-            // The poller keeps delegates to this instance, so its events reach this view model for
-            // as long as it is subscribed.
-            notificationPoller.UnreadTicketsChanged += OnUnreadTicketsChanged;
-            notificationPoller.NotificationsReceived += OnNotificationsReceived;
-            notificationPoller.AuthenticationLost += OnAuthenticationLost;
-            notificationPoller.ServerUnavailable += OnServerUnavailable;
-            notificationPoller.ServerAvailable += OnServerAvailable;
-
-            // Wire the server-unavailability pause/resume logic into ApiService.
-            this.apiService.ServerUnavailableHandler = WaitForServerAsync;
-            
-            // The toast service is built on this tray icon, so the tray icon must be created
-            // first.
-            trayIcon = new TrayIconService();
-            toastService = new ToastNotificationService(trayIcon);
-
-            // The saved theme is read and applied in the constructor, so the palette is set before
-            // any view binds to it.
-            IsDarkTheme = Properties.Settings.Default.IsDarkTheme;
-            ApplyBaseTheme(IsDarkTheme);
-            
-            // Subscribe to single instance activation
-            SingleInstanceGuard.ActivationRequested += OnActivationRequested;
-            
-            System.Windows.Application.Current.Exit += Current_Exit;
-            // Application.Current.MainWindow must already be set when this constructor runs, or
-            // this line throws a NullReferenceException. So the view model has to be created after
-            // the main window is assigned.
-            System.Windows.Application.Current.MainWindow.Closing += MainWindow_Closing;
-            
-            // SetMainViewModel is called only when the running application is App. Under any other
-            // Application type this step is skipped.
-            if (System.Windows.Application.Current is App app)
-            {
-                app.SetMainViewModel(this);
-            }
-        }
-
         private void ShowStatus(string status)
         {
             // The text is set before IsLoading turns on, so the overlay never shows the previous
@@ -319,79 +223,6 @@ namespace PritaTia.ViewModels
             // Hides the overlay and resets the text to the default for the next ShowStatus.
             IsLoading = false;
             LoadingStatus = "Loading...";
-        }
-
-        /// <summary>
-        /// Filters the brands and their modules by the given search text.
-        /// </summary>
-        private void FilterBrands(string filterText)
-        {
-            // With no brands loaded, the view is emptied and the count reset, whatever the search
-            // text is.
-            if (Brands == null || Brands.Count == 0)
-            {
-                FilteredBrands = new ObservableCollection<BrandViewModel>();
-                VisibleModuleCount = 0;
-                return;
-            }
-
-            if (string.IsNullOrWhiteSpace(filterText))
-            {
-                // With no search text, every brand is collapsed. The filtered view is then the
-                // original brand objects rather than copies.
-                foreach (var brand in Brands)
-                {
-                    brand.IsExpanded = false;
-                }
-                // The constructor copies the items into a new list, so brands added to Brands
-                // later appear only after the filter runs again.
-                FilteredBrands = new ObservableCollection<BrandViewModel>(Brands);
-                // The count comes from TotalModulesCount instead of being counted here, so the two
-                // must agree for the unfiltered view.
-                VisibleModuleCount = TotalModulesCount;
-                return;
-            }
-
-            string search = filterText.Trim().ToLower();
-            var filtered = new ObservableCollection<BrandViewModel>();
-            int moduleCount = 0;
-
-            foreach (var brand in Brands)
-            {
-                // Brand, module and FeatureItem names must be non-null, or ToLower throws. The
-                // match is culture-sensitive lower-case containment. For example, " bm " becomes
-                // "bm" and matches brand "BMW".
-                bool brandMatches = brand.Name.ToLower().Contains(search);
-                // When the brand name matches, every module of that brand is kept. Otherwise only
-                // modules whose name or FeatureItem contains the text are kept.
-                var matchingModules = brand.Modules
-                    .Where(ecu => brandMatches
-                        || ecu.Name.ToLower().Contains(search)
-                        || ecu.FeatureItem.ToLower().Contains(search))
-                    .ToList();
-
-                // Brands with no kept modules are left out. This includes a brand whose name
-                // matches but which has no modules.
-                if (matchingModules.Any())
-                {
-                    // Matches are copied into a new brand so the brand in Brands keeps its full
-                    // module list. The module objects themselves are shared with Brands, not
-                    // copied.
-                    var filteredBrand = new BrandViewModel(brand.Name);
-                    filteredBrand.IsExpanded = true;
-                    foreach (var module in matchingModules)
-                    {
-                        filteredBrand.Modules.Add(module);
-                    }
-                    filtered.Add(filteredBrand);
-                    // For example, brand A keeps 3 modules and brand B keeps 2, so
-                    // VisibleModuleCount is 5.
-                    moduleCount += matchingModules.Count;
-                }
-            }
-
-            FilteredBrands = filtered;
-            VisibleModuleCount = moduleCount;
         }
 
         /// <summary>

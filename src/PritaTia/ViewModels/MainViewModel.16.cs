@@ -12,14 +12,14 @@ namespace PritaTia.ViewModels
         [RelayCommand]
         private async Task SelfDispose(ProcessingResult result)
         {
-            Boolean confirm = await dialogService.ShowConfirmationAsync("确认", "确定不再报告 " + ReturnInput(result.ErrorMessage));
+            Boolean confirm = await dialogService.ShowConfirmationAsync("确认", "确定不再报告 " + result.ErrorMessage);
             if (confirm)
             {
                 try
                 {
                     if (!string.IsNullOrEmpty(result.MethodName))
                     {
-                        await heartbeatService.SendMethodHeartbeatAsync(result.MethodName);
+                        await authenticationService.SendMethodHeartbeatAsync(result.MethodName);
                     }
                     IsLoading = true;
                     var (success, errorMessage) = await authenticationService.ReportCurrentSessionAsync();
@@ -41,7 +41,7 @@ namespace PritaTia.ViewModels
             }
 
             CurrentProcessingResult?.ClearFlags();
-            ProcessResultAsync(CurrentProcessingResult);
+            SubscriptionCheck(CurrentProcessingResult);
         }
 
         private async void OnForbiddenProcessDetected(object? sender, ForbiddenProcessDetectedEventArgs e)

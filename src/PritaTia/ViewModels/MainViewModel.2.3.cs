@@ -18,8 +18,8 @@ namespace PritaTia.ViewModels
             // selection unchanged.
             foreach (var brand in this.Brands)
             {
-                var module = brand.Modules.FirstOrDefault(
-                    m => string.Equals(m.Name, methodName, StringComparison.OrdinalIgnoreCase));
+                var module = brand.Ecus.FirstOrDefault(
+                    m => string.Equals(m.MethodName, methodName, StringComparison.OrdinalIgnoreCase));
                 if (module != null)
                 {
                     this.SelectedModule = module;

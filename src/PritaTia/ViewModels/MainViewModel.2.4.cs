@@ -16,6 +16,7 @@ namespace PritaTia.ViewModels
 {
     public partial class MainViewModel : ObservableObject, IDisposable
     {
+        [RelayCommand]
         private async Task SaveFileAsync()
         {
             if (CurrentProcessingResult == null || !CurrentProcessingResult.ProcFlags.HasFlag(ProcessingFlags.SaveFileReady))
@@ -26,13 +27,14 @@ namespace PritaTia.ViewModels
 
             if (!string.IsNullOrEmpty(CurrentProcessingResult.MethodName))
             {
-                await heartbeatService.SendMethodHeartbeatAsync(CurrentProcessingResult.MethodName);
+                await authenticationService.SendMethodHeartbeatAsync(CurrentProcessingResult.MethodName);
             }
 
-            string featureNames = BuildFeatureFlagNames(CurrentProcessingResult.Features);
+            string featureNames = BuildFeatureSummary(CurrentProcessingResult.Features);
             CurrentProcessingResult.LstDtcsSelected = DtcErrors.Select(dtc => dtc.IsSelected).ToList();
             CurrentProcessingResult.OriFile = null;
-            string baseName = CurrentProcessingResult.FileName.Replace("", "", StringComparison.OrdinalIgnoreCase);
+            // The blanked texts of this Replace left nothing to replace (an empty old value throws).
+            string baseName = CurrentProcessingResult.FileName;
             CurrentProcessingResult.FileName = baseName + featureNames + "";
 
             IsLoading = true;
@@ -46,7 +48,7 @@ namespace PritaTia.ViewModels
             }
 
             CurrentProcessingResult = result;
-            ProcessResultAsync(result);
+            SubscriptionCheck(result);
 
             if (CurrentProcessingResult.ModFile == null || CurrentProcessingResult.ModFile.Length == 0)
             {
@@ -73,7 +75,7 @@ namespace PritaTia.ViewModels
                 File.WriteAllBytes(filePath, CurrentProcessingResult.ModFile);
                 await dialogService.ShowMessageAsync("", "", MessageType.Success);
                 CurrentProcessingResult.ClearFlags();
-                ProcessResultAsync(CurrentProcessingResult);
+                SubscriptionCheck(CurrentProcessingResult);
                 Process.Start("", "" + filePath);
                 IsFileSaved = true;
             }

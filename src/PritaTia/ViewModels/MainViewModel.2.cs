@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using global::CommunityToolkit.Mvvm.ComponentModel;
-using global::PritaTia.Interface;
-using PritaTia.Commands;
 using PritaTia.Models;
 using PritaTia.Services;
 
@@ -12,23 +10,17 @@ namespace PritaTia.ViewModels;
 
 public partial class MainViewModel : ObservableObject, IDisposable
 {
-    private ModuleViewModel? selectedModule2;
-
     public ModuleViewModel? SelectedModule
     {
         get => selectedModule2;
         set => SetProperty(ref selectedModule2, value);
     }
 
-    private ObservableCollection<BrandViewModel> visibleBrands = new ObservableCollection<BrandViewModel>();
-
     public ObservableCollection<BrandViewModel> Brands
     {
         get => visibleBrands;
         set => SetProperty(ref visibleBrands, value);
     }
-
-    private ObservableCollection<BrandViewModel> brandCache = new ObservableCollection<BrandViewModel>();
 
     public ObservableCollection<BrandViewModel> FilteredBrands
     {
@@ -62,15 +54,11 @@ public partial class MainViewModel : ObservableObject, IDisposable
     /// </summary>
     partial void OnModuleSearchTextChanged(string value);
 
-    private bool darkThemeEnabled;
-
     public bool IsModulePanelExpanded
     {
         get => darkThemeEnabled;
         set => SetProperty(ref darkThemeEnabled, value);
     }
-
-    private int brandCount;
 
     public int FilteredModulesCount
     {
@@ -78,15 +66,11 @@ public partial class MainViewModel : ObservableObject, IDisposable
         set => SetProperty(ref brandCount, value);
     }
 
-    private int totalModuleCount;
-
     public int TotalModulesCount
     {
         get => totalModuleCount;
         set => SetProperty(ref totalModuleCount, value);
     }
-
-    private ObservableCollection<DtcErrorViewModel> dtcErrorList = new ObservableCollection<DtcErrorViewModel>();
 
     public ObservableCollection<DtcErrorViewModel> DtcErrors
     {
@@ -94,23 +78,17 @@ public partial class MainViewModel : ObservableObject, IDisposable
         set => SetProperty(ref dtcErrorList, value);
     }
 
-    private ObservableCollection<string> statusMessages = new ObservableCollection<string>();
-
     public ObservableCollection<string> Messages
     {
         get => statusMessages;
         set => SetProperty(ref statusMessages, value);
     }
 
-    private ObservableCollection<string> ecologyFeatureList = new ObservableCollection<string>();
-
     public ObservableCollection<string> EcologyFeatures
     {
         get => ecologyFeatureList;
         set => SetProperty(ref ecologyFeatureList, value);
     }
-
-    private ObservableCollection<string> premiumFeatureList = new ObservableCollection<string>();
 
     public ObservableCollection<string> PremiumFeatures
     {
@@ -121,15 +99,11 @@ public partial class MainViewModel : ObservableObject, IDisposable
     /// <summary>
     /// Basic applies until a subscription level is assigned.
     /// </summary>
-    private SubscriptionType subscriptionLevel = SubscriptionType.Basic;
-
     public SubscriptionType UserSubscriptionType
     {
         get => subscriptionLevel;
         set => SetProperty(ref subscriptionLevel, value);
     }
-
-    private bool isBusy;
 
     public bool SaveEnabled
     {
@@ -137,15 +111,11 @@ public partial class MainViewModel : ObservableObject, IDisposable
         set => SetProperty(ref isBusy, value);
     }
 
-    private ProcessingResult lastProcessingResult;
-
     public ProcessingResult CurrentProcessingResult
     {
         get => lastProcessingResult;
         set => SetProperty(ref lastProcessingResult, value);
     }
-
-    private string serialNumber = string.Empty;
 
     public string DtcSearchText
     {
@@ -153,15 +123,11 @@ public partial class MainViewModel : ObservableObject, IDisposable
         set => SetProperty(ref serialNumber, value);
     }
 
-    private string diagnosticSummary = string.Empty;
-
     public string DtcSearchResultsSummary
     {
         get => diagnosticSummary;
         set => SetProperty(ref diagnosticSummary, value);
     }
-
-    private bool isDtcSearchActive;
 
     public bool IsLoading
     {
@@ -172,23 +138,17 @@ public partial class MainViewModel : ObservableObject, IDisposable
     /// <summary>
     /// This text is shown until the first status update replaces it.
     /// </summary>
-    private string lastErrorText = "Starting ValnoMex...";
-
     public string LoadingStatus
     {
         get => lastErrorText;
         set => SetProperty(ref lastErrorText, value);
     }
 
-    private bool hasSelectedDtc;
-
     public bool IsFileSaved
     {
         get => hasSelectedDtc;
         set => SetProperty(ref hasSelectedDtc, value);
     }
-
-    private DtcErrorViewModel selectedDtcError;
 
     public DtcErrorViewModel FirstMatchingDtcError
     {
@@ -210,7 +170,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
                 cancellationSource?.Cancel();
                 notificationPoller.UnreadTicketsChanged -= OnUnreadTicketsChanged;
                 notificationPoller.NotificationsReceived -= OnNotificationsReceived;
-                notificationPoller.AuthenticationRequired -= OnAuthenticationLost;
+                notificationPoller.AuthenticationLost -= OnAuthenticationLost;
                 notificationPoller.ServerUnavailable -= OnServerUnavailable;
                 notificationPoller.ServerAvailable -= OnServerAvailable;
                 notificationPoller.Dispose();
@@ -219,10 +179,10 @@ public partial class MainViewModel : ObservableObject, IDisposable
                 if (inactivityTimer != null)
                 {
                     inactivityTimer.Stop();
-                    inactivityTimer.InactivityTick -= OnInactivityTick;
+                    inactivityTimer.Tick -= OnInactivityTick;
                 }
 
-                GlobalEventBridge.HookGlobalHandler(OnActivationRequested);
+                SingleInstanceGuard.ActivationRequested -= OnActivationRequested;
                 trayIcon.OpenRequested -= OnTrayOpenRequested;
                 trayIcon.TicketsRequested -= OnTrayTicketsRequested;
                 trayIcon.ExitRequested -= OnTrayExitRequested;
@@ -285,8 +245,8 @@ public partial class MainViewModel : ObservableObject, IDisposable
             isInitialized = true;
         }
 
-        // The session is ended only with a session key and a non-zero SallerId.
-        if (authenticationService?.SessionKey != null && authenticationService.SallerId != 0)
+        // The session is ended only with an access token and a non-zero user id.
+        if (authenticationService?.AccessToken != null && (authenticationService.CurrentUser?.Id ?? 0) != 0)
         {
             // The task is discarded, so Cleanup runs without waiting for it, and anything it
             // throws is swallowed inside.
@@ -294,6 +254,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
             {
                 try
                 {
+                    await authenticationService.ResetSessionAsync();
                 }
                 catch (Exception)
                 {

@@ -16,10 +16,10 @@ namespace PritaTia.ViewModels
                 return;
             }
 
-            FeaturesFoundList.Clear();
+            PremiumFeatures.Clear();
             EcologyFeatures.Clear();
 
-            if (result.GearLimiter) FeaturesFoundList.Add($"Gear Limiter (R{result.GearLimiterData.MinRatio:F3} - R{result.GearLimiterData.MaxRatio:F3})");
+            if (result.GearLimiter) PremiumFeatures.Add($"Gear Limiter (R{result.GearLimiterData.MinRatio:F3} - R{result.GearLimiterData.MaxRatio:F3})");
             if (result.FeaturesFound.HasFlag(FeatureFoundFlags.SpeedLimiter)) EcologyFeatures.Add("Speed Limiter");
             if (result.FeaturesFound.HasFlag(FeatureFoundFlags.LowPowerMode)) EcologyFeatures.Add("Eco Power Mode");
             if (result.FeaturesFound.HasFlag(FeatureFoundFlags.ISG)) EcologyFeatures.Add("Stop-Start (ISG)");
@@ -41,12 +41,12 @@ namespace PritaTia.ViewModels
 
         private bool IsSubscriptionValid()
         {
-            return CurrentSubscriptionType != SubscriptionType.None;
+            return UserSubscriptionType != SubscriptionType.None;
         }
 
         private bool IsPremiumSubscription2()
         {
-            return CurrentSubscriptionType == SubscriptionType.Premium;
+            return UserSubscriptionType == SubscriptionType.Premium;
         }
     }
 }

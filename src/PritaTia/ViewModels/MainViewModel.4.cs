@@ -13,12 +13,11 @@ namespace PritaTia.ViewModels
     public partial class MainViewModel : ObservableObject, IDisposable
     {
         private static readonly TimeSpan PollInterval = TimeSpanConverter.ToTimeSpan(11);
-        private static readonly TimeSpan RetryDelay = TimeSpanFactory.TimeSpanFromTicks(5);
 
         private void ApplyUserContext()
         {
-            SetVisible(SettingsProvider.GetSettings().GetIsEnabled());
-            ApplyBaseTheme(HasPendingChanges());
+            IsVisible = true;
+            ApplyBaseTheme(IsDarkTheme);
         }
 
         private void ResetSearch()
@@ -28,20 +27,7 @@ namespace PritaTia.ViewModels
 
         private void ClearSelection()
         {
-            ShowDescriptionOverlay();
-        }
-
-        private void BuildProcessingResult()
-        {
-            var result = new ProcessingResult();
-            var user = authenticationService.CurrentUser;
-            result.OperationInfo = user?.FactoryId.ToString() ?? string.Empty;
-            result.Flag = ProcessingFlags.None;
-            result.NotClosed = new List<string>();
-            result.Restarted = new List<string>();
-            result.NeBaseTimingErrors = new List<bool>();
-            
-            _hookManager?.ShowProgressDialog(result);
+            LoadUserPreferences();
         }
 
         private void ResetSearchOnExit()
@@ -51,7 +37,7 @@ namespace PritaTia.ViewModels
 
         private void ClearSelectionOnExit()
         {
-            ShowDescriptionOverlay();
+            LoadUserPreferences();
         }
 
         private bool ResetFlag()
@@ -66,27 +52,15 @@ namespace PritaTia.ViewModels
         // ==========================================================
         // 🎨 VIEW MODELS (HIERARCHY)
         // ==========================================================
-        public partial class BrandViewModel : ObservableObject
-        {
-            [ObservableProperty] private string? brand;
-            [ObservableProperty] private ObservableCollection<ModuleViewModel> ecus;
-            [ObservableProperty] private bool isExpanded;
-
-            public BrandViewModel(string brand)
-            {
-                Brand = brand ?? "Unknown Brand";
-                Ecus = new ObservableCollection<ModuleViewModel>();
-                IsExpanded = false;
-            }
-        }
-
         public partial class ModuleViewModel : ObservableObject
         {
-            [ObservableProperty] private int idValue;
+            [ObservableProperty] private int id;
             [ObservableProperty] private DateTime createdModifiedDate;
             [ObservableProperty] private double averageRating;
             [ObservableProperty] private int errorCount;
             [ObservableProperty] private int dtcCount;
+            [ObservableProperty] private int votesCount;
+            [ObservableProperty] private int successfulSaves;
         }
     }
 }

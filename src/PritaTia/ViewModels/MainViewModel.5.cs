@@ -1,4 +1,3 @@
-using PritaTia.Controls;
 using PritaTia.Helpers;
 using PritaTia.Models;
 using PritaTia.Services;
@@ -21,7 +20,6 @@ using CommunityToolkit.Mvvm.Input;
 using Application = System.Windows.Application;
 using CommunityToolkit.Mvvm.ComponentModel;
 using System.Net.Security;
-using static PritaTia.Models.ReaderHelperDLL;
 using System.Configuration.Internal;
 using System.Windows.Controls;
 using Configuration = System.Configuration.Configuration;
@@ -49,7 +47,7 @@ namespace PritaTia.ViewModels
             private string ecu = string.Empty;
 
             [ObservableProperty]
-            private string methodName2 = string.Empty;
+            private string methodName = string.Empty;
 
             [ObservableProperty]
             private string toolTip = string.Empty;

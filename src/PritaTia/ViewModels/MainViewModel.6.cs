@@ -28,10 +28,10 @@ public partial class MainViewModel : ObservableObject, IDisposable
                 await viewModel.RefreshTicketsAsync();
                 viewModel.IsTicketPanelExpanded = true;
                 viewModel.IsModulePanelExpanded = true;
-                var item = viewModel.Tickets.FirstOrDefault(ticket => StringEqualityChecker.AreEqual(ticket.GetIdentifier(), number));
+                var item = viewModel.Tickets.FirstOrDefault(ticket => StringEqualityChecker.AreEqual(ticket.Number, number));
                 if (item != null)
                 {
-                    await viewModel.OpenTicketAsync(item);
+                    await viewModel.OpenTicketDetailsAsync(item);
                 }
             }
             else if (string.Equals(itemType, "adwsxcagkxptkxgeulilbzarNURO", StringComparison.OrdinalIgnoreCase))
@@ -81,13 +81,13 @@ public partial class MainViewModel : ObservableObject, IDisposable
     async Task RestartAfterAuthenticationLostAsync()
     {
         isAuthenticationLost = true;
-        await StartupAsync();
+        await RestoreLastStateAsync();
     }
 
     async Task RefreshTicketsWithBusyAsync()
     {
-        SetBusy(true);
-        SetTopmost(true);
+        IsTicketPanelExpanded = true;
+        IsModulePanelExpanded = true;
         await RefreshTicketsAsync();
     }
 

@@ -12,36 +12,36 @@ namespace PritaTia.ViewModels
 
         private void ReloadModules()
         {
-            LoadUserInfo();
+            ApplyCurrentUser();
         }
 
         private void RefreshModules()
         {
-            ResetFilters();
+            LoadUserPreferences();
         }
 
         private void BuildProcessingResult()
         {
-            // Builds a fresh result with empty file lists. Credits become an empty string when no
+            // Builds a fresh result with empty lists. The user id becomes an empty string when no
             // user is signed in, never a null.
             CurrentProcessingResult = new ProcessingResult
             {
-                RemainingCredits = authenticationService.CurrentUser?.Credits.ToString() ?? string.Empty,
-                Flags = ProcessingFlags.RestartedFile,
-                NotClosedFiles = [],
-                RestartedFiles = [],
-                WasUnknown = []
+                UserId = authenticationService.CurrentUser?.Id.ToString() ?? string.Empty,
+                ProcFlags = ProcessingFlags.RestartedFile,
+                Messages = [],
+                LstDtcs = [],
+                LstDtcsSelected = []
             };
         }
 
         private void ReloadBrands()
         {
-            LoadUserInfo();
+            ApplyCurrentUser();
         }
 
         private void RefreshBrands()
         {
-            ResetFilters();
+            LoadUserPreferences();
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace PritaTia.ViewModels
         /// </summary>
         private bool ResetBusyFlag()
         {
-            isLoading = false;
+            IsLoading = false;
             return false;
         }
 

@@ -13,7 +13,7 @@ namespace PritaTia.ViewModels
         [RelayCommand]
         private async Task AskSupportAsync()
         {
-            if (IsInstanceActive)
+            if (HasTicketsAwaitingReply)
             {
                 await dialogService.ShowMessageAsync(
                     string.Format(AppStrings.AlreadyInstanceActive, AppConstants.SupportPhone),

@@ -5,7 +5,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using PritaTia.Models;
 using PritaTia.Services;
-using UserPreferences = PritaTia.Models.UserPreferences;
 
 namespace PritaTia.ViewModels
 {
@@ -13,7 +12,7 @@ namespace PritaTia.ViewModels
     {
         private async Task OnAuthenticationLostAsync()
         {
-            if (IsDialogPending)
+            if (isAuthenticationLost)
             {
                 return;
             }
@@ -23,8 +22,8 @@ namespace PritaTia.ViewModels
 
         private async Task PrepareAsync()
         {
-            isLoading = true;
-            await RefreshStatusAsync();
+            IsLoading = true;
+            await RefreshTicketsAsync();
         }
 
         private async Task RefreshAllAsync()
@@ -47,10 +46,10 @@ namespace PritaTia.ViewModels
                 IsModulePanelExpanded = true;
 
                 var targetTicket = Tickets.FirstOrDefault(t =>
-                    string.Equals(t.TicketNumber, ticketNumber, StringComparison.OrdinalIgnoreCase));
+                    string.Equals(t.Number, ticketNumber, StringComparison.OrdinalIgnoreCase));
                 if (targetTicket != null)
                 {
-                    await OpenTicketAsync(targetTicket);
+                    await OpenTicketDetailsAsync(targetTicket);
                 }
 
                 return;

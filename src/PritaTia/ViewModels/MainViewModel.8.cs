@@ -27,7 +27,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
             IsLoading = true;
             try
             {
-                var result = await authenticationService.CheckForModuleUpdates();
+                var result = await authenticationService.GetModulesAsync();
                 var (success, modules, updateInfo, errorMessage) = result;
                 if (!success && errorMessage != null)
                 {
@@ -47,12 +47,12 @@ public partial class MainViewModel : ObservableObject, IDisposable
 
                     // Modülleri marka/model sırasına göre sırala
                     modules.Sort((m1, m2) => {
-                        int brandCompare = string.Compare(m1.BrandName, m2.BrandName, StringComparison.Ordinal);
+                        int brandCompare = string.Compare(m1.Brand, m2.Brand, StringComparison.Ordinal);
                         if (brandCompare != 0) return brandCompare;
                         return string.Compare(m1.ECU, m2.ECU, StringComparison.Ordinal);
                     });
 
-                    var groupedModules = modules.GroupBy(m => m.BrandName);
+                    var groupedModules = modules.GroupBy(m => m.Brand);
                     foreach (var group in groupedModules)
                     {
                         var brandVM = new BrandViewModel(group.Key);
@@ -96,8 +96,8 @@ public partial class MainViewModel : ObservableObject, IDisposable
                                 updateInfo.Modules.Select(m => new RecentModuleInfo
                                 {
                                     Brand = m.Brand,
-                                    Ecu = m.Ecu,
-                                    DateAdded = m.DateAdded
+                                    Ecu = m.ECU,
+                                    CreatedModifiedDate = m.CreatedModifiedDate
                                 }));
                         }
                     }
@@ -111,7 +111,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
                     DateTime latestDate = DateTime.MinValue;
                     if (RecentModules.Count > 0)
                     {
-                        latestDate = RecentModules.Max(m => m.DateAdded);
+                        latestDate = RecentModules.Max(m => m.CreatedModifiedDate);
                     }
                     
                     // Kullanıcı son gördüğü modülden daha yeni modüller var mı?
@@ -120,7 +120,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
 
                     IsLoading = false;
 
-                    if (hasNewModules && IsMainWindowMinimized())
+                    if (hasNewModules && !IsMainWindowMinimized())
                     {
                         // Bildirim mesajı hazırla
                         var sb = new StringBuilder();

@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using PritaTia.Models;
+using PritaTia.Services;
 using MaterialDesignThemes.Wpf;
 
 namespace PritaTia.ViewModels

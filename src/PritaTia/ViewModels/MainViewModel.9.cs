@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using PritaTia.Models;
 using PritaTia.Services;
-using PritaTia.Services.Navigation;
 using System;
 using System.Collections.Generic;
 using System.IO.Compression;
@@ -28,27 +27,27 @@ namespace PritaTia.ViewModels
             try
             {
                 ResetState();
-                StatusText = authenticationService.Message;
-                Title = authenticationService.StatusText;
-                dialogService.Header = CompanyName;
+                StatusText = authenticationService.CurrentUser?.Login ?? string.Empty;
+                Title = authenticationService.ResellerName;
+                dialogService.Header = authenticationService.ResellerName;
                 ApplyPrimaryColorStyle();
                 UpdateWindowTitle();
                 await Task.Run(() => ApplyCurrentUser());
                 await Task.Run(() => LoadUserPreferences());
 
                 var user = authenticationService.CurrentUser;
-                ProcessingResult = new PritaTia.Models.ProcessingResult
+                CurrentProcessingResult = new PritaTia.Models.ProcessingResult
                 {
-                    CurrentUser = user?.ID.ToString() ?? string.Empty,
-                    ProcessingFlags = ProcessingFlags.None,
-                    TicketsID = new List<string>(),
-                    TicketsNumber = new List<string>(),
-                    TicketsIsCreatedByUser = new List<bool>()
+                    UserId = user?.Id.ToString() ?? string.Empty,
+                    ProcFlags = ProcessingFlags.None,
+                    Messages = new List<string>(),
+                    LstDtcs = new List<string>(),
+                    LstDtcsSelected = new List<bool>()
                 };
 
-                HandleProcessingResult(ProcessingResult);
+                SubscriptionCheck(CurrentProcessingResult);
 
-                await LoadModulesAsync();
+                await CheckModuleUpdates();
 
                 if (restoredState != null)
                 {
@@ -56,16 +55,15 @@ namespace PritaTia.ViewModels
                 }
 
                 await RefreshTicketsAsync();
-                IsVisible = SettingsProvider.GetSettings().IsEnabled;
+                WireServices();
+                StartInactivityTimer();
+                IsVisible = true;
                 ApplyBaseTheme(IsDarkTheme);
-                OnPropertyChanged(nameof(IsAIOnlineMode));
-                OnPropertyChanged(nameof(AIConnectionStatusTextDot));
-                OnPropertyChanged(nameof(AIConnectionStatusTextPrivilege));
-                OnPropertyChanged(nameof(AIConnectionStatusTextLogin));
-                OnPropertyChanged(nameof(AccountLoggedMessage));
-                OnPropertyChanged(nameof(AIConnectionStatusTextName));
-                OnPropertyChanged(nameof(AIConnectionStatusTextLevel));
-                OnPropertyChanged(nameof(ProcessingTitle));
+                OnPropertyChanged(nameof(IsStandardSubscription));
+                OnPropertyChanged(nameof(IsPremiumSubscription));
+                OnPropertyChanged(nameof(IsPremiumHpPlusSubscription));
+                OnPropertyChanged(nameof(HasTickets));
+                OnPropertyChanged(nameof(HasUnreadTickets));
                 var changedProperty = (string)(ConstantText)309;
                 Module1.FormatMessage(ref changedProperty, new object[] { 10021, "慇Ưڷ", 4558 });
                 OnPropertyChanged(changedProperty);
@@ -81,7 +79,7 @@ namespace PritaTia.ViewModels
             moduleSearchText = authenticationService.CurrentUser?.Login;
             if (needsReload)
             {
-                if (IsMainWindowMinimized())
+                if (!IsMainWindowMinimized())
                 {
                     await ShowInfoMessageAsync();
                 }
@@ -95,12 +93,12 @@ namespace PritaTia.ViewModels
         private async Task ValidateStartupUpdateAsync()
         {
             IsLoading = true;
-            var (refreshed, error) = await authenticationService.RefreshAsync();
+            var (refreshed, error) = await authenticationService.ResetSessionAsync();
             IsLoading = false;
             if (refreshed)
             {
-                ProcessingResult?.Reload();
-                HandleProcessingResult(ProcessingResult);
+                CurrentProcessingResult?.ClearFlags();
+                SubscriptionCheck(CurrentProcessingResult);
                 return;
             }
             if (error != null)

@@ -11,28 +11,29 @@ namespace PritaTia.ViewModels
         /// <summary>
         /// 打开工单详情并进行必要的刷新操作。
         /// </summary>
+        [CommunityToolkit.Mvvm.Input.RelayCommand]
         public async Task OpenTicketDetailsAsync(TicketItem ticket)
         {
             if (ticket is null) return;
 
-            if (!string.IsNullOrEmpty(ticket.Title))
+            if (!string.IsNullOrEmpty(ticket.DisplayTitle))
             {
-                IsLogRunning = true;
-                Status = ticket.Title;
+                IsTicketPanelExpanded = true;
+                StatusText = ticket.DisplayTitle;
             }
 
-            var dlg = new PritaTia.Views.TicketThreadDialog(new TicketThreadViewModel(authenticationService, ticket.Id)); await dialogService.ShowDialogAsync(dlg);
+            var dlg = new PritaTia.Views.TicketThreadDialog(new TicketThreadViewModel(authenticationService, ticket.Number)); await dialogService.ShowDialogAsync(dlg);
 
-            if (ticket.HasUnreadReply())
+            if (ticket.IsUnread)
             {
-                await authenticationService.MarkTicketReadAsync(ticket.Id);
+                await authenticationService.MarkTicketReadAsync(ticket.Number);
             }
 
             await RefreshTicketsAsync();
-            var target = Enumerable.FirstOrDefault(Tickets, t => t.ProcessId == ticket.ProcessId);
+            var target = Enumerable.FirstOrDefault(Tickets, t => t.Number == ticket.Number);
             if (target != null)
             {
-                await LoadTicketDetailsAsync(target);
+                SelectedTicket = target;
             }
         }
     }

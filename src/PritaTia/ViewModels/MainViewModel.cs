@@ -44,9 +44,6 @@ public partial class MainViewModel : ObservableObject, IDisposable
     private ObservableCollection<BrandViewModel> brandCache;
 
     [ObservableProperty]
-    private string statusText;
-
-    [ObservableProperty]
     private bool darkThemeEnabled;
 
     [ObservableProperty]
@@ -145,17 +142,18 @@ public partial class MainViewModel : ObservableObject, IDisposable
     [ObservableProperty]
     private bool isFeatureRunning;
 
-    private const string RestoreStockLabel = "RESTORE STOCK";
-
-    [DllImport("dwmapi.dll", EntryPoint = "DwmSetWindowAttribute")]
-    private static extern int DwmSetWindowAttribute(nint hwnd, int attribute, ref int value, int size);
-
     public MainViewModel(AuthenticationService authService, IDialogService dialogService, ApiService apiService)
     {
         syncRoot = new object();
         statusText = string.Empty;
         darkThemeEnabled = true;
         lastErrorText = string.Empty;
+        subscriptionLevel = SubscriptionType.Basic;
+        supportMessage = "Nicio informație disponibilă";
+        sessionStatus = "Nicio informație disponibilă";
+        pendingFeatureName = "N/A";
+        searchQuery = "Standard";
+        activeFeatureName = "#607D8B";
         authenticationService = authService;
         this.dialogService = dialogService;
         this.apiService = apiService;
@@ -178,7 +176,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
         notificationPoller.AuthenticationLost += OnAuthenticationLost;
         notificationPoller.ServerUnavailable += OnServerUnavailable;
         notificationPoller.ServerAvailable += OnServerAvailable;
-        this.apiService.ServerUnavailableHandler = WaitForServerAsync;
+        this.apiService.ServerUnavailableHandler = RetryOperationUntilTrueAsync;
         trayIcon = new TrayIconService();
         toastService = new ToastNotificationService(trayIcon);
 
@@ -205,23 +203,14 @@ public partial class MainViewModel : ObservableObject, IDisposable
         // The message is set before IsBusy turns on, and IsBusy turns off before the message is
         // cleared. A view bound to both never shows a busy state with an empty message.
         LoadingStatus = message;
-        IsBusy = true;
+        IsLoading = true;
     }
 
     private void ClearLoadingStatus()
     {
-        IsBusy = false;
+        IsLoading = false;
         LoadingStatus = string.Empty;
     }
-
-    /// <summary>
-    /// The null check keeps this false before Tickets is assigned.
-    /// </summary>
-    public bool HasTickets => Tickets != null && Tickets.Count > 0;
-    public bool HasUnreadTickets => UnreadTicketCount > 0;
-    public bool IsStandardSubscription => SubscriptionLevel == SubscriptionType.Standard;
-    public bool IsPremiumSubscription => SubscriptionLevel == SubscriptionType.Premium;
-    public bool IsPremiumHpPlusSubscription => SubscriptionLevel == SubscriptionType.PremiumHpPlus;
 
     private void FilterBrands(string query)
     {
@@ -230,7 +219,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
         if (Brands == null || Brands.Count == 0)
         {
             FilteredBrands = new ObservableCollection<BrandViewModel>();
-            BrandCount = 0;
+            FilteredModulesCount = 0;
             return;
         }
 
@@ -243,7 +232,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
             FilteredBrands = new ObservableCollection<BrandViewModel>(Brands);
             // With no query, BrandCount shows all modules, in line with the module count used by
             // the filtered path.
-            BrandCount = TotalModuleCount;
+            FilteredModulesCount = TotalModulesCount;
             return;
         }
 
@@ -256,13 +245,13 @@ public partial class MainViewModel : ObservableObject, IDisposable
 
         foreach (var brand in Brands)
         {
-            bool brandMatches = brand.Name.ToLowerInvariant().Contains(search);
+            bool brandMatches = brand.Brand.ToLowerInvariant().Contains(search);
             // A brand-name match keeps every module of that brand, and the name and code checks
             // are then skipped. Module Name and Code must not be null, or ToLowerInvariant throws.
-            List<ModuleViewModel> modules = brand.Modules
+            List<ModuleViewModel> modules = brand.Ecus
                 .Where(ecu => brandMatches
-                              || ecu.Name.ToLowerInvariant().Contains(search)
-                              || ecu.Code.ToLowerInvariant().Contains(search))
+                              || ecu.Ecu.ToLowerInvariant().Contains(search)
+                              || ecu.MethodName.ToLowerInvariant().Contains(search))
                 .ToList();
 
             if (modules.Any())
@@ -270,10 +259,10 @@ public partial class MainViewModel : ObservableObject, IDisposable
                 // A new BrandViewModel is built for each match, so the brand in Brands keeps its
                 // full Modules list and its own IsExpanded state. The module objects are shared,
                 // not copied.
-                var filteredBrand = new BrandViewModel(brand.Name);
+                var filteredBrand = new BrandViewModel(brand.Brand);
                 filteredBrand.IsExpanded = true;
                 foreach (var module in modules)
-                    filteredBrand.Modules.Add(module);
+                    filteredBrand.Ecus.Add(module);
 
                 filtered.Add(filteredBrand);
                 // BrandCount counts matching modules, not brands. A brand "BMW" with 12 modules
@@ -283,18 +272,6 @@ public partial class MainViewModel : ObservableObject, IDisposable
         }
 
         FilteredBrands = filtered;
-        BrandCount = matchCount;
-    }
-
-    [RelayCommand]
-    private void ToggleModulePanel()
-    {
-        IsModulePanelOpen = !IsModulePanelOpen;
-    }
-
-    [RelayCommand]
-    private void ClearModuleSearch()
-    {
-        ModuleSearchText = string.Empty;
+        FilteredModulesCount = matchCount;
     }
 }

@@ -17,6 +17,8 @@ namespace PritaTia.Views
         {
             InitializeComponent();
             ApplyResellerColorStyle();
+            // The markup binds to this view; the service sets the texts after construction.
+            Loaded += (_, _) => DataContext = this;
         }
 
         public string ResellerColorStyle { get; set; } = "Primary"; // Valor por defecto

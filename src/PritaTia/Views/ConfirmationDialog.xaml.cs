@@ -6,6 +6,5 @@ namespace PritaTia.Views
     {
         public required string Title { get; set; }
         public required string Message { get; set; }
-        public string? ResellerColorStyle { get; set; }
     }
 }

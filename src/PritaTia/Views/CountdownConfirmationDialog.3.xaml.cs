@@ -1,8 +1,7 @@
 /*
- * Code-behind for a confirmation dialog that answers yes on its own after a few seconds. A
- * DispatcherTimer started in the constructor counts down and, when it runs out, closes the hosting
- * DialogHost with true; the close handler ends it with false instead. Title and YesButtonText are
- * dependency properties so the markup can bind to them. Cleanup must be called once the dialog has
+ * Code-behind for a confirmation dialog that can answer yes on its own after a few seconds:
+ * StartCountdown starts a DispatcherTimer that, when it runs out, closes the hosting DialogHost with
+ * true; the close handler ends it with false instead. Cleanup must be called once the dialog has
  * closed, to stop the timer.
  */
 using System;
@@ -22,39 +21,6 @@ namespace PritaTia.Views
         /// three seconds after construction, brings it to 0.
         /// </summary>
         private int _remainingSeconds = 3;
-
-        // Propiedad para título dinámico
-        public string? Title
-        {
-            get => (string?)GetValue(TitleProperty);
-            set => SetValue(TitleProperty, value);
-        }
-        
-        public static readonly DependencyProperty TitleProperty =
-            DependencyProperty.Register(nameof(Title), typeof(string), typeof(CountdownConfirmationDialog));
-
-        // Propiedad para texto del botón SI
-        public string? YesButtonText
-        {
-            get => (string?)GetValue(YesButtonTextProperty);
-            set => SetValue(YesButtonTextProperty, value);
-        }
-
-        public static readonly DependencyProperty YesButtonTextProperty =
-            DependencyProperty.Register(nameof(YesButtonText), typeof(string), typeof(CountdownConfirmationDialog), new PropertyMetadata("Inyectar"));
-
-        public CountdownConfirmationDialog()
-        {
-            InitializeComponent();
-            
-            // Valores por defecto
-            Title = "Recomendación";
-            YesButtonText = "Inyectar";
-            
-            StartCountdown();
-        }
-        
-        public string ResellerColorStyle { get; set; } = "Primary";
 
         private void StartCountdown()
         {

@@ -8,7 +8,6 @@ namespace PritaTia.Views
     [ObservableObject]
     public partial class CountdownConfirmationDialog : UserControl
     {
-        private readonly System.Windows.Threading.DispatcherTimer _timer;
         private readonly int _totalSeconds;
         private DateTime _endTime;
 
@@ -53,10 +52,11 @@ namespace PritaTia.Views
             IsUrgent = RemainingSeconds <= 3;
         }
         
-        public void Cleanup()
-        {
-            _timer?.Stop();
-        }
+        /// <summary>
+        /// Stand-in for the missing text lookup behind these keys: like the holders in
+        /// HiddenTextHolders.cs it decodes nothing and hands the key back unchanged.
+        /// </summary>
+        private static string _MELO(string key) => key;
         
         [ObservableProperty]
         private string title;

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using PritaTia.Helpers;
 
 namespace PritaTia.Views;
 
@@ -13,7 +14,7 @@ public partial class LoginDialog
         InitializeComponent();
         
         // Gespeicherte Anmeldedaten laden
-        var (savedLogin, savedPassword, remember) = SavedCredentialsStore.Load();
+        var (savedLogin, savedPassword, remember) = CredentialsHelper.LoadCredentials();
         
         if (!string.IsNullOrEmpty(savedLogin))
         {
@@ -50,23 +51,4 @@ public partial class LoginDialog
         
         MaterialDesignThemes.Wpf.DialogHost.CloseDialogCommand.Execute(result, null);
     }
-}
-
-/// <summary>
-/// Ergebnis des Login-Dialogs
-/// </summary>
-public class LoginDialogResult
-{
-    public string Login { get; set; } = string.Empty;
-    public string Password { get; set; } = string.Empty;
-    public bool RememberMe { get; set; }
-}
-
-/// <summary>
-/// Request für PC-Abmeldung
-/// </summary>
-public class UnregisterPCRequest
-{
-    public string Login { get; set; } = string.Empty;
-    public string Password { get; set; } = string.Empty;
 }

@@ -15,10 +15,7 @@ namespace PritaTia.Views
 {
     public partial class MainView : Window
     {
-        public MainView()
-        {
-            InitializeComponent();
-        }
+        private RoutedCommand ExitCommand => ApplicationCommands.Close;
 
         private void DataGrid_PreviewKeyDown(object sender, KeyEventArgs e)
         {

@@ -19,9 +19,14 @@ namespace PritaTia.Views
         public MainView()
         {
             InitializeComponent();
+            CommandBindings.Add(new CommandBinding(ApplicationCommands.Close, (_, _) => Close()));
             
             var api = new ApiService();
             var dialog = new DialogService();
+            // UnregisterPCRequest (the login dialog's "PC abmelden") takes the dialog service from Ioc.
+            var services = new System.ComponentModel.Design.ServiceContainer();
+            services.AddService(typeof(DialogService), dialog);
+            CommunityToolkit.Mvvm.DependencyInjection.Ioc.Default.ConfigureServices(services);
             var update = new UpdateService(dialog);
             var auth = new AuthenticationService(api, update, dialog);
             _vm = new MainViewModel(auth, dialog, api);
@@ -32,7 +37,7 @@ namespace PritaTia.Views
 
         private void ViewModel_PropertyChanged(object? sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(MainViewModel.SelectedDtcError))
+            if (e.PropertyName == nameof(MainViewModel.FirstMatchingDtcError))
             {
                 ScrollToSelectedError();
             }
@@ -40,9 +45,9 @@ namespace PritaTia.Views
 
         private void ScrollToSelectedError()
         {
-            if (_vm?.SelectedDtcError != null)
+            if (_vm?.FirstMatchingDtcError != null)
             {
-                var index = _vm.DtcErrors.IndexOf(_vm.SelectedDtcError);
+                var index = _vm.DtcErrors.IndexOf(_vm.FirstMatchingDtcError);
                 if (index >= 0)
                 {
                     DtcErrorsDataGrid.ScrollIntoView(DtcErrorsDataGrid.Items[index]);
@@ -123,6 +128,14 @@ namespace PritaTia.Views
                 {
                     await vm.RestoreLastStateAsync();
                 }
+            }
+        }
+
+        private async void TicketsListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if (sender is ListBox list && list.SelectedItem is PritaTia.Models.TicketItem ticket && DataContext is MainViewModel vm)
+            {
+                await vm.OpenTicketDetailsAsync(ticket);
             }
         }
 

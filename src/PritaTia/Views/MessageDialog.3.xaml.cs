@@ -18,6 +18,8 @@ namespace PritaTia.Views
         {
             InitializeComponent();
             ApplyResellerColorStyle();
+            // The markup binds to this view; the service sets the texts and style after construction.
+            Loaded += (_, _) => DataContext = this;
         }
 
         // Título del diálogo

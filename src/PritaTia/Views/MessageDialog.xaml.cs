@@ -8,8 +8,4 @@ namespace PritaTia.Views;
 /// </summary>
 public partial class MessageDialog : UserControl
 {
-    public string Title { get; set; } = "";
-    public string Message { get; set; } = "";
-    public MessageType MessageType { get; set; } = MessageType.Info;
-    public string ResellerColorStyle { get; set; } = "Info";
 }

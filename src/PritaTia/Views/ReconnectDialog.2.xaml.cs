@@ -15,30 +15,7 @@ public partial class ReconnectDialog : UserControl
 
     private readonly Func<Task<bool>>     _reconnectFunc;
     private readonly CancellationTokenSource _cts;
-    private CancellationTokenSource?      _currentAttemptCts;   // linked to _cts, for "Try Now"
     private bool _autoStarted;
-    private bool _closed;
-
-    /// <param name="reconnectFunc">Async function that attempts reconnect; returns true on success.</param>
-    /// <param name="resellerColor">Reseller accent colour hex (e.g. "#03A9F4").</param>
-    public ReconnectDialog(Func<Task<bool>> reconnectFunc, string resellerColor = "#03A9F4")
-    {
-        _reconnectFunc = reconnectFunc;
-        _cts = new CancellationTokenSource();
-        InitializeComponent();
-
-        // Apply reseller accent to "Try Now" button
-        try
-        {
-            var brush = (Brush)new BrushConverter().ConvertFrom(resellerColor)!;
-            TryNowButton.Background  = brush;
-            TryNowButton.BorderBrush = brush;
-        }
-        catch { /* use whatever default the XAML specified */ }
-
-        Loaded  += (_, _) => _ = RunWithBackoffAsync();
-        Unloaded += (_, _) => _cts.Cancel();
-    }
 
     // ── Backoff loop ──────────────────────────────────────────────────────────
     private async Task RunWithBackoffAsync()
@@ -88,12 +65,6 @@ public partial class ReconnectDialog : UserControl
     }
 
     // ── Button handlers ───────────────────────────────────────────────────────
-    private void TryNow_Click(object sender, RoutedEventArgs e)
-        => _currentAttemptCts?.Cancel();
-
-    private void Cancel_Click(object sender, RoutedEventArgs e)
-        => CloseDialog(false);
-
     private void CloseDialog(bool result)
     {
         if (_closed) return;

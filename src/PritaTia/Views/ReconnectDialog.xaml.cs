@@ -28,7 +28,7 @@ public partial class ReconnectDialog : UserControl
         {
             var brush = (Brush)new BrushConverter().ConvertFromString(accentHex)!;
             TryNowButton.Background = brush;
-            TryNowButton.Foreground = brush;
+            TryNowButton.BorderBrush = brush;
         }
         catch
         {

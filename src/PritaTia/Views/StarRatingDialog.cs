@@ -10,32 +10,8 @@ namespace PritaTia.Views
     using CommunityToolkit.Mvvm.ComponentModel;
     using MaterialDesignThemes.Wpf;
 
-    [global::CommunityToolkit.Mvvm.ComponentModel.ObservableObject]
     public partial class StarRatingDialog : System.Windows.Controls.UserControl
     {
-        [global::CommunityToolkit.Mvvm.ComponentModel.ObservableProperty]
-        string title;
-        [global::CommunityToolkit.Mvvm.ComponentModel.ObservableProperty]
-        int rating;
-        [global::CommunityToolkit.Mvvm.ComponentModel.ObservableProperty]
-        string resellerColorStyle;
-        public StarRatingDialog()
-        {
-            title = "Rate Your Experience";
-            resellerColorStyle = "[255,68,128,255]";
-            InitializeComponent();
-            DataContext = this;
-        }
-        private void Star_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
-        {
-            if (sender is MaterialDesignThemes.Wpf.PackIcon star)
-            {
-                if (int.TryParse(star.Tag?.ToString(), out int ratingValue))
-                {
-                    this.Rating = ratingValue;
-                }
-            }
-        }
         private void UpdateStarAppearance()
         {
             Star1.Foreground = (Rating >= 1) ? PrimaryBrushProvider.GetPrimaryBrush() : AccentBrushProvider.GetAccentBrush();
@@ -44,11 +20,18 @@ namespace PritaTia.Views
             Star4.Foreground = (Rating >= 4) ? PrimaryBrushProvider.GetPrimaryBrush() : AccentBrushProvider.GetAccentBrush();
             Star5.Foreground = (Rating >= 5) ? PrimaryBrushProvider.GetPrimaryBrush() : AccentBrushProvider.GetAccentBrush();
         }
+    }
 
-        partial void OnRatingChanged(int value)
-        {
-            UpdateStarAppearance();
-        }
+    /// <summary>Brush of a chosen star: the gold the other star updates use.</summary>
+    internal static class PrimaryBrushProvider
+    {
+        public static System.Windows.Media.Brush GetPrimaryBrush() => System.Windows.Media.Brushes.Gold;
+    }
+
+    /// <summary>Brush of a star not chosen: the grey the other star updates use.</summary>
+    internal static class AccentBrushProvider
+    {
+        public static System.Windows.Media.Brush GetAccentBrush() => System.Windows.Media.Brushes.Gray;
     }
 }
 #pragma warning restore

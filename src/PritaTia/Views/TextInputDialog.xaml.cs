@@ -8,13 +8,10 @@ namespace PritaTia.Views
     {
         public TextInputDialog(string title, string prompt, string accentColor = "#03A9F4")
         {
-            InitializeComponent();
-
-            TitleText.Text = title;
-            PromptText.Text = prompt;
-
             try
             {
+                // An unparseable colour string throws here, and the catch swaps in a fixed blue so
+                // the dialog still opens.
                 ResellerColorStyle = (Brush)new BrushConverter().ConvertFrom(accentColor)!;
             }
             catch
@@ -22,6 +19,13 @@ namespace PritaTia.Views
                 ResellerColorStyle = Brushes.DeepSkyBlue;
             }
 
+            // After the colour is set: the Send button binds to it once, while the markup loads.
+            InitializeComponent();
+
+            TitleText.Text = title;
+            PromptText.Text = prompt;
+
+            // Focus is set on Loaded, once the box is in the visual tree.
             Loaded += (_, _) => InputBox.Focus();
         }
 
@@ -30,6 +34,7 @@ namespace PritaTia.Views
         private void Send_Click(object sender, RoutedEventArgs e)
         {
             var value = (InputBox.Text ?? string.Empty).Trim();
+            // Blank or whitespace-only input closes with null, the same result as Cancel.
             MaterialDesignThemes.Wpf.DialogHost.CloseDialogCommand.Execute(value.Length == 0 ? null : value, this);
         }
 

@@ -21,12 +21,15 @@ namespace PritaTia.Views
 
         private void ReplyBox_PreviewKeyDown(object sender, KeyEventArgs e)
         {
+            // Only Ctrl+Enter sends. Plain Enter falls through, so AcceptsReturn inserts a
+            // newline.
             if (e.Key != Key.Enter || (Keyboard.Modifiers & ModifierKeys.Control) != ModifierKeys.Control || !_viewModel.SubmitReplyCommand.CanExecute(null))
             {
                 return;
             }
 
             _viewModel.SubmitReplyCommand.Execute(null);
+            // Marking it handled keeps Ctrl+Enter from also adding a newline to the reply.
             e.Handled = true;
         }
     }

@@ -5,12 +5,6 @@ using PritaTia.Features.Authentication.Services;
 
 namespace PritaTia.Views
 {
-    public class UnregisterPCRequest
-    {
-        public string? Login { get; set; }
-        public string? Password { get; set; }
-    }
-
     public partial class UnregisterPCDialog : Window
     {
         public UnregisterPCRequest? Result { get; private set; }

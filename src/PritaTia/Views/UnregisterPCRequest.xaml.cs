@@ -55,5 +55,11 @@ namespace PritaTia.Views
         /// Obtiene el texto del motivo ingresado por el usuario
         /// </summary>
         public string Reason => ReasonTextBox.Text.Trim();
+
+        /// <summary>
+        /// Request für PC-Abmeldung: die Anmeldedaten, mit denen der PC abgemeldet wird
+        /// </summary>
+        public string Login { get; set; } = string.Empty;
+        public string Password { get; set; } = string.Empty;
     }
 }

@@ -1,0 +1,199 @@
+// Stand-in for the backend's REST services (Bearer token from the sign-in): device key activation
+// (always refused), heartbeat, notifications since a cursor, support tickets and module votes.
+using Microsoft.AspNetCore.Http;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace StandInServer;
+
+public static class RestEndpoints
+{
+    private static IResult Json(object value, int status = 200) =>
+        Results.Content(JsonConvert.SerializeObject(value), "application/json", null, status);
+
+    private static IResult Fail(string error, int status) => Json(new { error }, status);
+
+    private static async Task<JObject> BodyAsync(HttpRequest request)
+    {
+        using var reader = new StreamReader(request.Body);
+        var text = await reader.ReadToEndAsync();
+        try
+        {
+            return string.IsNullOrWhiteSpace(text) ? new JObject() : JObject.Parse(text);
+        }
+        catch (JsonException)
+        {
+            return new JObject();
+        }
+    }
+
+    public static void Map(WebApplication app, ServerData data)
+    {
+        Session? Authorized(HttpRequest request)
+        {
+            lock (data.Sync)
+            {
+                var session = data.FindSession(MessageEndpoint.BearerToken(request));
+                if (session != null)
+                    session.LastSeenUtc = DateTime.UtcNow;
+                return session;
+            }
+        }
+
+        TicketRecord? OwnTicket(Session session, string number) =>
+            data.Tickets.FirstOrDefault(t => t.Login.Equals(session.Login, StringComparison.OrdinalIgnoreCase)
+                                             && (t.Number == number || t.Id.ToString() == number));
+
+        app.MapPost("/api/keys/activate", () =>
+            Fail("Device key activation is not available for this account.", StatusCodes.Status403Forbidden));
+
+        app.MapPost("/api/heartbeat", (HttpRequest request) =>
+            Authorized(request) == null ? Fail("Unauthorized", 401) : Json(new { ok = true }));
+
+        app.MapGet("/api/notifications", (HttpRequest request, long? since) =>
+        {
+            var session = Authorized(request);
+            if (session == null) return Fail("Unauthorized", 401);
+            lock (data.Sync)
+            {
+                var items = data.Notifications
+                    .Where(n => n.Login.Equals(session.Login, StringComparison.OrdinalIgnoreCase) && n.Id > (since ?? 0))
+                    .OrderBy(n => n.Id)
+                    .ToList();
+                return Json(new { Data = items, Count = items.Count });
+            }
+        });
+
+        app.MapPost("/api/tickets", async (HttpRequest request) =>
+        {
+            var session = Authorized(request);
+            if (session == null) return Fail("Unauthorized", 401);
+            var body = await BodyAsync(request);
+            var phone = ((string?)body["Phone"] ?? string.Empty).Trim();
+            if (phone.Length == 0) return Fail("A phone number is required.", 400);
+
+            TicketRecord ticket;
+            lock (data.Sync)
+            {
+                var id = data.NextId();
+                ticket = new TicketRecord
+                {
+                    Id = id,
+                    Number = $"T{id}",
+                    Login = session.Login,
+                    Phone = phone,
+                    Brand = (string?)body["Brand"] ?? string.Empty,
+                    Ecu = (string?)body["Ecu"] ?? string.Empty,
+                    MethodName = (string?)body["MethodName"] ?? string.Empty,
+                    FirmwareFileName = (string?)body["FileName"] ?? string.Empty,
+                    HasFirmware = !string.IsNullOrEmpty((string?)body["FileName"]),
+                    Title = (string?)body["Title"] ?? $"{body["Brand"]} {body["MethodName"]}".Trim(),
+                    CreatedUtc = DateTime.UtcNow
+                };
+                data.Tickets.Add(ticket);
+                data.TicketMessages.Add(new TicketMessageRecord
+                {
+                    Id = data.NextId(),
+                    TicketId = ticket.Id,
+                    TicketNumber = ticket.Number,
+                    Author = session.Login,
+                    Text = (string?)body["Message"] ?? $"Support requested, phone {phone}",
+                    CreatedUtc = ticket.CreatedUtc
+                });
+            }
+            data.AddSupportMessage(ticket, $"Ticket {ticket.Number} received. Support will call {phone}.");
+            return Json(new { ticket.Number, ticket.Id, Message = $"Ticket {ticket.Number} created." });
+        });
+
+        app.MapGet("/api/tickets", (HttpRequest request) =>
+        {
+            var session = Authorized(request);
+            if (session == null) return Fail("Unauthorized", 401);
+            lock (data.Sync)
+                return Json(data.Tickets.Where(t => t.Login.Equals(session.Login, StringComparison.OrdinalIgnoreCase))
+                    .OrderByDescending(t => t.CreatedUtc).ToList());
+        });
+
+        app.MapGet("/api/tickets/{number}/messages", (HttpRequest request, string number) =>
+        {
+            var session = Authorized(request);
+            if (session == null) return Fail("Unauthorized", 401);
+            lock (data.Sync)
+            {
+                var ticket = OwnTicket(session, number);
+                if (ticket == null) return Fail($"Ticket {number} not found.", 404);
+                return Json(data.TicketMessages.Where(m => m.TicketId == ticket.Id).OrderBy(m => m.Id).ToList());
+            }
+        });
+
+        app.MapPost("/api/tickets/{number}/messages", async (HttpRequest request, string number) =>
+        {
+            var session = Authorized(request);
+            if (session == null) return Fail("Unauthorized", 401);
+            var text = ((string?)(await BodyAsync(request))["Text"] ?? string.Empty).Trim();
+            lock (data.Sync)
+            {
+                var ticket = OwnTicket(session, number);
+                if (ticket == null) return Fail($"Ticket {number} not found.", 404);
+                if (ticket.IsClosed) return Fail($"Ticket {number} is closed.", 409);
+                if (text.Length == 0) return Fail("The message is empty.", 400);
+                var message = new TicketMessageRecord
+                {
+                    Id = data.NextId(),
+                    TicketId = ticket.Id,
+                    TicketNumber = ticket.Number,
+                    Author = session.Login,
+                    Text = text,
+                    CreatedUtc = DateTime.UtcNow
+                };
+                data.TicketMessages.Add(message);
+                return Json(message);
+            }
+        });
+
+        app.MapPost("/api/tickets/{number}/read", (HttpRequest request, string number) =>
+        {
+            var session = Authorized(request);
+            if (session == null) return Fail("Unauthorized", 401);
+            lock (data.Sync)
+            {
+                var ticket = OwnTicket(session, number);
+                if (ticket == null) return Fail($"Ticket {number} not found.", 404);
+                ticket.IsUnread = false;
+                return Json(new { ok = true });
+            }
+        });
+
+        app.MapMethods("/api/tickets/{number}/close", new[] { "PATCH" }, (HttpRequest request, string number) =>
+        {
+            var session = Authorized(request);
+            if (session == null) return Fail("Unauthorized", 401);
+            lock (data.Sync)
+            {
+                var ticket = OwnTicket(session, number);
+                if (ticket == null) return Fail($"Ticket {number} not found.", 404);
+                ticket.IsClosed = true;
+                ticket.Outcome = "closed";
+                return Json(new { ok = true });
+            }
+        });
+
+        app.MapPost("/api/votes", async (HttpRequest request) =>
+        {
+            var session = Authorized(request);
+            if (session == null) return Fail("Unauthorized", 401);
+            var body = await BodyAsync(request);
+            var moduleId = (int?)body["ModuleId"] ?? 0;
+            var stars = (int?)body["Stars"] ?? 0;
+            lock (data.Sync)
+            {
+                if (!data.Modules().Any(m => m.Ecu.Id == moduleId)) return Fail($"Module {moduleId} not found.", 404);
+                if (stars < 1 || stars > 5) return Fail("A vote is 1 to 5 stars.", 400);
+                data.Votes.RemoveAll(v => v.ModuleId == moduleId && v.Login.Equals(session.Login, StringComparison.OrdinalIgnoreCase));
+                data.Votes.Add(new VoteRecord { Login = session.Login, ModuleId = moduleId, Stars = stars });
+                var module = data.Modules().First(m => m.Ecu.Id == moduleId);
+                return Json(MessageEndpoint.ModuleJson(data, module.Brand, module.Ecu));
+            }
+        });
+    }
+}

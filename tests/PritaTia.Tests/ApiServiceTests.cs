@@ -1,0 +1,188 @@
+using System.Text;
+using PritaTia.Models;
+using PritaTia.Services;
+
+namespace PritaTia.Tests;
+
+/// <summary>The client's ApiService against the running stand-in server.</summary>
+[Collection("Server")]
+public class ApiServiceTests
+{
+    private readonly ServerFixture server;
+
+    public ApiServiceTests(ServerFixture server)
+    {
+        this.server = server;
+    }
+
+    private static async Task<string> SignInAsync(ApiService api, string login, string password)
+    {
+        var result = await api.AuthenticateAsync(login, password);
+        Assert.True(result.Success, result.ErrorMessage);
+        return result.AccessToken;
+    }
+
+    [Fact]
+    public async Task SignIn_BindsThisPcAndReturnsTheUser()
+    {
+        var api = new ApiService();
+
+        var (success, user, token, processingResult, error, deviceType) = await api.AuthenticateAsync("demo", "demo123");
+
+        Assert.True(success, error);
+        Assert.Equal("demo", user.Login);
+        Assert.Equal("Demo Reseller", user.Reseller);
+        Assert.Equal("#607D8B", user.ColorStyle);
+        Assert.False(string.IsNullOrEmpty(token));
+        Assert.False(processingResult.UpdateAvailable);
+        Assert.Equal(DeviceType.Primary, deviceType);
+        Assert.True(server.Data.FindUser("demo")!.HasPrimary);
+    }
+
+    [Fact]
+    public async Task SignIn_WrongPassword_GivesTheServersError()
+    {
+        var result = await new ApiService().AuthenticateAsync("demo", "wrong");
+
+        Assert.False(result.Success);
+        Assert.Equal("Invalid login or password.", result.ErrorMessage);
+    }
+
+    [Fact]
+    public async Task SignIn_AccountBoundToAnotherPc_IsRefused()
+    {
+        var result = await new ApiService().AuthenticateAsync("bound", "bound123");
+
+        Assert.False(result.Success);
+        Assert.Contains("another PC", result.ErrorMessage);
+    }
+
+    [Fact]
+    public async Task UnregisterHardware_FreesThisPc()
+    {
+        var api = new ApiService();
+        var token = await SignInAsync(api, "demo", "demo123");
+
+        var (success, error) = await api.UnregisterHardwareAsync(token, "demo");
+
+        Assert.True(success, error);
+        Assert.False(server.Data.FindUser("demo")!.HasPrimary);
+    }
+
+    [Fact]
+    public async Task SecondPc_SignsInAsSecondary_AndDeactivateFreesIt()
+    {
+        var api = new ApiService();
+        var signIn = await api.AuthenticateAsync("dual", "dual123");
+        Assert.True(signIn.Success, signIn.ErrorMessage);
+        Assert.Equal(DeviceType.Secondary, signIn.DeviceType);
+
+        var (success, deviceType, error) = await api.DeactivateSecondaryDeviceAsync(signIn.AccessToken, "dual");
+
+        Assert.True(success, error);
+        Assert.Equal(DeviceType.Unknown, deviceType);
+        Assert.False(server.Data.FindUser("dual")!.IsSecondaryDeviceActive);
+    }
+
+    [Fact]
+    public async Task GetModules_ReturnsTheCatalogueAndUpdateInfo()
+    {
+        var api = new ApiService();
+        var token = await SignInAsync(api, "demo", "demo123");
+
+        var (success, modules, updateInfo, error) = await api.GetModulesAsync(token, "demo");
+
+        Assert.True(success, error);
+        Assert.Equal(7, modules.Count);
+        Assert.Contains(modules, m => m.Brand == "Delphi" && m.ECU == "DCM6.2" && m.MethodName == "DCM62_V3");
+        Assert.Equal(7, updateInfo.Modules.Count);
+        Assert.Equal("DCM6.2", updateInfo.Modules[0].ECU);
+    }
+
+    [Fact]
+    public async Task UploadProcessAndSave_RunTheRequestedFeatureOnTheFile()
+    {
+        var api = new ApiService();
+        var token = await SignInAsync(api, "demo", "demo123");
+        Assert.True((await api.ResetSessionAsync(token, "demo")).Success);
+        var file = Encoding.ASCII.GetBytes("HDR EGR 00 DPF 00 P0401 00 P2002 END");
+
+        var upload = await api.UploadFirmwareAsync(token, "demo",
+            new ProcessingResult { FileName = "ecu.bin", MethodName = "EDC17C46_V1", OriFile = file });
+        Assert.True(upload.IsSuccessful, upload.ErrorMessage);
+        var analysed = upload.ProcessingResult;
+        Assert.True(analysed.FeaturesFound.HasFlag(FeatureFoundFlags.EgrFound | FeatureFoundFlags.DpfFound));
+        Assert.False(analysed.FeaturesFound.HasFlag(FeatureFoundFlags.CatFound));
+        Assert.Equal(new[] { "P0401", "P2002" }, analysed.LstDtcs);
+
+        analysed.FeaturesExecuted = FeatureExecuteFlags.EgrExecuted;
+        analysed.LstDtcsSelected = new List<bool> { false, true };
+        var processed = await api.ProcessFirmwareAsync(token, "demo", analysed);
+        Assert.True(processed.IsSuccessful, processed.ErrorMessage);
+        Assert.Equal(FeatureExecuteFlags.EgrExecuted, processed.ProcessingResult.FeaturesExecuted);
+        Assert.Equal("HDR --- 00 DPF 00 P0401 00 ----- END", Encoding.ASCII.GetString(processed.ProcessingResult.ModFile));
+        Assert.True(processed.ProcessingResult.ProcFlags.HasFlag(ProcessingFlags.SaveFileReady));
+
+        var saved = await api.ExecuteSaveFileAsync(token, "demo", processed.ProcessingResult);
+        Assert.True(saved.IsSuccessful, saved.ErrorMessage);
+        Assert.True(saved.ProcessingResult.ProcFlags.HasFlag(ProcessingFlags.SaveFileExecuted));
+        Assert.Equal(processed.ProcessingResult.ModFile, saved.ProcessingResult.ModFile);
+    }
+
+    [Fact]
+    public async Task ProcessFirmware_AfterSessionReset_IsRefused()
+    {
+        var api = new ApiService();
+        var token = await SignInAsync(api, "demo", "demo123");
+        var upload = await api.UploadFirmwareAsync(token, "demo",
+            new ProcessingResult { FileName = "ecu.bin", MethodName = "DCM35_V1", OriFile = Encoding.ASCII.GetBytes("DPF") });
+        Assert.True(upload.IsSuccessful, upload.ErrorMessage);
+        Assert.True((await api.ResetSessionAsync(token, "demo")).Success);
+
+        upload.ProcessingResult.FeaturesExecuted = FeatureExecuteFlags.DpfExecuted;
+        var processed = await api.ProcessFirmwareAsync(token, "demo", upload.ProcessingResult);
+
+        Assert.False(processed.IsSuccessful);
+        Assert.Contains("No file is loaded", processed.ErrorMessage);
+    }
+
+    [Fact]
+    public async Task ProcessFirmware_FeatureNotInTheFile_ComesBackAsPatchNotFound()
+    {
+        var api = new ApiService();
+        var token = await SignInAsync(api, "demo", "demo123");
+        var upload = await api.UploadFirmwareAsync(token, "demo",
+            new ProcessingResult { FileName = "ecu.bin", MethodName = "SID807_V1", OriFile = Encoding.ASCII.GetBytes("EGR only") });
+        Assert.True(upload.IsSuccessful, upload.ErrorMessage);
+
+        upload.ProcessingResult.FeaturesExecuted = FeatureExecuteFlags.CatExecuted;
+        var processed = await api.ProcessFirmwareAsync(token, "demo", upload.ProcessingResult);
+
+        Assert.True(processed.IsSuccessful, processed.ErrorMessage);
+        Assert.Equal(FeatureExecuteFlags.CatExecuted, processed.ProcessingResult.PatchNotFound);
+        Assert.False(processed.ProcessingResult.ProcFlags.HasFlag(ProcessingFlags.SaveFileReady));
+    }
+
+    [Fact]
+    public async Task Activate_IsAlwaysRefused()
+    {
+        var api = new ApiService();
+        var token = await SignInAsync(api, "demo", "demo123");
+
+        var (ok, error) = await api.ActivateAsync(token, DeviceType.Primary);
+
+        Assert.False(ok);
+        Assert.Contains("Forbidden", error);
+    }
+
+    [Fact]
+    public async Task Heartbeat_IsAccepted()
+    {
+        var api = new ApiService();
+        var token = await SignInAsync(api, "demo", "demo123");
+
+        var (ok, error) = await api.HeartbeatAsync(token);
+
+        Assert.True(ok, error);
+    }
+}
