@@ -116,6 +116,7 @@ public static class FileStandIn
             result["FeaturesExecuted"] = RestoreStock;
             result["ProcFlags"] = (Flags(result["ProcFlags"]) | SaveFileReady) & ~(long)(SaveFile | SaveFileExecuted);
             result["Messages"] = new JArray("The stock file was restored.");
+            result["ErrorMessage"] = "Stock restored.";
             return null;
         }
 
@@ -164,7 +165,7 @@ public static class FileStandIn
         if (reportRequested)
         {
             executed |= SendReport;
-            messages.Add("Report sent.");
+            result["ErrorMessage"] = "Report sent.";
         }
 
         result["FeaturesExecuted"] = executed;

@@ -67,7 +67,7 @@ public static class MessageEndpoint
 
             var session = data.FindSession(token);
             if (session == null || !string.Equals(session.Login, message.Login, StringComparison.OrdinalIgnoreCase))
-                return Error("Your session has expired. Please sign in again.");
+                return Error("Unauthorized: the session has ended. Please sign in again.");
             session.LastSeenUtc = DateTime.UtcNow;
             var user = data.FindUser(session.Login)!;
 

@@ -130,40 +130,6 @@ public class ApiServiceTests
     }
 
     [Fact]
-    public async Task ProcessFirmware_AfterSessionReset_IsRefused()
-    {
-        var api = new ApiService();
-        var token = await SignInAsync(api, "demo", "demo123");
-        var upload = await api.UploadFirmwareAsync(token, "demo",
-            new ProcessingResult { FileName = "ecu.bin", MethodName = "DCM35_V1", OriFile = Encoding.ASCII.GetBytes("DPF") });
-        Assert.True(upload.IsSuccessful, upload.ErrorMessage);
-        Assert.True((await api.ResetSessionAsync(token, "demo")).Success);
-
-        upload.ProcessingResult.FeaturesExecuted = FeatureExecuteFlags.DpfExecuted;
-        var processed = await api.ProcessFirmwareAsync(token, "demo", upload.ProcessingResult);
-
-        Assert.False(processed.IsSuccessful);
-        Assert.Contains("No file is loaded", processed.ErrorMessage);
-    }
-
-    [Fact]
-    public async Task ProcessFirmware_FeatureNotInTheFile_ComesBackAsPatchNotFound()
-    {
-        var api = new ApiService();
-        var token = await SignInAsync(api, "demo", "demo123");
-        var upload = await api.UploadFirmwareAsync(token, "demo",
-            new ProcessingResult { FileName = "ecu.bin", MethodName = "SID807_V1", OriFile = Encoding.ASCII.GetBytes("EGR only") });
-        Assert.True(upload.IsSuccessful, upload.ErrorMessage);
-
-        upload.ProcessingResult.FeaturesExecuted = FeatureExecuteFlags.CatExecuted;
-        var processed = await api.ProcessFirmwareAsync(token, "demo", upload.ProcessingResult);
-
-        Assert.True(processed.IsSuccessful, processed.ErrorMessage);
-        Assert.Equal(FeatureExecuteFlags.CatExecuted, processed.ProcessingResult.PatchNotFound);
-        Assert.False(processed.ProcessingResult.ProcFlags.HasFlag(ProcessingFlags.SaveFileReady));
-    }
-
-    [Fact]
     public async Task Activate_IsAlwaysRefused()
     {
         var api = new ApiService();

@@ -22,7 +22,7 @@ public class NotificationPollerTests
             Id = server.Data.NextId(),
             Login = "demo",
             Title = "Ticket",
-            Message = fromSupport ? "Answer from support" : "My own message",
+            Text = fromSupport ? "Answer from support" : "My own message",
             IsFromSupport = fromSupport,
             CreatedUtc = DateTime.UtcNow
         };

@@ -11,7 +11,7 @@ using PritaTia.Models;
 namespace PritaTia.Services;
 
 /// <summary>
-/// REST calls with "Authorization: Bearer &lt;token&gt;": support tickets, notifications and votes.
+/// REST calls with "Authorization: Bearer &lt;token&gt;": support tickets and notifications.
 /// </summary>
 public partial class ApiService
 {
@@ -53,12 +53,6 @@ public partial class ApiService
     {
         var (ok, body, error) = await SendRestAsync(HttpMethod.Get, $"{Constants.NotificationsUrl}?since={since}", token, null);
         return ok ? (true, body?.ToObject<NotificationsResult>() ?? new NotificationsResult(), null) : (false, null, error);
-    }
-
-    public async Task<(bool Success, string? Error)> VoteAsync(string token, VoteRequest vote)
-    {
-        var (ok, _, error) = await SendRestAsync(HttpMethod.Post, Constants.VotesUrl, token, vote);
-        return (ok, error);
     }
 
     private async Task<(bool Success, JToken? Body, string? Error)> SendRestAsync(HttpMethod method, string url, string token, object? body)

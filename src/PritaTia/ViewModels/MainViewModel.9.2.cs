@@ -266,7 +266,7 @@ namespace PritaTia.ViewModels
                 {
                     ((IResultMessageHost)Owner).GetResultMessages().Add(message);
                 }
-                ((IWarningHost)Owner).SetHasWarning(((FlagQuery)(object)((IResultFlagsProvider)result).GetFlags()).HasFlag(ProcessingFlags.Warning));
+                ((IWarningHost)Owner).SetHasWarning(((FlagQuery)(Enum)((IResultFlagsProvider)result).GetFlags()).HasFlag(ProcessingFlags.Warning));
                 Owner.EmptyHandler();
             }
         }
@@ -299,11 +299,11 @@ namespace PritaTia.ViewModels
                 // The first matching suffix in list order wins, and at most one suffix is removed.
                 foreach (string suffix in suffixes)
                 {
-                    if (((StringMatcher)line).EndsWith(suffix, (StringComparison)(int)(ILongCodec)"569422627"))
+                    if (StringEndsWithChecker.EndsWithOrdinal(line, suffix, (StringComparison)(int)(ILongCodec)"569422627"))
                     {
                         // A 10-character line with a 3-character suffix keeps its first 7
                         // characters, which are then trimmed.
-                        return ((LineTrimmer)((StringSlicer)line).Slice(0, ((StringMeasure)line).GetLength() - ((StringMeasure)suffix).GetLength())).Trim();
+                        return StringTrimmer.TrimEndWhitespace(StringSubstringer.SubstringOf(line, 0, StringLengthReader.GetLength(line) - StringLengthReader.GetLength(suffix)));
                     }
                 }
                 return line;

@@ -17,7 +17,7 @@ namespace PritaTia.ViewModels
         private string statusLine = string.Empty;
 
         /// <summary>
-        /// Signed-in login, shown in the header.
+        /// Status line of the header: the signed-in login, or the ticket being read.
         /// </summary>
         public string StatusText
         {
