@@ -79,6 +79,9 @@ public static partial class HardwareInfoHelper
         return null;
     }
 
+    /// <summary>
+    /// Obtiene el nombre de la computadora
+    /// </summary>
     private static string? GetComputerName()
     {
         try

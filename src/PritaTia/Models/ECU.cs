@@ -1,5 +1,6 @@
 namespace PritaTia.Models
 {
+    // ECU class - represents an Engine Control Unit
     /// <summary>
     /// Both names are required, so every object initializer must set them.
     /// </summary>

@@ -4,6 +4,7 @@ namespace PritaTia.Models
 {
 
     /// <summary>
+    /// Flagi znalezionych funkcji w pliku.
     /// Because the bits match FeatureFlags, requested features that were not found are
     /// (int)requested &amp; ~(int)found. With EgrOff|DpfOff = 9 and EgrFound = 1, the result is 8,
     /// which is DpfOff.
@@ -28,7 +29,6 @@ namespace PritaTia.Models
         ReadinessFound      = 1 << 13,
         StartStopFound      = 1 << 14,
         SendReportFound     = 1 << 15,
-        RestoreStockFound   = 1 << 16,
         File                = 1 << 17,
         SpeedLimiter        = 1 << 18,
         LowPowerMode        = 1 << 19,
@@ -41,6 +41,7 @@ namespace PritaTia.Models
         Cylinder4Cut        = 1 << 26,
         Llc                 = 1 << 27,
         RevLimit            = 1 << 28,
-        FlashFromCeList     = 1 << 29
+        FlashFromCeList     = 1 << 29,
+        RestoreStockFound   = 1 << 16
     }
 }

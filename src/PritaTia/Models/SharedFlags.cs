@@ -27,14 +27,18 @@ namespace PritaTia.Models
         TvaExecuted = 1 << 11,
         OpfExecuted = 1 << 12,
         ReadinessExecuted = 1 << 13,
-        StartStopExecuted = 1 << 14,
         SendReportExecuted = 1 << 15,
         RestoreStockExecuted = 1 << 16,
-        BackUp = 1 << 17
+        BackUp = 1 << 17,
+        StartStopExecuted = 1 << 14
     }
 
     /// <summary>
     /// Requested features; a value combines several bits, e.g. EgrOff | DpfOff gives 1 + 8 = 9.
+    /// Bits 0 to 16 line up across all three feature enums: DpfOff, DpfFound and DpfExecuted are
+    /// all 8. Renumbering or inserting a member in only one enum breaks this match.
+    /// The highest bit is 1 &lt;&lt; 16 = 65536. All seventeen bits set give 131071, which still
+    /// fits the default int underlying type.
     /// </summary>
     [Flags]
     public enum FeatureFlags
@@ -58,16 +62,14 @@ namespace PritaTia.Models
         TvaOff = 1 << 11,
         OpfOff = 1 << 12,
         ReadinessOff = 1 << 13,
-        StartStopOff = 1 << 14,
         SendReport = 1 << 15,
-        /// <summary>
-        /// Highest bit is 16, so all requested features together fit in 0x1FFFF.
-        /// </summary>
-        RestoreStock = 1 << 16
+        RestoreStock = 1 << 16,
+        StartStopOff = 1 << 14
     }
 
     /// <summary>
     /// Flagi przetwarzania pliku.
+    /// Each value is its own bit, so several steps can be recorded together; None means no step.
     /// </summary>
     [Flags]
     public enum ProcessingFlags
@@ -81,8 +83,8 @@ namespace PritaTia.Models
         AnalyseFileExecuted = 1 << 1,
         SaveFileReady = 1 << 2,
         SaveFile = 1 << 3,
-        SaveFileExecuted = 1 << 4,
         RestartedFile = 1 << 5,
-        Warning = 1 << 6
+        Warning = 1 << 6,
+        SaveFileExecuted = 1 << 4
     }
 }

@@ -1,13 +1,14 @@
 /*
  * Polls for notifications through AuthenticationService every 30 seconds on the UI dispatcher and
- * raises NotificationsReceived (also named NewMessagesReceived) with the support messages that came
- * after the saved cursor, UnreadTicketsChanged with the unread ticket count while HasOpenTickets is
- * set, AuthenticationLost on a 401 answer, and ServerUnavailable / ServerAvailable when the server
- * stops and starts answering. Events are raised on the thread that created the poller. Start
+ * raises NewMessagesReceived with the support messages that came after the saved cursor. Start
  * creates the timer and runs one poll at once; Stop and Dispose tear it down. A single-slot lock
  * keeps an immediate poll, a timer tick and PollNowAsync from overlapping. The cursor in
  * Settings.Default.LastNotificationCursor is advanced and saved before the event fires, so the
  * next poll asks only for newer items.
+ * NewMessagesReceived is also named NotificationsReceived. A poll also raises UnreadTicketsChanged
+ * with the unread ticket count while HasOpenTickets is set, AuthenticationLost on a 401 answer, and
+ * ServerUnavailable / ServerAvailable when the server stops and starts answering. Events are raised
+ * on the thread that created the poller.
  */
 using System;
 using System.Collections.Generic;
@@ -37,12 +38,12 @@ public class NotificationPollerService : IDisposable
     private bool _serverUnavailable;
 
     /// <summary>Se dispara cuando llegan mensajes nuevos de soporte.</summary>
-    public event EventHandler<List<NotificationItem>>? NotificationsReceived;
+    public event EventHandler<List<NotificationItem>>? NewMessagesReceived;
 
-    public event EventHandler<List<NotificationItem>>? NewMessagesReceived
+    public event EventHandler<List<NotificationItem>>? NotificationsReceived
     {
-        add => NotificationsReceived += value;
-        remove => NotificationsReceived -= value;
+        add => NewMessagesReceived += value;
+        remove => NewMessagesReceived -= value;
     }
 
     /// <summary>The number of tickets with an unread support reply, after each poll while HasOpenTickets.</summary>
@@ -143,8 +144,9 @@ public class NotificationPollerService : IDisposable
                 }
             }
 
-            // A null result or an empty list ends the poll with the cursor unchanged.
-            if (result?.Data is not { Count: > 0 })
+            // A failed call, a null result or an empty list ends the poll with the cursor
+            // unchanged.
+            if (!ok || result?.Data is not { Count: > 0 })
                 return;
 
             // Filtrar solo mensajes de soporte (no los propios del usuario)
@@ -168,9 +170,10 @@ public class NotificationPollerService : IDisposable
             // Publicar eventos en el hilo de UI
             RaiseOnUiThread(() =>
             {
-                // Send runs the handlers synchronously on the UI thread while the poll lock is
-                // still held, so a slow handler delays the next poll.
-                NotificationsReceived?.Invoke(this, supportMessages);
+                // Invoke runs the handlers synchronously on the UI thread while the poll lock is
+                // still held (Send does not return before them), so a slow handler delays the next
+                // poll.
+                NewMessagesReceived?.Invoke(this, supportMessages);
             });
         }
         catch

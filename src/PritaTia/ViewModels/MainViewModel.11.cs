@@ -39,7 +39,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
         var (username, password, hasSavedCredentials) = CredentialsHelper.LoadCredentials();
         if (hasSavedCredentials && !string.IsNullOrEmpty(username) && !string.IsNullOrEmpty(password))
         {
-            var (success, _) = await authenticationService.AuthenticateAsync(username, password);
+            var (success, _) = await authenticationService.ProcessPairAsync(username, password);
             if (success)
             {
                 IsSessionLocked = false;

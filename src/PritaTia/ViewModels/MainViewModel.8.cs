@@ -27,7 +27,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
             IsLoading = true;
             try
             {
-                var result = await authenticationService.GetModulesAsync();
+                var result = await authenticationService.CheckForModuleUpdates();
                 var (success, modules, updateInfo, errorMessage) = result;
                 if (!success && errorMessage != null)
                 {

@@ -29,7 +29,7 @@ namespace PritaTia.ViewModels
                 ResetState();
                 StatusText = authenticationService.CurrentUser?.Login ?? string.Empty;
                 Title = authenticationService.ResellerName;
-                dialogService.Header = authenticationService.ResellerName;
+                dialogService.Header = CompanyName;
                 ApplyPrimaryColorStyle();
                 UpdateWindowTitle();
                 await Task.Run(() => ApplyCurrentUser());
@@ -93,7 +93,7 @@ namespace PritaTia.ViewModels
         private async Task ValidateStartupUpdateAsync()
         {
             IsLoading = true;
-            var (refreshed, error) = await authenticationService.ResetSessionAsync();
+            var (refreshed, error) = await authenticationService.RefreshAsync();
             IsLoading = false;
             if (refreshed)
             {

@@ -43,6 +43,8 @@ namespace PritaTia.ViewModels
         [ObservableProperty]
         private Models.TicketItem? selectedTicket;
 
+        private string CompanyName => authenticationService.ResellerName;
+
         /// <summary>
         /// A file is loaded: a sign-in as the same user asks to open it again.
         /// </summary>
