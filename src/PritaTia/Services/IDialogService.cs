@@ -22,7 +22,9 @@ public interface IDialogService
     /// <param name="message">Message content</param>
     /// <param name="messageType">Type of message (Information, Error, Warning, Success)</param>
     /// <returns>Task that completes when dialog is closed</returns>
-    /// <remarks>MessageType only selects how the message is presented.</remarks>
+    /// <remarks>
+    /// MessageType only selects how the message is presented.
+    /// </remarks>
     Task ShowMessageAsync(string title, string message, MessageType messageType = MessageType.Info);
 
     /// <summary>
@@ -57,7 +59,9 @@ public interface IDialogService
     /// <param name="title">Dialog title</param>
     /// <param name="initialRating">Initial rating value (0 = no selection, 1-5 = star count)</param>
     /// <returns>Selected rating value (0-5) or 0 if cancelled</returns>
-    /// <remarks>Result is the chosen star count; initialRating defaults to zero stars.</remarks>
+    /// <remarks>
+    /// Result is the chosen star count; initialRating defaults to zero stars.
+    /// </remarks>
     Task<int> ShowStarRatingDialogAsync(string title, int initialRating = 0);
 
     /// <summary>
@@ -71,7 +75,7 @@ public interface IDialogService
     /// </summary>
     /// <param name="content">Content to display in dialog</param>
     /// <returns>Task that completes when dialog is closed</returns>
-    Task<object?> ShowDialogAsync(object content);
+    Task<object> ShowDialogAsync(object content);
 
     /// <summary>
     /// Shows an input dialog where the user can type any text
@@ -91,7 +95,9 @@ public interface IDialogHost
 }
 
 /// <summary>
-/// Information is 0, so default(MessageType) is Information; Info is the same value.
+/// Message types for dialog display
+/// Information is 0, so default(MessageType) is Information.
+/// Info is the same value.
 /// </summary>
 public enum MessageType
 {

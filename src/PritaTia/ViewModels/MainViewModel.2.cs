@@ -156,76 +156,6 @@ public partial class MainViewModel : ObservableObject, IDisposable
         set => SetProperty(ref selectedDtcError, value);
     }
 
-    protected virtual void Dispose(bool disposing)
-    {
-        // This flag marks the instance as already disposed, so a second call returns at once.
-        if (isLoadingTickets)
-            return;
-
-        if (disposing)
-        {
-            try
-            {
-                // Cancelling first lets pending work stop before its event sources are unhooked.
-                cancellationSource?.Cancel();
-                notificationPoller.UnreadTicketsChanged -= OnUnreadTicketsChanged;
-                notificationPoller.NotificationsReceived -= OnNotificationsReceived;
-                notificationPoller.AuthenticationLost -= OnAuthenticationLost;
-                notificationPoller.ServerUnavailable -= OnServerUnavailable;
-                notificationPoller.ServerAvailable -= OnServerAvailable;
-                notificationPoller.Dispose();
-                apiService.SetFocusResolver(null);
-
-                if (inactivityTimer != null)
-                {
-                    inactivityTimer.Stop();
-                    inactivityTimer.Tick -= OnInactivityTick;
-                }
-
-                SingleInstanceGuard.ActivationRequested -= OnActivationRequested;
-                trayIcon.OpenRequested -= OnTrayOpenRequested;
-                trayIcon.TicketsRequested -= OnTrayTicketsRequested;
-                trayIcon.ExitRequested -= OnTrayExitRequested;
-                trayIcon.Dispose();
-                toastService.Activated -= OnToastActivated;
-
-                // Application.Current or its MainWindow can already be null during shutdown, so
-                // each unhook is guarded.
-                if ((global::System.Windows.Application.Current)?.MainWindow is global::System.Windows.Window mainWindow)
-                {
-                    mainWindow.Activated -= MainWindow_Activated;
-                    mainWindow.Deactivated -= MainWindow_Deactivated;
-                    mainWindow.StateChanged -= MainWindow_StateChanged;
-                }
-
-                if ((global::System.Windows.Application.Current)?.MainWindow is global::System.Windows.Window mainWindow2)
-                {
-                    mainWindow2.Closing -= MainWindow_Closing;
-                }
-
-                if ((global::System.Windows.Application.Current) is global::System.Windows.Application currentApp)
-                {
-                    currentApp.Exit -= Current_Exit;
-                }
-
-                // The source is disposed last, because Cancel on a disposed source throws
-                // ObjectDisposedException.
-                cancellationSource?.Dispose();
-            }
-            catch (Exception) { }
-        }
-
-        // This runs even if a step above threw and skipped the remaining steps, so disposal is
-        // never retried.
-        isLoadingTickets = true;
-    }
-
-    private void MainWindow_Closing(object? sender, global::System.ComponentModel.CancelEventArgs e)
-    {
-        // The close is never cancelled here; the event args are left untouched.
-        OnApplicationClosing();
-    }
-
     public void Dispose()
     {
         Dispose(disposing: true);
@@ -237,6 +167,8 @@ public partial class MainViewModel : ObservableObject, IDisposable
     {
         // Closing and Exit can both arrive; the lock and flag let only the first call end the
         // session and run Cleanup.
+        // The check and set happen together under the lock, so if two callers race only the first
+        // one runs the cleanup and later calls return at once.
         lock (syncRoot)
         {
             if (isInitialized)
@@ -250,6 +182,8 @@ public partial class MainViewModel : ObservableObject, IDisposable
         {
             // The task is discarded, so Cleanup runs without waiting for it, and anything it
             // throws is swallowed inside.
+            // Runs on the thread pool and is not awaited, so closing the window does not wait
+            // on it; it may still be running when the synchronous cleanup below starts.
             _ = Task.Run(async () =>
             {
                 try
@@ -262,6 +196,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
             });
         }
 
+        // Then cleanup other resources synchronously
         Cleanup();
     }
 }

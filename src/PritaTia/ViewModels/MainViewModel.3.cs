@@ -44,10 +44,14 @@ public partial class MainViewModel : ObservableObject, IDisposable
         get => ticketList;
         set
         {
+            // Reference equality on the collection: assigning the same instance raises
+            // nothing, even if its contents changed.
             if (!EqualityComparer<ObservableCollection<TicketItem>>.Default.Equals(ticketList, value))
             {
                 OnPropertyChanging();
                 ticketList = value;
+                // The hook runs after the field is stored and raises Tickets itself, before this
+                // setter's own notification.
                 OnTicketsChanged(value);
                 OnPropertyChanged();
             }
@@ -71,6 +75,8 @@ public partial class MainViewModel : ObservableObject, IDisposable
         get => unreadNotificationCount;
         set
         {
+            // Repeating the same count raises nothing, so HasUnreadTickets is only re-raised
+            // on a real change.
             if (!EqualityComparer<int>.Default.Equals(unreadNotificationCount, value))
             {
                 OnPropertyChanging();
@@ -128,9 +134,13 @@ public partial class MainViewModel : ObservableObject, IDisposable
         get => isFeatureRunning;
         set
         {
+            // Setting the value it already holds returns here, so the theme is not applied,
+            // saved or refreshed again.
             if (!EqualityComparer<bool>.Default.Equals(isFeatureRunning, value))
             {
                 OnPropertyChanging();
+                // The field is stored before the hook runs, so the theme services and the change
+                // notification that follows both see the new value.
                 isFeatureRunning = value;
                 OnIsDarkThemeChanged(value);
                 OnPropertyChanged();

@@ -19,11 +19,11 @@ namespace PritaTia.ViewModels
         public ObservableCollection<TicketMessage> Messages { get; } = new();
 
         [ObservableProperty]
-        [NotifyCanExecuteChangedFor(nameof(SubmitReplyCommand))]
+        [NotifyCanExecuteChangedFor(nameof(SendReplyCommand))]
         private string replyText = string.Empty;
 
         [ObservableProperty]
-        [NotifyCanExecuteChangedFor(nameof(SubmitReplyCommand))]
+        [NotifyCanExecuteChangedFor(nameof(SendReplyCommand))]
         private bool isBusy;
 
         [ObservableProperty]
@@ -35,7 +35,7 @@ namespace PritaTia.ViewModels
             this.ticketId = ticketId;
         }
 
-        public async Task RefreshAsync()
+        public async Task LoadAsync()
         {
             IsBusy = true;
             try
@@ -55,10 +55,10 @@ namespace PritaTia.ViewModels
             }
         }
 
-        private bool CanSubmitReply() => !IsBusy && !string.IsNullOrWhiteSpace(ReplyText);
+        private bool CanSendReply() => !IsBusy && !string.IsNullOrWhiteSpace(ReplyText);
 
-        [RelayCommand(CanExecute = nameof(CanSubmitReply))]
-        private async Task SubmitReplyAsync()
+        [RelayCommand(CanExecute = nameof(CanSendReply))]
+        private async Task SendReplyAsync()
         {
             IsBusy = true;
             try
@@ -77,7 +77,7 @@ namespace PritaTia.ViewModels
                 IsBusy = false;
             }
 
-            await RefreshAsync();
+            await LoadAsync();
         }
     }
 }

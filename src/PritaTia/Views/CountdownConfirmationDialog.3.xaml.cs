@@ -44,12 +44,6 @@ namespace PritaTia.Views
             _timer.Start();
         }
 
-        public void Cleanup()
-        {
-            _timer?.Stop();
-            _timer = null;
-        }
-
         private void CloseDialog(object sender, RoutedEventArgs e)
         {
             DialogHost.CloseDialogCommand.Execute(false, null);

@@ -1,5 +1,6 @@
 /*
- * Code-behind for a rating dialog: its close handler ends the hosting DialogHost dialog.
+ * Code-behind for a rating dialog: it loads its markup, exposes Title as a dependency property for
+ * binding, and its close handler ends the hosting DialogHost dialog.
  */
 using System.Windows;
 using System.Windows.Controls;
@@ -9,6 +10,16 @@ namespace PritaTia.Views
 {
     public partial class StarRatingDialog : UserControl
     {
+        // Título del diálogo
+        public string? Title
+        {
+            get => (string?)GetValue(TitleProperty);
+            set => SetValue(TitleProperty, value);
+        }
+
+        public static readonly DependencyProperty TitleProperty =
+            DependencyProperty.Register(nameof(Title), typeof(string), typeof(StarRatingDialog));
+
         private void ApplyResellerColorStyle()
         {
         }

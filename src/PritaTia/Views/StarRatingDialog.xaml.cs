@@ -12,9 +12,6 @@ namespace PritaTia.Views
     public partial class StarRatingDialog : UserControl
     {
         [ObservableProperty]
-        private string title;
-
-        [ObservableProperty]
         private int rating = 0;
 
         [ObservableProperty]
@@ -29,6 +26,7 @@ namespace PritaTia.Views
             // would reach null star fields.
             InitializeComponent();
             this.DataContext = this;
+            UpdateStars();
         }
 
         private void Star_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
