@@ -1,6 +1,7 @@
 using System.Text;
 using PritaTia.Models;
 using PritaTia.Services;
+using PritaTia.ViewModels;
 
 namespace PritaTia.Tests;
 
@@ -38,28 +39,21 @@ public class TicketTests
     }
 
     [Fact]
-    public async Task Reply_IsAddedToTheTicketsThread()
-    {
-        var (auth, number) = await SignInWithTicketAsync();
-        var before = await auth.GetTicketMessagesAsync(number);
-
-        var (success, error) = await auth.ReplyToTicketAsync(number, "The car starts again.");
-
-        Assert.True(success, error);
-        var after = await auth.GetTicketMessagesAsync(number);
-        Assert.Equal(before.Count + 1, after.Count);
-        Assert.Contains(after, m => m.Text == "The car starts again.");
-    }
-
-    [Fact]
-    public async Task MarkRead_ClearsTheTicketsUnreadFlag()
+    public async Task ThreadDialogsViewModel_ShowsTheThreadMarksItReadAndSendsTheReply()
     {
         var (auth, number) = await SignInWithTicketAsync();
         Assert.True(server.Data.Tickets.Single(t => t.Number == number).IsUnread);
+        var thread = new TicketThreadViewModel(auth, number);
 
-        var (success, error) = await auth.MarkTicketReadAsync(number);
+        await thread.LoadAsync();
+        var shown = thread.Messages.Count;
+        thread.ReplyText = "The car starts again.";
+        await thread.SendReplyCommand.ExecuteAsync(null);
 
-        Assert.True(success, error);
+        Assert.True(shown > 0);
+        Assert.Null(thread.ErrorMessage);
+        Assert.Equal(shown + 1, thread.Messages.Count);
+        Assert.Contains(thread.Messages, m => m.Text == "The car starts again.");
         var (_, tickets, _) = await auth.GetTicketsAsync();
         Assert.False(tickets.Single(t => t.Number == number).IsUnread);
     }
