@@ -18,6 +18,12 @@ public static class FileStandIn
         "NOX", "TVA", "OPF", "READINESS", "STARTSTOP"
     };
 
+    /// <summary>Bit 18 + i of FeatureFoundFlags (SpeedLimiter .. FlashFromCeList): found only, never patched; the client lists them as ecology/premium features.</summary>
+    public static readonly string[] ListedFeatureTags =
+    {
+        "SPEEDLIMIT", "LOWPOWER", "ISG", "FLATSHIFT", "CONSUMPTION", "CLEANING", "HEATMODE", "TVPI", "CYL4CUT", "LLC", "REVLIMIT", "CELIST"
+    };
+
     public const long HpPlus = 1 << 9;
     public const long SendReport = 1 << 15;
     public const long RestoreStock = 1 << 16;
@@ -51,6 +57,9 @@ public static class FileStandIn
         for (var i = 0; i < FeatureTags.Length; i++)
             if (text.Contains(FeatureTags[i], StringComparison.Ordinal))
                 found |= 1L << i;
+        for (var i = 0; i < ListedFeatureTags.Length; i++)
+            if (text.Contains(ListedFeatureTags[i], StringComparison.Ordinal))
+                found |= 1L << (18 + i);
         return found;
     }
 

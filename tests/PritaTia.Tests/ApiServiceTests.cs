@@ -151,4 +151,17 @@ public class ApiServiceTests
 
         Assert.True(ok, error);
     }
+
+    [Fact]
+    public async Task NotificationPoll_IsNoSessionActivity()
+    {
+        var api = new ApiService();
+        var token = await SignInAsync(api, "demo", "demo123");
+        var signedIn = api.LastSessionActivityUtc;
+
+        var (ok, _, error) = await api.GetNotificationsAsync(token, 0);
+
+        Assert.True(ok, error);
+        Assert.Equal(signedIn, api.LastSessionActivityUtc);
+    }
 }

@@ -24,7 +24,8 @@ public partial class ApiService
     /// </summary>
     public Func<Func<Task<bool>>, Task<bool>>? ServerUnavailableHandler { get; set; }
 
-    /// <summary>Time of the last call the server answered.</summary>
+    /// <summary>Time of the last session message the server answered; the notification poll and
+    /// the ticket calls do not count, so the inactivity prompt can see an idle session.</summary>
     public DateTime LastSessionActivityUtc { get; private set; } = DateTime.MinValue;
 
     public Func<object?>? FocusResolver { get; private set; }

@@ -66,7 +66,6 @@ public partial class ApiService
 
             using var response = await Client.SendAsync(request);
             var text = await response.Content.ReadAsStringAsync();
-            LastSessionActivityUtc = DateTime.UtcNow;
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
                 return (false, null, MessageErrorDescriptions.Unauthorized);

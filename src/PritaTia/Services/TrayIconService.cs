@@ -504,6 +504,9 @@ public class TrayIconService : IDisposable, ITicketStore
         // NullReferenceException.
         _mainWindow!.StateChanged -= MainWindow_StateChanged;
         _mainWindow!.Closing -= MainWindow_Closing;
+        // Hidden first: ExitApp_Click sets Visible = false after the view model disposed this, and
+        // a disposed NotifyIcon still marked visible throws there (its native window is gone).
+        _notifyIcon!.Visible = false;
         _notifyIcon!.Dispose();
         GC.SuppressFinalize(this);
     }

@@ -62,7 +62,7 @@ namespace PritaTia.ViewModels
         public Task LoadModuleDataAsync(ModuleViewModel module) => Filebasecheck(module);
 
         [RelayCommand]
-        private Task RunFeature(string featureName) => RunFeatureAsync(featureName, false);
+        private Task RunFeature(string featureName) => RunFeatureAsync(featureName, featureName == nameof(Models.FeatureExecuteFlags.SendReportExecuted));
 
         private ModuleLoadState CreateLoadState()
         {
