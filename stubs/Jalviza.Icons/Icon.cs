@@ -34,6 +34,12 @@ public class Icon : Control
 
     private readonly Path _path = new() { Stretch = Stretch.Uniform };
 
+    static Icon()
+    {
+        ForegroundProperty.OverrideMetadata(typeof(Icon), new FrameworkPropertyMetadata(Brushes.Black,
+            FrameworkPropertyMetadataOptions.Inherits, (d, _) => ((Icon)d).Refresh()));
+    }
+
     public Icon()
     {
         AddVisualChild(_path);
