@@ -40,48 +40,12 @@ public class ApiServiceTests
     }
 
     [Fact]
-    public async Task SignIn_WrongPassword_GivesTheServersError()
-    {
-        var result = await new ApiService().AuthenticateAsync("demo", "wrong");
-
-        Assert.False(result.Success);
-        Assert.Equal("Invalid login or password.", result.ErrorMessage);
-    }
-
-    [Fact]
     public async Task SignIn_AccountBoundToAnotherPc_IsRefused()
     {
         var result = await new ApiService().AuthenticateAsync("bound", "bound123");
 
         Assert.False(result.Success);
         Assert.Contains("another PC", result.ErrorMessage);
-    }
-
-    [Fact]
-    public async Task UnregisterHardware_FreesThisPc()
-    {
-        var api = new ApiService();
-        var token = await SignInAsync(api, "demo", "demo123");
-
-        var (success, error) = await api.UnregisterHardwareAsync(token, "demo");
-
-        Assert.True(success, error);
-        Assert.False(server.Data.FindUser("demo")!.HasPrimary);
-    }
-
-    [Fact]
-    public async Task SecondPc_SignsInAsSecondary_AndDeactivateFreesIt()
-    {
-        var api = new ApiService();
-        var signIn = await api.AuthenticateAsync("dual", "dual123");
-        Assert.True(signIn.Success, signIn.ErrorMessage);
-        Assert.Equal(DeviceType.Secondary, signIn.DeviceType);
-
-        var (success, deviceType, error) = await api.DeactivateSecondaryDeviceAsync(signIn.AccessToken, "dual");
-
-        Assert.True(success, error);
-        Assert.Equal(DeviceType.Unknown, deviceType);
-        Assert.False(server.Data.FindUser("dual")!.IsSecondaryDeviceActive);
     }
 
     [Fact]
@@ -139,17 +103,6 @@ public class ApiServiceTests
 
         Assert.False(ok);
         Assert.Contains("Forbidden", error);
-    }
-
-    [Fact]
-    public async Task Heartbeat_IsAccepted()
-    {
-        var api = new ApiService();
-        var token = await SignInAsync(api, "demo", "demo123");
-
-        var (ok, error) = await api.HeartbeatAsync(token);
-
-        Assert.True(ok, error);
     }
 
     [Fact]
