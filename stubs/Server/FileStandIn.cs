@@ -159,15 +159,7 @@ public static class FileStandIn
                 messages.Add($"{FeatureTags[i]}: no patch found in this file.");
         }
 
-        var dtcs = result["LstDtcs"]?.ToObject<List<string>>() ?? new();
-        var selected = result["LstDtcsSelected"]?.ToObject<List<bool>>() ?? new();
-        var removed = 0;
-        for (var i = 0; i < dtcs.Count && i < selected.Count; i++)
-        {
-            if (!selected[i] || !text.Contains(dtcs[i], StringComparison.Ordinal)) continue;
-            text = Regex.Replace(text, $@"\b{Regex.Escape(dtcs[i])}\b", new string('-', dtcs[i].Length));
-            removed++;
-        }
+        var removed = RemoveSelectedDtcs(result, ref text);
         if (removed > 0)
             messages.Add($"{removed} DTC(s) removed.");
 
@@ -189,13 +181,32 @@ public static class FileStandIn
         return null;
     }
 
-    /// <summary>Marks a file that is ready to save as saved; null or an error text.</summary>
+    /// <summary>Overwrites each DTC of LstDtcs that LstDtcsSelected marks; the number removed.</summary>
+    private static int RemoveSelectedDtcs(JObject result, ref string text)
+    {
+        var dtcs = result["LstDtcs"]?.ToObject<List<string>>() ?? new();
+        var selected = result["LstDtcsSelected"]?.ToObject<List<bool>>() ?? new();
+        var removed = 0;
+        for (var i = 0; i < dtcs.Count && i < selected.Count; i++)
+        {
+            if (!selected[i] || !text.Contains(dtcs[i], StringComparison.Ordinal)) continue;
+            text = Regex.Replace(text, $@"\b{Regex.Escape(dtcs[i])}\b", new string('-', dtcs[i].Length));
+            removed++;
+        }
+        return removed;
+    }
+
+    /// <summary>Marks a file that is ready to save as saved, with the selected DTCs removed; null or an error text.</summary>
     public static string? Save(JObject result)
     {
         var flags = Flags(result["ProcFlags"]);
-        if ((flags & SaveFileReady) == 0 || Bytes(result["ModFile"]).Length == 0)
+        var mod = Bytes(result["ModFile"]);
+        if ((flags & SaveFileReady) == 0 || mod.Length == 0)
             return "The file has no changes ready to save.";
 
+        var text = Text(mod);
+        if (RemoveSelectedDtcs(result, ref text) > 0)
+            result["ModFile"] = Encoding.Latin1.GetBytes(text);
         result["ProcFlags"] = flags | SaveFile | SaveFileExecuted;
         result["Messages"] = new JArray($"{result["FileName"]} saved.");
         result["ErrorMessage"] = string.Empty;

@@ -174,10 +174,11 @@ public class ServerData
     public List<VoteRecord> Votes { get; } = new();
     public List<ReportRecord> Reports { get; } = new();
 
-    /// <summary>None unless set (by a test or an operator of the stand-in).</summary>
+    /// <summary>None unless Data/update.json is there or a test sets it.</summary>
     public UpdateOffer? Update { get; set; }
 
-    private long nextId = 1000;
+    /// <summary>Starts at the time of the server's start, so a restarted server's ids lie above any it handed out before.</summary>
+    private long nextId = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
     public ServerData(List<UserRecord> users, List<BrandRecord> brands)
     {
@@ -189,7 +190,11 @@ public class ServerData
     {
         var users = JsonConvert.DeserializeObject<List<UserRecord>>(File.ReadAllText(Path.Combine(folder, "users.json"))) ?? new();
         var brands = JsonConvert.DeserializeObject<List<BrandRecord>>(File.ReadAllText(Path.Combine(folder, "modules.json"))) ?? new();
-        return new ServerData(users, brands);
+        var update = Path.Combine(folder, "update.json");
+        return new ServerData(users, brands)
+        {
+            Update = File.Exists(update) ? JsonConvert.DeserializeObject<UpdateOffer>(File.ReadAllText(update)) : null
+        };
     }
 
     public long NextId() => Interlocked.Increment(ref nextId);

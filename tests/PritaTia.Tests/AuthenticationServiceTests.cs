@@ -1,3 +1,4 @@
+using System.Text;
 using PritaTia.Models;
 using PritaTia.Services;
 
@@ -79,6 +80,24 @@ public class AuthenticationServiceTests
         Assert.Equal(deviceType, auth.CurrentDeviceType);
         Assert.False(auth.CurrentUser!.IsSecondaryDeviceActive);
         Assert.False(server.Data.FindUser("dual")!.IsSecondaryDeviceActive);
+    }
+
+    [Fact]
+    public async Task SaveFile_RemovesTheDtcsSelectedInTheGrid()
+    {
+        var auth = await SignInAsync("demo", "demo123");
+        Assert.True((await auth.ResetSessionAsync()).Success);
+        var upload = await auth.UploadFirmwareAsync(new ProcessingResult
+            { FileName = "ecu.bin", MethodName = "EDC17C46_V1", OriFile = Encoding.ASCII.GetBytes("EGR P0401 P2002") });
+        upload.ProcessingResult.FeaturesExecuted = FeatureExecuteFlags.EgrExecuted;
+        var processed = (await auth.ProcessFirmwareAsync(upload.ProcessingResult)).ProcessingResult;
+
+        processed.LstDtcsSelected = new List<bool> { true, false };
+        processed.OriFile = null;
+        var saved = await auth.ExecuteSaveFileAsync(processed);
+
+        Assert.True(saved.Success, saved.ErrorMessage);
+        Assert.Equal("--- ----- P2002", Encoding.ASCII.GetString(saved.ProcessingResult.ModFile));
     }
 
     [Fact]

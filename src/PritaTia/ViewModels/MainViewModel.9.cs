@@ -48,6 +48,7 @@ namespace PritaTia.ViewModels
                 SubscriptionCheck(CurrentProcessingResult);
 
                 await CheckModuleUpdates();
+                IsModulePanelExpanded = true;
 
                 if (restoredState != null)
                 {
