@@ -6,7 +6,7 @@ using System.Windows.Controls.Primitives;
 
 namespace MaterialDesignThemes.Wpf;
 
-public enum PopupBoxPlacementMode { BottomAndAlignLeftEdges, BottomAndAlignRightEdges, TopAndAlignLeftEdges }
+public enum PopupBoxPlacementMode { BottomAndAlignLeftEdges }
 
 public class PopupBox : ContentControl
 {

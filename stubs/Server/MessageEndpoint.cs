@@ -264,17 +264,13 @@ public static class MessageEndpoint
 
     public static JObject ModuleJson(ServerData data, BrandRecord brand, EcuRecord ecu)
     {
-        var votes = data.Votes.Where(v => v.ModuleId == ecu.Id).ToList();
         return new JObject
         {
             ["Id"] = ecu.Id,
             ["Brand"] = brand.Name,
-            ["BrandName"] = brand.Name,
             ["ECU"] = ecu.Name,
             ["MethodName"] = ecu.MethodName,
             ["ToolTip"] = ecu.ToolTip,
-            ["AverageRating"] = votes.Count == 0 ? 0 : Math.Round(votes.Average(v => v.Stars), 2),
-            ["VotesCount"] = votes.Count,
             ["SuccessfulSaves"] = ecu.SuccessfulSaves,
             ["CreatedModifiedDate"] = ecu.CreatedModifiedDate
         };

@@ -1,5 +1,5 @@
 // Stand-in for the backend's REST services (Bearer token from the sign-in): device key activation
-// (always refused), heartbeat, notifications since a cursor, support tickets and module votes.
+// (always refused), heartbeat, notifications since a cursor and support tickets.
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -82,12 +82,10 @@ public static class RestEndpoints
                     Number = $"T{id}",
                     Login = session.Login,
                     Phone = phone,
-                    Brand = (string?)body["Brand"] ?? string.Empty,
-                    Ecu = (string?)body["Ecu"] ?? string.Empty,
                     MethodName = (string?)body["MethodName"] ?? string.Empty,
                     FirmwareFileName = (string?)body["FileName"] ?? string.Empty,
                     HasFirmware = !string.IsNullOrEmpty((string?)body["FileName"]),
-                    Title = (string?)body["Title"] ?? $"{body["Brand"]} {body["MethodName"]}".Trim(),
+                    Title = (string?)body["MethodName"] ?? string.Empty,
                     CreatedUtc = DateTime.UtcNow
                 };
                 data.Tickets.Add(ticket);
@@ -97,7 +95,7 @@ public static class RestEndpoints
                     TicketId = ticket.Id,
                     TicketNumber = ticket.Number,
                     Author = session.Login,
-                    Text = (string?)body["Message"] ?? $"Support requested, phone {phone}",
+                    Text = $"Support requested, phone {phone}",
                     CreatedUtc = ticket.CreatedUtc
                 });
             }
@@ -161,38 +159,6 @@ public static class RestEndpoints
                 if (ticket == null) return Fail($"Ticket {number} not found.", 404);
                 ticket.IsUnread = false;
                 return Json(new { ok = true });
-            }
-        });
-
-        app.MapMethods("/api/tickets/{number}/close", new[] { "PATCH" }, (HttpRequest request, string number) =>
-        {
-            var session = Authorized(request);
-            if (session == null) return Fail("Unauthorized", 401);
-            lock (data.Sync)
-            {
-                var ticket = OwnTicket(session, number);
-                if (ticket == null) return Fail($"Ticket {number} not found.", 404);
-                ticket.IsClosed = true;
-                ticket.Outcome = "closed";
-                return Json(new { ok = true });
-            }
-        });
-
-        app.MapPost("/api/votes", async (HttpRequest request) =>
-        {
-            var session = Authorized(request);
-            if (session == null) return Fail("Unauthorized", 401);
-            var body = await BodyAsync(request);
-            var moduleId = (int?)body["ModuleId"] ?? 0;
-            var stars = (int?)body["Stars"] ?? 0;
-            lock (data.Sync)
-            {
-                if (!data.Modules().Any(m => m.Ecu.Id == moduleId)) return Fail($"Module {moduleId} not found.", 404);
-                if (stars < 1 || stars > 5) return Fail("A vote is 1 to 5 stars.", 400);
-                data.Votes.RemoveAll(v => v.ModuleId == moduleId && v.Login.Equals(session.Login, StringComparison.OrdinalIgnoreCase));
-                data.Votes.Add(new VoteRecord { Login = session.Login, ModuleId = moduleId, Stars = stars });
-                var module = data.Modules().First(m => m.Ecu.Id == moduleId);
-                return Json(MessageEndpoint.ModuleJson(data, module.Brand, module.Ecu));
             }
         });
     }

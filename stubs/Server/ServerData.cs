@@ -1,5 +1,5 @@
 // Stand-in for the backend's database: users and the module catalogue are read from the plain
-// JSON files in Data/; bindings, sessions, tickets, messages, votes and notifications live in
+// JSON files in Data/; bindings, sessions, tickets, messages and notifications live in
 // memory for as long as the server runs.
 using Newtonsoft.Json;
 
@@ -137,13 +137,6 @@ public class NotificationRecord
     public DateTime CreatedUtc { get; set; }
 }
 
-public class VoteRecord
-{
-    public string Login { get; set; } = string.Empty;
-    public int ModuleId { get; set; }
-    public int Stars { get; set; }
-}
-
 public class ReportRecord
 {
     public string Login { get; set; } = string.Empty;
@@ -171,7 +164,6 @@ public class ServerData
     public List<TicketRecord> Tickets { get; } = new();
     public List<TicketMessageRecord> TicketMessages { get; } = new();
     public List<NotificationRecord> Notifications { get; } = new();
-    public List<VoteRecord> Votes { get; } = new();
     public List<ReportRecord> Reports { get; } = new();
 
     /// <summary>None unless Data/update.json is there or a test sets it.</summary>

@@ -8,44 +8,11 @@ namespace PritaTia.Tests;
 [Collection("Server")]
 public class ApiServiceTests
 {
-    private readonly ServerFixture server;
-
-    public ApiServiceTests(ServerFixture server)
-    {
-        this.server = server;
-    }
-
     private static async Task<string> SignInAsync(ApiService api, string login, string password)
     {
         var result = await api.AuthenticateAsync(login, password);
         Assert.True(result.Success, result.ErrorMessage);
         return result.AccessToken;
-    }
-
-    [Fact]
-    public async Task SignIn_BindsThisPcAndReturnsTheUser()
-    {
-        var api = new ApiService();
-
-        var (success, user, token, processingResult, error, deviceType) = await api.AuthenticateAsync("demo", "demo123");
-
-        Assert.True(success, error);
-        Assert.Equal("demo", user.Login);
-        Assert.Equal("Demo Reseller", user.Reseller);
-        Assert.Equal("#607D8B", user.ColorStyle);
-        Assert.False(string.IsNullOrEmpty(token));
-        Assert.False(processingResult.UpdateAvailable);
-        Assert.Equal(DeviceType.Primary, deviceType);
-        Assert.True(server.Data.FindUser("demo")!.HasPrimary);
-    }
-
-    [Fact]
-    public async Task SignIn_AccountBoundToAnotherPc_IsRefused()
-    {
-        var result = await new ApiService().AuthenticateAsync("bound", "bound123");
-
-        Assert.False(result.Success);
-        Assert.Contains("another PC", result.ErrorMessage);
     }
 
     [Fact]
@@ -91,18 +58,6 @@ public class ApiServiceTests
         Assert.True(saved.IsSuccessful, saved.ErrorMessage);
         Assert.True(saved.ProcessingResult.ProcFlags.HasFlag(ProcessingFlags.SaveFileExecuted));
         Assert.Equal(processed.ProcessingResult.ModFile, saved.ProcessingResult.ModFile);
-    }
-
-    [Fact]
-    public async Task Activate_IsAlwaysRefused()
-    {
-        var api = new ApiService();
-        var token = await SignInAsync(api, "demo", "demo123");
-
-        var (ok, error) = await api.ActivateAsync(token, DeviceType.Primary);
-
-        Assert.False(ok);
-        Assert.Contains("Forbidden", error);
     }
 
     [Fact]

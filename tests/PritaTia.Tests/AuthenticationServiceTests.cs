@@ -36,7 +36,10 @@ public class AuthenticationServiceTests
         Assert.True(success, error);
         Assert.Equal("demo", auth.CurrentUser!.Login);
         Assert.Equal("Demo Reseller", auth.ResellerName);
+        Assert.Equal("#607D8B", auth.CurrentUser.ColorStyle);
+        Assert.False(string.IsNullOrEmpty(auth.AccessToken));
         Assert.Equal(DeviceType.Primary, auth.CurrentDeviceType);
+        Assert.True(server.Data.FindUser("demo")!.HasPrimary);
         Assert.True(auth.CanPollNotifications);
         var modules = await auth.GetModulesAsync();
         Assert.True(modules.Success, modules.ErrorMessage);

@@ -50,10 +50,6 @@ namespace PritaTia.Services
 
         public string ResellerName => CurrentUser?.Reseller ?? string.Empty;
 
-        public string ResellerColorStyle => CurrentUser?.ColorStyle ?? string.Empty;
-
-        public bool IsAuthenticated => AccessToken != null;
-
         /// <summary>True while signed in and the checks run; StopChecks turns it off.</summary>
         public bool CanPollNotifications => AccessToken != null && !_checksStopped;
 

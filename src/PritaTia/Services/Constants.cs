@@ -17,5 +17,4 @@ public static class Constants
     public const string HeartbeatUrl = "api/heartbeat";
     public const string NotificationsUrl = "api/notifications";
     public const string TicketsUrl = "api/tickets";
-    public const string VotesUrl = "api/votes";
 }

@@ -52,12 +52,6 @@ public class NotificationPollerService : IDisposable
     /// <summary>The server refused the session's token (401).</summary>
     public event EventHandler? AuthenticationLost;
 
-    public event EventHandler? AuthenticationRequired
-    {
-        add => AuthenticationLost += value;
-        remove => AuthenticationLost -= value;
-    }
-
     /// <summary>A poll found the server unreachable; raised once until it answers again.</summary>
     public event EventHandler? ServerUnavailable;
 

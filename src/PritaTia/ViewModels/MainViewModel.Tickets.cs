@@ -11,7 +11,6 @@ namespace PritaTia.ViewModels
         /// <summary>
         /// 打开工单详情并进行必要的刷新操作。
         /// </summary>
-        [CommunityToolkit.Mvvm.Input.RelayCommand]
         public async Task OpenTicketDetailsAsync(TicketItem ticket)
         {
             if (ticket is null) return;
