@@ -133,7 +133,6 @@ public static class RestEndpoints
             {
                 var ticket = OwnTicket(session, number);
                 if (ticket == null) return Fail($"Ticket {number} not found.", 404);
-                if (ticket.IsClosed) return Fail($"Ticket {number} is closed.", 409);
                 if (text.Length == 0) return Fail("The message is empty.", 400);
                 var message = new TicketMessageRecord
                 {

@@ -109,7 +109,6 @@ public class TicketRecord
     public DateTime CreatedUtc { get; set; }
     public DateTime? CheckedUtc { get; set; }
     public bool IsUnread { get; set; }
-    public bool IsClosed { get; set; }
 }
 
 public class TicketMessageRecord
