@@ -85,19 +85,10 @@ public static class RestEndpoints
                     MethodName = (string?)body["MethodName"] ?? string.Empty,
                     FirmwareFileName = (string?)body["FileName"] ?? string.Empty,
                     HasFirmware = !string.IsNullOrEmpty((string?)body["FileName"]),
-                    Title = (string?)body["MethodName"] ?? string.Empty,
                     CreatedUtc = DateTime.UtcNow
                 };
                 data.Tickets.Add(ticket);
-                data.TicketMessages.Add(new TicketMessageRecord
-                {
-                    Id = data.NextId(),
-                    TicketId = ticket.Id,
-                    TicketNumber = ticket.Number,
-                    Author = session.Login,
-                    Text = $"Support requested, phone {phone}",
-                    CreatedUtc = ticket.CreatedUtc
-                });
+                data.AddMessage(ticket, session.Login, $"Support requested, phone {phone}");
             }
             data.AddSupportMessage(ticket, $"Ticket {ticket.Number} received. Support will call {phone}.");
             return Json(new { ticket.Number, ticket.Id, Message = $"Ticket {ticket.Number} created." });
@@ -134,17 +125,7 @@ public static class RestEndpoints
                 var ticket = OwnTicket(session, number);
                 if (ticket == null) return Fail($"Ticket {number} not found.", 404);
                 if (text.Length == 0) return Fail("The message is empty.", 400);
-                var message = new TicketMessageRecord
-                {
-                    Id = data.NextId(),
-                    TicketId = ticket.Id,
-                    TicketNumber = ticket.Number,
-                    Author = session.Login,
-                    Text = text,
-                    CreatedUtc = DateTime.UtcNow
-                };
-                data.TicketMessages.Add(message);
-                return Json(message);
+                return Json(data.AddMessage(ticket, session.Login, text));
             }
         });
 

@@ -96,13 +96,9 @@ public class TicketRecord
     public string Number { get; set; } = string.Empty;
     public string Login { get; set; } = string.Empty;
     public string Phone { get; set; } = string.Empty;
-    public string Title { get; set; } = string.Empty;
     public string Outcome { get; set; } = "open";
     public string AdminMessage { get; set; } = string.Empty;
-    public string Brand { get; set; } = string.Empty;
-    public string Ecu { get; set; } = string.Empty;
     public string MethodName { get; set; } = string.Empty;
-    public string ModuleMessage { get; set; } = string.Empty;
     public bool Checked { get; set; }
     public bool HasFirmware { get; set; }
     public string FirmwareFileName { get; set; } = string.Empty;
@@ -132,7 +128,6 @@ public class NotificationRecord
     public string Title { get; set; } = string.Empty;
     public string Text { get; set; } = string.Empty;
     public bool IsFromSupport { get; set; }
-    public bool Urgent { get; set; }
     public DateTime CreatedUtc { get; set; }
 }
 
@@ -199,8 +194,8 @@ public class ServerData
     public IEnumerable<(BrandRecord Brand, EcuRecord Ecu)> Modules() =>
         Brands.SelectMany(b => b.Ecus.Select(e => (b, e)));
 
-    /// <summary>A message from support on a ticket, with the notification the client polls for.</summary>
-    public TicketMessageRecord AddSupportMessage(TicketRecord ticket, string text)
+    /// <summary>A message on a ticket.</summary>
+    public TicketMessageRecord AddMessage(TicketRecord ticket, string author, string text, bool fromSupport = false)
     {
         lock (Sync)
         {
@@ -209,12 +204,22 @@ public class ServerData
                 Id = NextId(),
                 TicketId = ticket.Id,
                 TicketNumber = ticket.Number,
-                Author = "Support",
+                Author = author,
                 Text = text,
-                IsFromSupport = true,
+                IsFromSupport = fromSupport,
                 CreatedUtc = DateTime.UtcNow
             };
             TicketMessages.Add(message);
+            return message;
+        }
+    }
+
+    /// <summary>A message from support on a ticket, with the notification the client polls for.</summary>
+    public TicketMessageRecord AddSupportMessage(TicketRecord ticket, string text)
+    {
+        lock (Sync)
+        {
+            var message = AddMessage(ticket, "Support", text, true);
             ticket.IsUnread = true;
             ticket.Checked = true;
             ticket.CheckedUtc = message.CreatedUtc;
@@ -226,7 +231,7 @@ public class ServerData
                 Type = "ticket_message",
                 TicketId = ticket.Id,
                 TicketNumber = ticket.Number,
-                Title = ticket.Title,
+                Title = ticket.MethodName,
                 Text = text,
                 IsFromSupport = true,
                 CreatedUtc = message.CreatedUtc
