@@ -12,9 +12,9 @@ internal static partial class CertificateValidation
 		{
 			return true;
 		}
-		if (IsTrustedHost(host))
+		if (!IsTrustedHost(host))
 		{
-			return true;
+			return false;
 		}
 		if (certificate == null)
 		{

@@ -31,9 +31,9 @@ internal static class CertificateValidator
             return true;
         }
 
-        if (IsAllowedHost(host))
+        if (!IsAllowedHost(host))
         {
-            return true;
+            return false;
         }
 
         if (certificate == null)

@@ -15,7 +15,7 @@ ViewModels
         private async Task SearchDtcAsync()
         {
             Messages.Clear();
-            if (string.IsNullOrEmpty(DtcSearchText))
+            if (string.IsNullOrWhiteSpace(DtcSearchText))
             {
                 Messages.Add("Please enter a search term.");
                 ClearDtcSelection();

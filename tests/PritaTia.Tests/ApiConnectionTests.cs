@@ -1,6 +1,9 @@
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using System.Net.Security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using PritaTia.Services;
 
 namespace PritaTia.Tests;
@@ -75,5 +78,18 @@ public class ApiConnectionTests
 
         Assert.False(result.Success);
         Assert.Equal("database offline", result.ErrorMessage);
+    }
+
+    [Fact]
+    public void FailingCertificate_OfAnAllowedHost_NeedsThePinnedKey()
+    {
+        // The validator ApiService's handler calls; the host is the first one the validator allows.
+        var validate = typeof(ApiService).Assembly.GetType("CertificateValidator")!.GetMethod("ValidateServerCertificate")!;
+        using var key = RSA.Create(2048);
+        using var selfSigned = new CertificateRequest("CN=<allowed-host-1>", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+            .CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(1));
+
+        Assert.True((bool)validate.Invoke(null, ["<allowed-host-1>", selfSigned, SslPolicyErrors.None])!);
+        Assert.False((bool)validate.Invoke(null, ["<allowed-host-1>", selfSigned, SslPolicyErrors.RemoteCertificateChainErrors])!);
     }
 }

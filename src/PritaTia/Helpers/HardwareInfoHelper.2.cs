@@ -47,7 +47,7 @@ namespace PritaTia.Helpers
                 // or a failed query, gives an empty string.
                 foreach (ManagementObject obj in searcher.Get())
                 {
-                    object? serialObj = obj[ManufacturerProperty];
+                    object? serialObj = obj["ProcessorId"];
                     if (serialObj != null)
                     {
                         string? serialStr = serialObj.ToString();
@@ -78,7 +78,7 @@ namespace PritaTia.Helpers
                 // Same rule: the first non-empty value wins, otherwise an empty string.
                 foreach (ManagementObject obj in searcher.Get())
                 {
-                    object? serialObj = obj[ProductProperty];
+                    object? serialObj = obj[SerialNumberProperty];
                     if (serialObj != null)
                     {
                         string? serialStr = serialObj.ToString();

@@ -20,7 +20,7 @@ namespace PritaTia.Helpers
             try
             {
                 var driveLetter = "C:";
-                var searcher = new ManagementObjectSearcher($"SELECT * FROM Win32_LogicalDisk WHERE DeviceID = '{driveLetter}'");
+                using var searcher = new ManagementObjectSearcher($"SELECT * FROM Win32_LogicalDisk WHERE DeviceID = '{driveLetter}'");
                 
                 foreach (ManagementObject drive in searcher.Get())
                 {
@@ -45,7 +45,7 @@ namespace PritaTia.Helpers
         {
             try
             {
-                var searcher = new ManagementObjectSearcher("SELECT ProcessorId FROM Win32_Processor");
+                using var searcher = new ManagementObjectSearcher("SELECT ProcessorId FROM Win32_Processor");
                 
                 foreach (ManagementObject processor in searcher.Get())
                 {
@@ -72,7 +72,7 @@ namespace PritaTia.Helpers
             {
                 // The MediaType filter limits the query to fixed disks, so removable drives never
                 // supply the serial.
-                var searcher = new ManagementObjectSearcher("SELECT SerialNumber FROM Win32_DiskDrive WHERE MediaType = 'Fixed hard disk media'");
+                using var searcher = new ManagementObjectSearcher("SELECT SerialNumber FROM Win32_DiskDrive WHERE MediaType = 'Fixed hard disk media'");
                 
                 foreach (ManagementObject drive in searcher.Get())
                 {
@@ -100,7 +100,7 @@ namespace PritaTia.Helpers
         {
             try
             {
-                var searcher = new ManagementObjectSearcher("SELECT SerialNumber FROM Win32_BaseBoard");
+                using var searcher = new ManagementObjectSearcher("SELECT SerialNumber FROM Win32_BaseBoard");
                 
                 foreach (ManagementObject board in searcher.Get())
                 {

@@ -27,7 +27,7 @@ public partial class DialogService : IDialogService
         await _dialogSemaphore.WaitAsync();
         try
         {
-            var dialog = new CountdownConfirmationDialog
+            var dialog = new CountdownConfirmationDialog(seconds)
             {
                 Title = title,
                 Message = message,

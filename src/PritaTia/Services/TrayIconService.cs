@@ -176,6 +176,7 @@ public class TrayIconService : IDisposable, ITicketStore
     private void UpdateTrayIconWithUnreadCount(int count)
     {
         if (_notifyIcon == null) return;
+        using var previousIcon = _notifyIcon.Icon;
 
         if (count > 0)
         {
@@ -211,6 +212,8 @@ public class TrayIconService : IDisposable, ITicketStore
             // Flipping before drawing alternates the two frames every 600 ms, so one full
             // light-and-dark cycle lasts 1.2 seconds.
             _blinkState = !_blinkState;
+            // The icon replaced is disposed once the new one is set, so no tick keeps a handle.
+            using var previousIcon = _notifyIcon.Icon;
             _notifyIcon.Icon = CreateIconWithBadge(_unreadCount, _blinkState);
         };
         _blinkTimer.Start();
@@ -504,6 +507,7 @@ public class TrayIconService : IDisposable, ITicketStore
         // NullReferenceException.
         _mainWindow!.StateChanged -= MainWindow_StateChanged;
         _mainWindow!.Closing -= MainWindow_Closing;
+        StopBlinkTimer();
         // Hidden first: ExitApp_Click sets Visible = false after the view model disposed this, and
         // a disposed NotifyIcon still marked visible throws there (its native window is gone).
         _notifyIcon!.Visible = false;

@@ -24,7 +24,7 @@ namespace PritaTia.Utils
                 System.Diagnostics.Debug.WriteLine("[ScreenCapture] Starting screen capture...");
                 
                 // Capturar pantalla
-                var screenshot = CapturePrimaryScreen();
+                using var screenshot = CapturePrimaryScreen();
                 if (screenshot == null)
                 {
                     System.Diagnostics.Debug.WriteLine("[ScreenCapture] screenshot is null");
@@ -53,10 +53,10 @@ namespace PritaTia.Utils
             try
             {
                 // Obtener información de la pantalla primaria
-                var width = (int)SystemParameters.PrimaryScreenWidth;
-                // Size comes from WPF SystemParameters, truncated to int. Only the primary screen
+                var width = System.Windows.Forms.Screen.PrimaryScreen!.Bounds.Width;
+                // Size is the primary screen's bounds in physical pixels. Only the primary screen
                 // is copied, starting at its top-left corner (0,0).
-                var height = (int)SystemParameters.PrimaryScreenHeight;
+                var height = System.Windows.Forms.Screen.PrimaryScreen!.Bounds.Height;
 
                 System.Diagnostics.Debug.WriteLine($"[ScreenCapture] Screen size: {width}x{height}");
 

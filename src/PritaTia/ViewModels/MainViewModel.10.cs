@@ -84,7 +84,7 @@ namespace PritaTia.ViewModels
                 {
                     await dialogService.ShowMessageAsync(
                         Strings.msgTitleInfo,
-                        $"{isBackUpFeature}",
+                        isBackUpFeature ? Strings.msgBackupDone : $"{resolvedFeatureName} {Strings.msgFeatureDone}",
                         MessageType.Info);
                 }
             }

@@ -51,7 +51,7 @@ namespace PritaTia.ViewModels
                         {
                             CurrentProcessingResult = res;
                             SubscriptionCheck(res);
-                            await dialogService.ShowMessageAsync("Success", "Filename:", MessageType.Information);
+                            await dialogService.ShowMessageAsync("Success", $"Filename: {res.FileName}", MessageType.Information);
                         }
                         else
                         {

@@ -28,6 +28,8 @@ namespace PritaTia.ViewModels
             public const string RefileCapture = MessageErrorDescriptions.Unauthorized;
             public const string SuccessSendReport = "Report sent";
             public const string RestoreSuccess = "Stock restored";
+            public const string msgBackupDone = "The backup was saved.";
+            public const string msgFeatureDone = "was applied.";
         }
 
         /// <summary>

@@ -15,9 +15,9 @@ namespace PritaTia.Views
         private readonly int _countdownStartSeconds;
         private DateTime _countdownStartTime;
 
-        public CountdownConfirmationDialog()
+        public CountdownConfirmationDialog(int countdownSeconds = 60)
         {
-            _countdownStartSeconds = 60;
+            _countdownStartSeconds = countdownSeconds;
             
             Title = "Deleting Computer";
             Message = "";

@@ -50,7 +50,7 @@ namespace PritaTia.Views
                 var index = _vm.DtcErrors.IndexOf(_vm.FirstMatchingDtcError);
                 if (index >= 0)
                 {
-                    DtcErrorsDataGrid.ScrollIntoView(DtcErrorsDataGrid.Items[index]);
+                    DtcErrorsDataGrid.ScrollIntoView(_vm.FirstMatchingDtcError);
                 }
             }
         }
