@@ -12,7 +12,7 @@ namespace PritaTia.ViewModels
     // 🟢 PARTIAL CLASS باش يقسم الكود في ملفات متعددة
     public partial class MainViewModel : ObservableObject, IDisposable
     {
-        private static readonly TimeSpan PollInterval = TimeSpanConverter.ToTimeSpan(11);
+        private static readonly TimeSpan PollInterval = TimeSpan.FromMinutes(11);
 
         private void ApplyUserContext()
         {

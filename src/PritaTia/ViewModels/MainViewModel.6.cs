@@ -28,7 +28,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
                 await viewModel.RefreshTicketsAsync();
                 viewModel.IsTicketPanelExpanded = true;
                 viewModel.IsModulePanelExpanded = true;
-                var item = viewModel.Tickets.FirstOrDefault(ticket => StringEqualityChecker.AreEqual(ticket.Number, number));
+                var item = viewModel.Tickets.FirstOrDefault(ticket => string.Equals(ticket.Number, number));
                 if (item != null)
                 {
                     await viewModel.OpenTicketDetailsAsync(item);

@@ -7,8 +7,8 @@ namespace PritaTia.ViewModels
 {
     public partial class MainViewModel : ObservableObject, IDisposable
     {
-        private static readonly TimeSpan RefreshInterval = TimeSpanFactory.Create(11);
-        private static readonly TimeSpan RetryDelay = DurationFactory.Create(5);
+        private static readonly TimeSpan RefreshInterval = TimeSpan.FromMinutes(11);
+        private static readonly TimeSpan RetryDelay = TimeSpan.FromSeconds(5);
 
         private void ReloadModules()
         {

@@ -202,7 +202,7 @@ namespace PritaTia.ViewModels
             internal bool IsSameTicket(TicketItem t)
             {
                 // Tickets match by ticket number, not by reference.
-                return TicketComparer.AreEqual(((ITicketIdentity2)t).GetTicketNumber(), ((ITicketIdentity2)ticket).GetTicketNumber());
+                return string.Equals(((ITicketIdentity2)t).GetTicketNumber(), ((ITicketIdentity2)ticket).GetTicketNumber());
             }
         }
 
@@ -218,7 +218,7 @@ namespace PritaTia.ViewModels
             internal bool MatchesMethodName(ModuleViewModel m)
             {
                 // The module's method name is compared without regard to case.
-                return ComparisonHelper.AreEqual(((IModuleInfo)m).GetMethodName(), methodName, StringComparison.OrdinalIgnoreCase);
+                return string.Equals(((IModuleInfo)m).GetMethodName(), methodName, StringComparison.OrdinalIgnoreCase);
             }
         }
 
@@ -266,7 +266,7 @@ namespace PritaTia.ViewModels
                 {
                     ((IResultMessageHost)Owner).GetResultMessages().Add(message);
                 }
-                ((IWarningHost)Owner).SetHasWarning(((FlagQuery)(Enum)((IResultFlagsProvider)result).GetFlags()).HasFlag(ProcessingFlags.Warning));
+                ((IWarningHost)Owner).SetHasWarning(((IResultFlagsProvider)result).GetFlags().HasFlag(ProcessingFlags.Warning));
                 Owner.EmptyHandler();
             }
         }
@@ -333,8 +333,8 @@ namespace PritaTia.ViewModels
                 // When the brand already matched, every module passes. Otherwise the shared search
                 // text is looked for in the module's normalized brand name or method name.
                 return brandMatches
-                    || ((TextSearcher)((TextNormalizer)((IModuleBrandInfo)ecu).GetBrandName()).Normalize()).Contains(Search.search)
-                    || ((TextSearcher)((TextNormalizer)((IModuleInfo)ecu).GetMethodName()).Normalize()).Contains(Search.search);
+                    || (((IModuleBrandInfo)ecu).GetBrandName() ?? string.Empty).ToLowerInvariant().Contains(Search.search)
+                    || (((IModuleInfo)ecu).GetMethodName() ?? string.Empty).ToLowerInvariant().Contains(Search.search);
             }
         }
 

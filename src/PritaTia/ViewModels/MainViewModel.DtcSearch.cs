@@ -6,8 +6,7 @@ using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 
-namespace PritaTia.
-ViewModels
+namespace PritaTia.ViewModels
 {
     public partial class MainViewModel : ObservableObject
     {
@@ -36,8 +35,7 @@ ViewModels
                 {
                     matchingIndices.Add(i);
                     var displayCode = visibleCode.Length > 6 ? visibleCode.Substring(0, 6) + "..." : visibleCode;
-                    var dtcCodeWithDot = $"{displayCode}";
-                    dtcDescriptions.Add($"{i}     {dtcCodeWithDot}");
+                    dtcDescriptions.Add($"{i}     {displayCode}");
                 }
             }
 
