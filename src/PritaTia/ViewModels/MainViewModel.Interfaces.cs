@@ -10,8 +10,8 @@ using PritaTia.Models;
 
 namespace PritaTia.ViewModels
 {
-    // The view model's closures (MainViewModel.9.2.cs) and commands reach these members through
-    // casts; each interface is implemented by the class the cast targets.
+    // The view model's closures (MainViewModel.Closures.cs) and commands reach these members
+    // through casts; each interface is implemented by the class the cast targets.
     internal interface IUnreadCounter { int GetUnreadCount(); }
     internal interface IReadStateWriter { void SetUnreadCount(int count); }
     internal interface INotificationHost { ObservableCollection<NotificationItem> GetRecentNotifications(); }

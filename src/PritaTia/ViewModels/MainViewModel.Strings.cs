@@ -4,8 +4,8 @@ namespace PritaTia.ViewModels
 {
     public partial class MainViewModel
     {
-        // Key parts the hidden texts of MainViewModel.4.2.cs and .13.cs are decoded with. Their
-        // values are not in this version; the stand-in decoder does not read them.
+        // Key parts of the hidden texts of MainViewModel.FeatureSummary.cs and .LoginFlow.cs; the
+        // decoder in HiddenTextHolders.cs does not read them.
         private static readonly int lwabpfEbRKbLCeSEXSlAndLHsMfB;
         private static readonly int ZRYMLuESmoWlpttejIEcgYNJWZDQ;
         private static readonly int XrokRCsrlkQIrmJBDuADIIAeVilI;
@@ -13,8 +13,8 @@ namespace PritaTia.ViewModels
         private static readonly int DefaultStatusText;
 
         /// <summary>
-        /// Texts of the feature run (MainViewModel.10.cs). RefileCapture, SuccessSendReport and
-        /// RestoreSuccess are looked for in the server's answers.
+        /// Texts of the feature run (MainViewModel.FeatureRun.cs). RefileCapture, SuccessSendReport
+        /// and RestoreSuccess are looked for in the server's answers.
         /// </summary>
         private static class Strings
         {
@@ -33,7 +33,8 @@ namespace PritaTia.ViewModels
         }
 
         /// <summary>
-        /// Texts of the support tickets (MainViewModel.7.cs) and of the session messages.
+        /// Texts of the support tickets (MainViewModel.TicketCommands.cs) and of the session
+        /// messages.
         /// </summary>
         private static class AppStrings
         {
@@ -58,7 +59,7 @@ namespace PritaTia.ViewModels
 
         private static class AppConstants
         {
-            // The support phone number is not part of this version.
+            // No support phone number is set.
             public const string SupportPhone = "";
         }
     }
