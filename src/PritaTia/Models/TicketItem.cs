@@ -1,6 +1,6 @@
 namespace PritaTia.Models
 {
-    public class TicketItem : ITicketIdentity2
+    public class TicketItem : ITicketIdentity
     {
         public string Number { get; set; } = string.Empty;
         public string Outcome { get; set; } = string.Empty;
@@ -37,10 +37,10 @@ namespace PritaTia.Models
             _ => Checked ? "Checked" : "Pending"
         } ?? "Unknown";
 
-        string ITicketIdentity2.GetTicketNumber() => Number;
+        string ITicketIdentity.GetTicketNumber() => Number;
     }
 
-    public interface ITicketIdentity2
+    public interface ITicketIdentity
     {
         string GetTicketNumber();
     }

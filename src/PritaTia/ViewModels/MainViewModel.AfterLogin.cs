@@ -20,7 +20,7 @@ namespace PritaTia.ViewModels
     {
         private async Task InitializeAfterLoginAsync(bool fileIsBeingReplaced)
         {
-            var sameUserAsBefore = !string.IsNullOrEmpty(moduleSearchText) && string.Equals(moduleSearchText, authenticationService.CurrentUser?.Login, StringComparison.OrdinalIgnoreCase);
+            var sameUserAsBefore = !string.IsNullOrEmpty(lastLogin) && string.Equals(lastLogin, authenticationService.CurrentUser?.Login, StringComparison.OrdinalIgnoreCase);
             var restoredState = sameUserAsBefore ? CreateLoadState() : null;
             var needsReload = sameUserAsBefore && HasPendingChanges && !fileIsBeingReplaced;
             IsLoading = true;
@@ -33,7 +33,7 @@ namespace PritaTia.ViewModels
                 ApplyPrimaryColorStyle();
                 UpdateWindowTitle();
                 await Task.Run(() => ApplyCurrentUser());
-                await Task.Run(() => LoadUserPreferences());
+                await Task.Run(() => ClearDtcSearch());
 
                 var user = authenticationService.CurrentUser;
                 CurrentProcessingResult = new PritaTia.Models.ProcessingResult
@@ -45,7 +45,7 @@ namespace PritaTia.ViewModels
                     LstDtcsSelected = new List<bool>()
                 };
 
-                SubscriptionCheck(CurrentProcessingResult);
+                HandleProcessingResult(CurrentProcessingResult);
 
                 await CheckModuleUpdates();
                 IsModulePanelExpanded = true;
@@ -77,7 +77,7 @@ namespace PritaTia.ViewModels
                 IsLoading = false;
             }
 
-            moduleSearchText = authenticationService.CurrentUser?.Login;
+            lastLogin = authenticationService.CurrentUser?.Login;
             if (needsReload)
             {
                 if (!IsMainWindowMinimized())
@@ -91,7 +91,7 @@ namespace PritaTia.ViewModels
             }
         }
 
-        private async Task ValidateStartupUpdateAsync()
+        private async Task RefreshSessionAsync()
         {
             IsLoading = true;
             var (refreshed, error) = await authenticationService.RefreshAsync();
@@ -99,7 +99,7 @@ namespace PritaTia.ViewModels
             if (refreshed)
             {
                 CurrentProcessingResult?.ClearFlags();
-                SubscriptionCheck(CurrentProcessingResult);
+                HandleProcessingResult(CurrentProcessingResult);
                 return;
             }
             if (error != null)
@@ -108,7 +108,7 @@ namespace PritaTia.ViewModels
                 Module1.FormatMessage(ref marker, new object[] { 5563, '\u0FB1', 8410, 8799, 3377 });
                 if (error.Contains(marker, StringComparison.OrdinalIgnoreCase))
                 {
-                    await SaveFileAsync2(error, true);
+                    await SignInAgainAsync(error, true);
                     return;
                 }
             }

@@ -7,7 +7,7 @@ namespace PritaTia.ViewModels
 {
     public partial class MainViewModel : ObservableObject, IDisposable
     {
-        private static readonly TimeSpan RefreshInterval = TimeSpan.FromMinutes(11);
+        private static readonly TimeSpan InactivityLimit = TimeSpan.FromMinutes(11);
         private static readonly TimeSpan RetryDelay = TimeSpan.FromSeconds(5);
 
         private void ReloadModules()
@@ -17,7 +17,7 @@ namespace PritaTia.ViewModels
 
         private void RefreshModules()
         {
-            LoadUserPreferences();
+            ClearDtcSearch();
         }
 
         private void BuildProcessingResult()
@@ -41,7 +41,7 @@ namespace PritaTia.ViewModels
 
         private void RefreshBrands()
         {
-            LoadUserPreferences();
+            ClearDtcSearch();
         }
 
         /// <summary>

@@ -84,7 +84,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
         await RestoreLastStateAsync();
     }
 
-    async Task RefreshTicketsWithBusyAsync()
+    async Task ShowTicketsAsync()
     {
         IsTicketPanelExpanded = true;
         IsModulePanelExpanded = true;

@@ -202,7 +202,7 @@ namespace PritaTia.ViewModels
             internal bool IsSameTicket(TicketItem t)
             {
                 // Tickets match by ticket number, not by reference.
-                return string.Equals(((ITicketIdentity2)t).GetTicketNumber(), ((ITicketIdentity2)ticket).GetTicketNumber());
+                return string.Equals(((ITicketIdentity)t).GetTicketNumber(), ((ITicketIdentity)ticket).GetTicketNumber());
             }
         }
 
@@ -238,7 +238,7 @@ namespace PritaTia.ViewModels
                 if (result == null)
                 {
                     ((IDtcErrorHost)Owner).GetDtcErrors().Clear();
-                    ((IAffectedListHost)Owner).GetAffectedItems().Clear();
+                    ((IEcologyFeatureSource)Owner).GetEcologyFeatures().Clear();
                     ((IPremiumFeatureSource)Owner).GetPremiumFeatures().Clear();
                     ((IResultMessageHost)Owner).GetResultMessages().Clear();
                     ((IWarningHost)Owner).SetHasWarning(false);
@@ -255,7 +255,7 @@ namespace PritaTia.ViewModels
                     ObservableCollection<DtcErrorViewModel> errors = ((IDtcErrorHost)Owner).GetDtcErrors();
                     DtcErrorViewModel error = new DtcErrorViewModel();
                     ((IDtcTextTarget)error).SetDescription(description);
-                    ((IDtcStateTarget)error).SetIsActive(((IDtcStateSource)result).GetDtcStates().ElementAtOrDefault(i));
+                    ((IDtcHighlightTarget)error).SetIsHighlighted(((IDtcStateSource)result).GetDtcStates().ElementAtOrDefault(i));
                     ((IDtcFilterTarget)error).SetIsSelected(false);
                     errors.Add(error);
                 }

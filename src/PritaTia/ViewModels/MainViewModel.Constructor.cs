@@ -214,7 +214,7 @@ namespace PritaTia.ViewModels
         public MainViewModel(AuthenticationService authenticationService, IDialogService dialogService, ApiService apiService)
         {
             syncRoot = new object();
-            statusText = string.Empty;
+            moduleSearchText = string.Empty;
             darkThemeEnabled = true;
             lastErrorText = string.Empty;
             subscriptionLevel = SubscriptionType.Basic;
@@ -290,7 +290,7 @@ namespace PritaTia.ViewModels
             IsLoading = true;
         }
 
-        private void SetLoadingMessage()
+        private void ResetLoadingStatus()
         {
             // Hides the overlay and resets the text to the default for the next ShowStatus.
             IsLoading = false;

@@ -19,7 +19,7 @@ namespace PritaTia.ViewModels
         [RelayCommand]
         private async Task DisconnectAsync()
         {
-            if (!((IStateGuard)this).CanProceed())
+            if (!((IDisconnectGuard)this).CanDisconnect())
             {
                 await dialogService.ShowMessageAsync(
                     "Action Not Available",

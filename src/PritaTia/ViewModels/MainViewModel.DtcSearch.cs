@@ -30,7 +30,7 @@ namespace PritaTia.ViewModels
             for (int i = 0; i < DtcErrors.Count; i++)
             {
                 var dtcError = DtcErrors[i];
-                var visibleCode = TrimText(dtcError.Code);
+                var visibleCode = StripDtcCode(dtcError.Code);
                 if (visibleCode.ToUpper().Contains(searchTerm))
                 {
                     matchingIndices.Add(i);

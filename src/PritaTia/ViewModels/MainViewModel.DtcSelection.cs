@@ -28,7 +28,7 @@ namespace PritaTia.ViewModels
             }
         }
 
-        private string TrimText(string text)
+        private string StripDtcCode(string text)
         {
             if (string.IsNullOrWhiteSpace(text))
                 return string.Empty;
@@ -50,7 +50,7 @@ namespace PritaTia.ViewModels
         {
             foreach (var dtcError in this.DtcErrors)
             {
-                var description = TrimText(dtcError.Description);
+                var description = StripDtcCode(dtcError.Description);
                 // Descriptions are uppercased and Contains is ordinal, so only an uppercase filter
                 // can match; an empty filter marks every code.
                 dtcError.IsSelected = description.Trim().Contains(filter);

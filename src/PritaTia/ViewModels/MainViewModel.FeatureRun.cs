@@ -22,17 +22,17 @@ namespace PritaTia.ViewModels
             ClearLoadingStatus();
             var isComplete = result.Item1;
             var processingResult = result.Item2;
-            var saveDialogResult = result.Item3;
+            var error = result.Item3;
 
             if (!isComplete || processingResult == null)
             {
-                if (saveDialogResult != null && saveDialogResult.Contains(Strings.RefileCapture, StringComparison.OrdinalIgnoreCase))
+                if (error != null && error.Contains(Strings.RefileCapture, StringComparison.OrdinalIgnoreCase))
                 {
-                    await SaveFileAsync2(saveDialogResult, false);
+                    await SignInAgainAsync(error, false);
                 }
                 else
                 {
-                    await dialogService.ShowMessageAsync(Strings.msgTitleError, $"{Strings.msgInfoError}{Environment.NewLine}{saveDialogResult}", MessageType.Error);
+                    await dialogService.ShowMessageAsync(Strings.msgTitleError, $"{Strings.msgInfoError}{Environment.NewLine}{error}", MessageType.Error);
                 }
                 return;
             }
@@ -42,7 +42,7 @@ namespace PritaTia.ViewModels
             if (!isBackUpFeature && !isSendReportFeature && (processingResult.PatchNotFound & flag) != 0)
             {
                 CurrentProcessingResult.ErrorMessage = string.Empty;
-                SubscriptionCheck(CurrentProcessingResult);
+                HandleProcessingResult(CurrentProcessingResult);
                 var dialogSelected = await dialogService.ShowConfirmationAsync(featureName, $"{resolvedFeatureName} {Strings.msgNoPatchFound}. {Strings.MsgAskContinueWithoutPatch} {resolvedFeatureName}");
                 if (dialogSelected)
                 {
@@ -88,7 +88,7 @@ namespace PritaTia.ViewModels
                         MessageType.Info);
                 }
             }
-            SubscriptionCheck(CurrentProcessingResult);
+            HandleProcessingResult(CurrentProcessingResult);
         }
         #endregion
     }

@@ -44,7 +44,7 @@ namespace PritaTia.ViewModels
             }
 
             CurrentProcessingResult?.ClearFlags();
-            SubscriptionCheck(CurrentProcessingResult);
+            HandleProcessingResult(CurrentProcessingResult);
         }
 
         public async Task InitializeAsync()
@@ -72,7 +72,7 @@ namespace PritaTia.ViewModels
                 UpdateWindowTitle();
 
                 var userInfoTask = Task.Run(() => ApplyCurrentUser());
-                var filtersTask = Task.Run(() => LoadUserPreferences());
+                var filtersTask = Task.Run(() => ClearDtcSearch());
                 var resultTask = Task.Run(BuildProcessingResult);
 
                 await Task.WhenAll(resultTask, userInfoTask, filtersTask);
@@ -82,7 +82,7 @@ namespace PritaTia.ViewModels
 
                 WireServices();
                 StartInactivityTimer();
-                SubscriptionCheck(CurrentProcessingResult);
+                HandleProcessingResult(CurrentProcessingResult);
             }
             finally
             {

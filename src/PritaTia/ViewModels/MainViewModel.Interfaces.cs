@@ -16,21 +16,21 @@ namespace PritaTia.ViewModels
     internal interface IReadStateWriter { void SetUnreadCount(int count); }
     internal interface INotificationHost { ObservableCollection<NotificationItem> GetRecentNotifications(); }
     internal interface IDtcErrorHost { ObservableCollection<MainViewModel.DtcErrorViewModel> GetDtcErrors(); }
-    internal interface IAffectedListHost { ObservableCollection<string> GetAffectedItems(); }
+    internal interface IEcologyFeatureSource { ObservableCollection<string> GetEcologyFeatures(); }
     internal interface IPremiumFeatureSource { ObservableCollection<string> GetPremiumFeatures(); }
     internal interface IResultMessageHost { ObservableCollection<string> GetResultMessages(); }
     internal interface IWarningHost { void SetHasWarning(bool value); }
     internal interface IDtcDescriber { string DescribeDtc(string code); }
-    internal interface IStateGuard { bool CanProceed(); }
+    internal interface IDisconnectGuard { bool CanDisconnect(); }
     internal interface ISessionLockable { bool IsLocked(); }
     internal interface IDtcTextTarget { void SetDescription(string description); }
-    internal interface IDtcStateTarget { void SetIsActive(bool value); }
+    internal interface IDtcHighlightTarget { void SetIsHighlighted(bool value); }
     internal interface IDtcFilterTarget { void SetIsSelected(bool value); }
     internal interface IModuleInfo { string GetMethodName(); }
     internal interface IModuleBrandInfo { string GetBrandName(); }
 
     public partial class MainViewModel : IUnreadCounter, IReadStateWriter, INotificationHost, IDtcErrorHost,
-        IAffectedListHost, IPremiumFeatureSource, IResultMessageHost, IWarningHost, IDtcDescriber, IStateGuard,
+        IEcologyFeatureSource, IPremiumFeatureSource, IResultMessageHost, IWarningHost, IDtcDescriber, IDisconnectGuard,
         ISessionLockable
     {
         private static readonly List<string> ProcessSuffixes = new() { ".exe" };
@@ -39,7 +39,7 @@ namespace PritaTia.ViewModels
         void IReadStateWriter.SetUnreadCount(int count) => UnreadTicketsCount = count;
         ObservableCollection<NotificationItem> INotificationHost.GetRecentNotifications() => ModuleNews;
         ObservableCollection<DtcErrorViewModel> IDtcErrorHost.GetDtcErrors() => DtcErrors;
-        ObservableCollection<string> IAffectedListHost.GetAffectedItems() => EcologyFeatures;
+        ObservableCollection<string> IEcologyFeatureSource.GetEcologyFeatures() => EcologyFeatures;
         ObservableCollection<string> IPremiumFeatureSource.GetPremiumFeatures() => PremiumFeatures;
         ObservableCollection<string> IResultMessageHost.GetResultMessages() => Messages;
         void IWarningHost.SetHasWarning(bool value) => HasError = value;
@@ -52,7 +52,7 @@ namespace PritaTia.ViewModels
         /// <summary>
         /// Disconnecting needs a registered secondary device.
         /// </summary>
-        bool IStateGuard.CanProceed() => HasSecondaryDevice;
+        bool IDisconnectGuard.CanDisconnect() => HasSecondaryDevice;
         bool ISessionLockable.IsLocked() => IsSessionLocked;
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace PritaTia.ViewModels
             }
         }
 
-        public partial class DtcErrorViewModel : IDtcTextTarget, IDtcStateTarget, IDtcFilterTarget
+        public partial class DtcErrorViewModel : IDtcTextTarget, IDtcHighlightTarget, IDtcFilterTarget
         {
             /// <summary>
             /// The DTC line as the server sent it; the grid shows it as Code.
@@ -114,7 +114,7 @@ namespace PritaTia.ViewModels
             public string Description => Code;
 
             void IDtcTextTarget.SetDescription(string description) => Code = description;
-            void IDtcStateTarget.SetIsActive(bool value) => IsHighlighted = value;
+            void IDtcHighlightTarget.SetIsHighlighted(bool value) => IsHighlighted = value;
             void IDtcFilterTarget.SetIsSelected(bool value) => IsSelected = value;
         }
 

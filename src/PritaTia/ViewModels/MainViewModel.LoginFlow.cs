@@ -10,7 +10,7 @@ namespace PritaTia.ViewModels;
 
 public partial class MainViewModel : ObservableObject, IDisposable
 {
-    private async Task ConfirmSaveAsync()
+    private async Task PromptOnInactivityAsync()
     {
         if (!inactivityPrompted || !IsMainWindowActive() || ((ISessionLockable)this).IsLocked())
         {
@@ -25,7 +25,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
         }
 
         inactivityPrompted = false;
-        if (IsSessionLocked || DateTime.UtcNow - apiService.LastSessionActivityUtc < RefreshInterval)
+        if (IsSessionLocked || DateTime.UtcNow - apiService.LastSessionActivityUtc < InactivityLimit)
         {
             return;
         }
@@ -55,7 +55,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
         var confirmed = await dialogService.ShowConfirmationAsync(title, string.Concat(messageStart, versionPart, messageEnd));
 
         // The user may have become active or locked the session while the dialog was open
-        if (IsSessionLocked || DateTime.UtcNow - apiService.LastSessionActivityUtc < RefreshInterval)
+        if (IsSessionLocked || DateTime.UtcNow - apiService.LastSessionActivityUtc < InactivityLimit)
         {
             return;
         }
@@ -64,11 +64,11 @@ public partial class MainViewModel : ObservableObject, IDisposable
         {
             var fileName = (string)(StringConverter)354;
             Module1.DecodeXor(ref fileName, new object[] { (char)15114, "" });
-            await SaveFileAsync2(fileName, true);
+            await SignInAgainAsync(fileName, true);
         }
         else
         {
-            ResetSessionState();
+            KeepSessionAlive();
         }
     }
 

@@ -12,7 +12,7 @@ namespace PritaTia.ViewModels
     // 🟢 PARTIAL CLASS باش يقسم الكود في ملفات متعددة
     public partial class MainViewModel : ObservableObject, IDisposable
     {
-        private static readonly TimeSpan PollInterval = TimeSpan.FromMinutes(11);
+        private static readonly TimeSpan InactivityCheckInterval = TimeSpan.FromMinutes(11);
 
         private void ApplyUserContext()
         {
@@ -27,7 +27,7 @@ namespace PritaTia.ViewModels
 
         private void ClearSelection()
         {
-            LoadUserPreferences();
+            ClearDtcSearch();
         }
 
         private void ResetSearchOnExit()
@@ -37,10 +37,10 @@ namespace PritaTia.ViewModels
 
         private void ClearSelectionOnExit()
         {
-            LoadUserPreferences();
+            ClearDtcSearch();
         }
 
-        private bool ResetFlag()
+        private bool ClearAuthenticationLost()
         {
             return isAuthenticationLost = false;
         }

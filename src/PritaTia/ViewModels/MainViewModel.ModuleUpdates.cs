@@ -35,7 +35,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
                     Module1.FormatMessage(ref cacheErrorMarker, new object[] { "", 16090 });
                     if (errorMessage.Contains(cacheErrorMarker, StringComparison.OrdinalIgnoreCase))
                     {
-                        await SaveFileAsync2(errorMessage, false);
+                        await SignInAgainAsync(errorMessage, false);
                         return;
                     }
                 }

@@ -13,23 +13,23 @@ namespace PritaTia.ViewModels
 {
     public partial class MainViewModel : ObservableObject, IDisposable
     {
-        private async Task Filebasecheck(ModuleViewModel selectedModule)
+        private async Task OpenModuleFileAsync(ModuleViewModel selectedModule)
         {
             if (selectedModule != null)
             {
-                var saveFileDialog = new Microsoft.Win32.OpenFileDialog
+                var openFileDialog = new Microsoft.Win32.OpenFileDialog
                 {
                     Filter = $"All files (*.*)|*.*",
                     Title = $"{selectedModule.Ecu} {selectedModule.MethodName}"
                 };
 
-                if (saveFileDialog.ShowDialog() == true)
+                if (openFileDialog.ShowDialog() == true)
                 {
-                    string filePath = saveFileDialog.FileName;
+                    string filePath = openFileDialog.FileName;
 
                     try
                     {
-                        await ValidateStartupUpdateAsync();
+                        await RefreshSessionAsync();
                         if (IsSessionLocked) return;
                         byte[] fileBytes = File.ReadAllBytes(filePath);
 
@@ -45,12 +45,12 @@ namespace PritaTia.ViewModels
                         ShowStatus("파일 업로드 + 수신_start");
 
                         var (ok, res, error) = await authenticationService.UploadFirmwareAsync(oParams);
-                        SetLoadingMessage();
+                        ResetLoadingStatus();
 
                         if (ok && res != null)
                         {
                             CurrentProcessingResult = res;
-                            SubscriptionCheck(res);
+                            HandleProcessingResult(res);
                             await dialogService.ShowMessageAsync("Success", $"Filename: {res.FileName}", MessageType.Information);
                         }
                         else

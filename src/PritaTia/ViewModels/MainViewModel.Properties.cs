@@ -28,19 +28,19 @@ public partial class MainViewModel : ObservableObject, IDisposable
         set => SetProperty(ref brandCache, value);
     }
 
-    private string statusText = string.Empty;
+    private string moduleSearchText = string.Empty;
 
     public string ModuleSearchText
     {
-        get => statusText;
+        get => moduleSearchText;
         set
         {
             // The default string comparer is ordinal, so only an actual text change passes;
             // assigning the same text raises no events and does not run the hook.
-            if (!EqualityComparer<string>.Default.Equals(statusText, value))
+            if (!EqualityComparer<string>.Default.Equals(moduleSearchText, value))
             {
                 OnPropertyChanging();
-                statusText = value;
+                moduleSearchText = value;
                 // The hook runs after the field holds the new value but before PropertyChanged, so
                 // listeners are notified only once the hook has run.
                 OnModuleSearchTextChanged(value);

@@ -48,7 +48,7 @@ namespace PritaTia.ViewModels
             }
 
             CurrentProcessingResult = result;
-            SubscriptionCheck(result);
+            HandleProcessingResult(result);
 
             if (CurrentProcessingResult.ModFile == null || CurrentProcessingResult.ModFile.Length == 0)
             {
@@ -75,7 +75,7 @@ namespace PritaTia.ViewModels
                 File.WriteAllBytes(filePath, CurrentProcessingResult.ModFile);
                 await dialogService.ShowMessageAsync("", "", MessageType.Success);
                 CurrentProcessingResult.ClearFlags();
-                SubscriptionCheck(CurrentProcessingResult);
+                HandleProcessingResult(CurrentProcessingResult);
                 Process.Start("", "" + filePath);
                 IsFileSaved = true;
             }

@@ -54,12 +54,12 @@ namespace PritaTia.ViewModels
         /// Runs once the main window has loaded: signs in (silently with saved credentials, else
         /// through the login dialog) and initialises the screen.
         /// </summary>
-        public Task RestoreLastStateAsync() => CheckAndWarnIfReadFileOpen();
+        public Task RestoreLastStateAsync() => SignInAsync();
 
         /// <summary>
         /// Opens a file for the module double-clicked in the tree.
         /// </summary>
-        public Task LoadModuleDataAsync(ModuleViewModel module) => Filebasecheck(module);
+        public Task LoadModuleDataAsync(ModuleViewModel module) => OpenModuleFileAsync(module);
 
         [RelayCommand]
         private Task RunFeature(string featureName) => RunFeatureAsync(featureName, featureName == nameof(Models.FeatureExecuteFlags.SendReportExecuted));
@@ -113,7 +113,7 @@ namespace PritaTia.ViewModels
         /// <summary>
         /// Clears the DTC search of the previous session.
         /// </summary>
-        private void LoadUserPreferences()
+        private void ClearDtcSearch()
         {
             DtcSearchText = string.Empty;
             DtcSearchResultsSummary = string.Empty;
@@ -144,21 +144,21 @@ namespace PritaTia.ViewModels
         /// Ends the session after the server refused it (or the user confirmed the inactivity
         /// prompt) and signs in again; fileIsBeingReplaced skips the reopen hint.
         /// </summary>
-        private async Task SaveFileAsync2(string message, bool fileIsBeingReplaced)
+        private async Task SignInAgainAsync(string message, bool fileIsBeingReplaced)
         {
             isAuthenticationLost = true;
             notificationPoller.Stop();
             inactivityTimer?.Stop();
             IsSessionLocked = true;
             await dialogService.ShowMessageAsync(Strings.msgTitleInfo, message, MessageType.Warning);
-            await CheckAndWarnIfReadFileOpen(fileIsBeingReplaced);
-            ResetFlag();
+            await SignInAsync(fileIsBeingReplaced);
+            ClearAuthenticationLost();
         }
 
         private async Task ReportErrorAsync(string error, string message)
         {
             if (error.Contains(Strings.RefileCapture, StringComparison.OrdinalIgnoreCase))
-                await SaveFileAsync2(error, false);
+                await SignInAgainAsync(error, false);
             else
                 await dialogService.ShowMessageAsync(Strings.msgTitleError, message, MessageType.Error);
         }

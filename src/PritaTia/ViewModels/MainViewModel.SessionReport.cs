@@ -41,7 +41,7 @@ namespace PritaTia.ViewModels
             }
 
             CurrentProcessingResult?.ClearFlags();
-            SubscriptionCheck(CurrentProcessingResult);
+            HandleProcessingResult(CurrentProcessingResult);
         }
 
         private async void OnForbiddenProcessDetected(object? sender, ForbiddenProcessDetectedEventArgs e)

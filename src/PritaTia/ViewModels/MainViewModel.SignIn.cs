@@ -11,7 +11,7 @@ namespace PritaTia.ViewModels;
 
 public partial class MainViewModel : ObservableObject, IDisposable
 {
-    private async void SubscriptionCheck(ProcessingResult result)
+    private async void HandleProcessingResult(ProcessingResult result)
     {
         await Application.Current.Dispatcher.InvokeAsync(new DtcErrorUpdater { Owner = this, result = result }.RebuildDtcErrors);
 
@@ -20,7 +20,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
             if (result.ErrorMessage.Contains("FLASH_MAX_TRY_REACHED",
                     StringComparison.OrdinalIgnoreCase))
             {
-                await SaveFileAsync2(result.ErrorMessage, false);
+                await SignInAgainAsync(result.ErrorMessage, false);
             }
             else
             {
@@ -34,7 +34,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
         }
     }
 
-    private async Task CheckAndWarnIfReadFileOpen(bool fileIsBeingReplaced = false)
+    private async Task SignInAsync(bool fileIsBeingReplaced = false)
     {
         var (username, password, hasSavedCredentials) = CredentialsHelper.LoadCredentials();
         if (hasSavedCredentials && !string.IsNullOrEmpty(username) && !string.IsNullOrEmpty(password))

@@ -17,7 +17,7 @@ namespace PritaTia.ViewModels
                 return;
             }
 
-            await SaveFileAsync2("UNREADABLE_FILE_NAME", false);
+            await SignInAgainAsync("UNREADABLE_FILE_NAME", false);
         }
 
         private async Task PrepareAsync()

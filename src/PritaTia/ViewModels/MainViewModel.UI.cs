@@ -51,7 +51,7 @@ namespace PritaTia.ViewModels
         {
             if (inactivityTimer == null)
             {
-                inactivityTimer = new DispatcherTimer { Interval = PollInterval };
+                inactivityTimer = new DispatcherTimer { Interval = InactivityCheckInterval };
                 inactivityTimer.Tick += OnInactivityTick;
             }
 
@@ -61,13 +61,13 @@ namespace PritaTia.ViewModels
         private async void OnInactivityTick(object? sender, EventArgs e)
         {
             inactivityPrompted = true;
-            await ConfirmSaveAsync();
+            await PromptOnInactivityAsync();
         }
 
         /// <summary>
         /// The user keeps the session after the inactivity prompt: a heartbeat keeps it alive.
         /// </summary>
-        private void ResetSessionState()
+        private void KeepSessionAlive()
         {
             _ = authenticationService.SendMethodHeartbeatAsync(CurrentProcessingResult?.MethodName ?? string.Empty);
         }
@@ -123,7 +123,7 @@ namespace PritaTia.ViewModels
 
         private void OnTrayTicketsRequested(object? sender, EventArgs e)
         {
-            _ = RefreshTicketsWithBusyAsync();
+            _ = ShowTicketsAsync();
         }
 
         private void OnTrayExitRequested(object? sender, EventArgs e)

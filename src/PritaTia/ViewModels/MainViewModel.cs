@@ -27,7 +27,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
     private readonly object syncRoot;
     private bool isLoadingTickets;
     private bool isRefreshing;
-    private string moduleSearchText;
+    private string lastLogin;
     private bool isActivationPending;
     private bool isAuthenticationLost;
     private DispatcherTimer inactivityTimer;
