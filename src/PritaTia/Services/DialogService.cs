@@ -8,7 +8,7 @@ using PritaTia.Views;
 
 namespace PritaTia.Services;
 
-public partial class DialogService : IDialogService, IDialogHost
+public partial class DialogService : IDialogService
 {
     private const string RootDialogIdentifier = "RootDialog";
     /// <summary>

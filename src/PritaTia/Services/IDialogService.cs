@@ -87,14 +87,6 @@ public interface IDialogService
 }
 
 /// <summary>
-/// Shows any content in the window's dialog host and returns the value it closes with.
-/// </summary>
-public interface IDialogHost
-{
-    Task<object?> ShowDialogAsync(object content);
-}
-
-/// <summary>
 /// Message types for dialog display
 /// Information is 0, so default(MessageType) is Information.
 /// Info is the same value.

@@ -131,17 +131,17 @@ public partial class MainViewModel : ObservableObject, IDisposable
 
     public bool IsDarkTheme
     {
-        get => isFeatureRunning;
+        get => isDarkTheme;
         set
         {
             // Setting the value it already holds returns here, so the theme is not applied,
             // saved or refreshed again.
-            if (!EqualityComparer<bool>.Default.Equals(isFeatureRunning, value))
+            if (!EqualityComparer<bool>.Default.Equals(isDarkTheme, value))
             {
                 OnPropertyChanging();
                 // The field is stored before the hook runs, so the theme services and the change
                 // notification that follows both see the new value.
-                isFeatureRunning = value;
+                isDarkTheme = value;
                 OnIsDarkThemeChanged(value);
                 OnPropertyChanged();
             }

@@ -215,7 +215,7 @@ namespace PritaTia.ViewModels
         {
             syncRoot = new object();
             moduleSearchText = string.Empty;
-            darkThemeEnabled = true;
+            isModulePanelExpanded = true;
             lastErrorText = string.Empty;
             subscriptionLevel = SubscriptionType.Basic;
             supportMessage = "Nicio informație disponibilă";

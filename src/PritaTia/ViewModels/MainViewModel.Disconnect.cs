@@ -19,7 +19,7 @@ namespace PritaTia.ViewModels
         [RelayCommand]
         private async Task DisconnectAsync()
         {
-            if (!((IDisconnectGuard)this).CanDisconnect())
+            if (!HasSecondaryDevice)
             {
                 await dialogService.ShowMessageAsync(
                     "Action Not Available",

@@ -21,8 +21,6 @@ namespace PritaTia.ViewModels
     internal interface IResultMessageHost { ObservableCollection<string> GetResultMessages(); }
     internal interface IWarningHost { void SetHasWarning(bool value); }
     internal interface IDtcDescriber { string DescribeDtc(string code); }
-    internal interface IDisconnectGuard { bool CanDisconnect(); }
-    internal interface ISessionLockable { bool IsLocked(); }
     internal interface IDtcTextTarget { void SetDescription(string description); }
     internal interface IDtcHighlightTarget { void SetIsHighlighted(bool value); }
     internal interface IDtcFilterTarget { void SetIsSelected(bool value); }
@@ -30,8 +28,7 @@ namespace PritaTia.ViewModels
     internal interface IModuleBrandInfo { string GetBrandName(); }
 
     public partial class MainViewModel : IUnreadCounter, IReadStateWriter, INotificationHost, IDtcErrorHost,
-        IEcologyFeatureSource, IPremiumFeatureSource, IResultMessageHost, IWarningHost, IDtcDescriber, IDisconnectGuard,
-        ISessionLockable
+        IEcologyFeatureSource, IPremiumFeatureSource, IResultMessageHost, IWarningHost, IDtcDescriber
     {
         private static readonly List<string> ProcessSuffixes = new() { ".exe" };
 
@@ -48,12 +45,6 @@ namespace PritaTia.ViewModels
         /// The server sends each DTC with its text; it is shown as it comes.
         /// </summary>
         string IDtcDescriber.DescribeDtc(string code) => code;
-
-        /// <summary>
-        /// Disconnecting needs a registered secondary device.
-        /// </summary>
-        bool IDisconnectGuard.CanDisconnect() => HasSecondaryDevice;
-        bool ISessionLockable.IsLocked() => IsSessionLocked;
 
         /// <summary>
         /// A process name without its ".exe" ending, as Process.GetProcessesByName expects it.

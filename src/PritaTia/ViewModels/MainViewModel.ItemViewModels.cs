@@ -72,14 +72,14 @@ namespace PritaTia.ViewModels
         }
         public partial class DtcErrorViewModel : ObservableObject
         {
-            // 新增：从方法ID筛选DTC的相关属性
+            // 从方法ID筛选DTC的相关属性
             [ObservableProperty]
             private string code = string.Empty;
 
             [ObservableProperty]
             private bool isSelected = false;
 
-            // 新增：用于高亮显示的属性（原始筛选结果）
+            // 用于高亮显示的属性（原始筛选结果）
             [ObservableProperty]
             private bool isHighlighted = false;
         }

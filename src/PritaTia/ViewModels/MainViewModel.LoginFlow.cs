@@ -12,7 +12,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
 {
     private async Task PromptOnInactivityAsync()
     {
-        if (!inactivityPrompted || !IsMainWindowActive() || ((ISessionLockable)this).IsLocked())
+        if (!inactivityPrompted || !IsMainWindowActive() || IsSessionLocked)
         {
             return;
         }
@@ -77,13 +77,11 @@ public partial class MainViewModel : ObservableObject, IDisposable
         while (true)
         {
             var loginDialog = new LoginDialog();
-            var dialogResult = await ((IDialogHost)dialogService).ShowDialogAsync(loginDialog);
+            var dialogResult = await dialogService.ShowDialogAsync(loginDialog);
 
             if (dialogResult is LoginDialogResult loginResult)
             {
-                var authResult = await ((IAuthenticationService)authenticationService).LoginAsync(
-                    ((ILoginSource)loginResult).GetLogin(),
-                    ((IPasswordSource)loginResult).GetPassword());
+                var authResult = await authenticationService.LoginAsync(loginResult.Login, loginResult.Password);
 
                 if (authResult.Item1)
                 {

@@ -56,8 +56,8 @@ public partial class MainViewModel : ObservableObject, IDisposable
 
     public bool IsModulePanelExpanded
     {
-        get => darkThemeEnabled;
-        set => SetProperty(ref darkThemeEnabled, value);
+        get => isModulePanelExpanded;
+        set => SetProperty(ref isModulePanelExpanded, value);
     }
 
     public int FilteredModulesCount

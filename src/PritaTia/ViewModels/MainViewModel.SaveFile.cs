@@ -33,7 +33,6 @@ namespace PritaTia.ViewModels
             string featureNames = BuildFeatureSummary(CurrentProcessingResult.Features);
             CurrentProcessingResult.LstDtcsSelected = DtcErrors.Select(dtc => dtc.IsSelected).ToList();
             CurrentProcessingResult.OriFile = null;
-            // The blanked texts of this Replace left nothing to replace (an empty old value throws).
             string baseName = CurrentProcessingResult.FileName;
             CurrentProcessingResult.FileName = baseName + featureNames + "";
 

@@ -43,8 +43,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
     [ObservableProperty]
     private ObservableCollection<BrandViewModel> brandCache;
 
-    [ObservableProperty]
-    private bool darkThemeEnabled;
+    private bool isModulePanelExpanded;
 
     [ObservableProperty]
     private int brandCount;
@@ -139,8 +138,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
     [ObservableProperty]
     private string activeFeatureName;
 
-    [ObservableProperty]
-    private bool isFeatureRunning;
+    private bool isDarkTheme;
 
     private void ShowLoadingStatus(string message)
     {
