@@ -1,5 +1,5 @@
 // The feature namespaces that the view models, dialogs and TicketNormalizationHelper import. No
-// type of this version lives in them; their declarations keep those imports valid.
+// type lives in them; their declarations keep those imports valid.
 
 namespace PritaTia.Features.Authentication.Services
 {

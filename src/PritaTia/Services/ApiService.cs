@@ -12,7 +12,7 @@ public partial class ApiService
     {
         try
         {
-            using var request = new HttpRequestMessage(MethodFactory.GetPatchMethod(),
+            using var request = new HttpRequestMessage(HttpMethod.Patch,
                 (string)(TextValue)432 + number + (string)(TextValue)434);
             request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue((string)(TextValue)437, token);
             using var response = await Client.SendAsync(request);
@@ -30,7 +30,7 @@ public partial class ApiService
     public async Task<(bool Success, string? ChatId, string? Error)> RequestChatAsync(
         string token, string login)
     {
-        var headers = ((RequestHeadersSource)Client).GetRequestHeaders();
+        var headers = Client.DefaultRequestHeaders;
         headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue((string)(TextValue)458, token);
         var message = new Message
         {

@@ -94,7 +94,7 @@ namespace PritaTia.Services
                 // Guardar la última configuración válida para sacar el permiso de automatización
                 var hasAutomation = TryGetNullableBool(layout, out bool? automatizar, "automatizar");
                 CompanyInfoService.LastSyncConfiguration = new SyncConfigurationResult(
-                    ServiceTitle: TryGetProperty(layout, out var stProp, "serviceTitle") && stProp.ValueKind == JsonValueKind.String ? stProp.GetString() : null,
+                    ServiceTitle: TryGetProperty(layout, out var serviceTitle, "serviceTitle") && serviceTitle.ValueKind == JsonValueKind.String ? serviceTitle.GetString() : null,
                     SerialVisible: serialVisible == true,
                     SerialEditable: hasAutomation ? automatizar == false : false,
                     Columns: columnNames

@@ -24,12 +24,12 @@ namespace PritaTia.Services;
 /// <summary>
 /// Where the unread ticket count is shown; the view model reaches the tray through this.
 /// </summary>
-public interface ITicketStore
+public interface IUnreadCountDisplay
 {
     void UpdateUnreadCount(int count);
 }
 
-public class TrayIconService : IDisposable, ITicketStore
+public class TrayIconService : IDisposable, IUnreadCountDisplay
 {
     private NotifyIcon? _notifyIcon;
     /// <summary>

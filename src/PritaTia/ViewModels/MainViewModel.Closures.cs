@@ -135,7 +135,7 @@ namespace PritaTia.ViewModels
                 // updated, but tickets are refreshed only when the count changed.
                 bool changed = unread != ((IUnreadCounter)Owner).GetUnreadCount();
                 ((IReadStateWriter)Owner).SetUnreadCount(unread);
-                ((ITicketStore)Owner.trayIcon).UpdateUnreadCount(unread);
+                ((IUnreadCountDisplay)Owner.trayIcon).UpdateUnreadCount(unread);
                 if (!changed)
                     return;
 

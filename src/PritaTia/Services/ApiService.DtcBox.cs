@@ -37,7 +37,7 @@ public partial class ApiService
     }
 
     public async Task<(bool IsSuccessful, ProcessingResult ProcessingResult, string ErrorMessage)>
-        ExecuteAndTransmitFileProcessingAsync(string token, string Login, ProcessingResult processingResult)
+        ExecuteAndTransmitFileProcessingAsync(string token, string login, ProcessingResult processingResult)
     {
         Client.DefaultRequestHeaders.Authorization =
             new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
@@ -45,7 +45,7 @@ public partial class ApiService
         var payload = new Message
         {
             Type  = MessageTypes.SendFileExecuted,
-            Login = Login,
+            Login = login,
             Content = JObject.FromObject(new
             {
                 ProcessingResult = new

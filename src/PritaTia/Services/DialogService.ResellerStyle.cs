@@ -35,7 +35,7 @@ public partial class DialogService : IDialogService
                 YesButtonText = yesButtonText
             };
 
-            var result = await DialogHost.Show(dialog, "RootDialog");
+            var result = await DialogHost.Show(dialog, RootDialogIdentifier);
             
             // Stops the view's countdown timer after the dialog has closed, whether the timer, a
             // button or anything else closed it, so no further tick runs on a view that is gone.
