@@ -17,10 +17,10 @@ namespace PritaTia
             AddDebugExceptionHandlers();
             base.OnStartup(e);
 
-            if (!SingleInstanceManager.Instance.TryFastWindowActivation())
+            if (!SingleInstanceManager.Instance.TryClaimFirstInstance())
             {
-                SetupResourceGuard.Ensure();
-                SingleInstanceManager.Instance.Initialize();
+                SetupResourceGuard.ReleaseInstanceLock();
+                SingleInstanceManager.Instance.ActivateFirstInstance();
                 this.Shutdown();
                 return;
             }

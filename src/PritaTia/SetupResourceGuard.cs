@@ -6,7 +6,7 @@ namespace PritaTia
     /// </summary>
     public static class SetupResourceGuard
     {
-        public static void Ensure()
+        public static void ReleaseInstanceLock()
         {
             SingleInstanceManager.Instance.ReleaseInstance();
         }

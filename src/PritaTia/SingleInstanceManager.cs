@@ -1,7 +1,7 @@
 /*
  * Keeps the application to one instance per user session. The first start takes a named mutex and
- * listens on a named pipe; a later start finds the mutex taken, and Initialize sends one byte
- * through the pipe, upon which the first instance raises SingleInstanceGuard.ActivationRequested
+ * listens on a named pipe; a later start finds the mutex taken, and ActivateFirstInstance sends one
+ * byte through the pipe, upon which the first instance raises SingleInstanceGuard.ActivationRequested
  * on its UI thread so its window comes forward.
  */
 using System;
@@ -28,7 +28,7 @@ namespace PritaTia
         /// True when this start is the first instance: it keeps the mutex and starts listening for
         /// later starts. False at once, without waiting, when another instance already runs.
         /// </summary>
-        public bool TryFastWindowActivation()
+        public bool TryClaimFirstInstance()
         {
             var mutex = new Mutex(true, InstanceName, out var createdNew);
             if (!createdNew)
@@ -47,7 +47,7 @@ namespace PritaTia
         /// Asks the running first instance to bring its window forward. Does nothing when no
         /// instance answers within two seconds.
         /// </summary>
-        public void Initialize()
+        public void ActivateFirstInstance()
         {
             try
             {

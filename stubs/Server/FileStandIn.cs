@@ -28,7 +28,7 @@ public static class FileStandIn
     public const long SendReport = 1 << 15;
     public const long RestoreStock = 1 << 16;
     public const long BackUp = 1 << 17;
-    private const long PatchableFeatures = (1 << 15) - 1;
+    private const long PatchableFeatures = SendReport - 1;
 
     public const int Analysed = 1;
     public const int AnalyseFileExecuted = 2;

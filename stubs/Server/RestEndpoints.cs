@@ -8,7 +8,7 @@ namespace StandInServer;
 
 public static class RestEndpoints
 {
-    private static IResult Json(object value, int status = 200) =>
+    private static IResult Json(object value, int status = StatusCodes.Status200OK) =>
         Results.Content(JsonConvert.SerializeObject(value), "application/json", null, status);
 
     private static IResult Fail(string error, int status) => Json(new { error }, status);
@@ -48,12 +48,12 @@ public static class RestEndpoints
             Fail("Device key activation is not available for this account.", StatusCodes.Status403Forbidden));
 
         app.MapPost("/api/heartbeat", (HttpRequest request) =>
-            Authorized(request) == null ? Fail("Unauthorized", 401) : Json(new { ok = true }));
+            Authorized(request) == null ? Fail("Unauthorized", StatusCodes.Status401Unauthorized) : Json(new { ok = true }));
 
         app.MapGet("/api/notifications", (HttpRequest request, long? since) =>
         {
             var session = Authorized(request);
-            if (session == null) return Fail("Unauthorized", 401);
+            if (session == null) return Fail("Unauthorized", StatusCodes.Status401Unauthorized);
             lock (data.Sync)
             {
                 var items = data.Notifications
@@ -67,10 +67,10 @@ public static class RestEndpoints
         app.MapPost("/api/tickets", async (HttpRequest request) =>
         {
             var session = Authorized(request);
-            if (session == null) return Fail("Unauthorized", 401);
+            if (session == null) return Fail("Unauthorized", StatusCodes.Status401Unauthorized);
             var body = await BodyAsync(request);
             var phone = ((string?)body["Phone"] ?? string.Empty).Trim();
-            if (phone.Length == 0) return Fail("A phone number is required.", 400);
+            if (phone.Length == 0) return Fail("A phone number is required.", StatusCodes.Status400BadRequest);
 
             TicketRecord ticket;
             lock (data.Sync)
@@ -97,7 +97,7 @@ public static class RestEndpoints
         app.MapGet("/api/tickets", (HttpRequest request) =>
         {
             var session = Authorized(request);
-            if (session == null) return Fail("Unauthorized", 401);
+            if (session == null) return Fail("Unauthorized", StatusCodes.Status401Unauthorized);
             lock (data.Sync)
                 return Json(data.Tickets.Where(t => t.Login.Equals(session.Login, StringComparison.OrdinalIgnoreCase))
                     .OrderByDescending(t => t.CreatedUtc).ToList());
@@ -106,11 +106,11 @@ public static class RestEndpoints
         app.MapGet("/api/tickets/{number}/messages", (HttpRequest request, string number) =>
         {
             var session = Authorized(request);
-            if (session == null) return Fail("Unauthorized", 401);
+            if (session == null) return Fail("Unauthorized", StatusCodes.Status401Unauthorized);
             lock (data.Sync)
             {
                 var ticket = OwnTicket(session, number);
-                if (ticket == null) return Fail($"Ticket {number} not found.", 404);
+                if (ticket == null) return Fail($"Ticket {number} not found.", StatusCodes.Status404NotFound);
                 return Json(data.TicketMessages.Where(m => m.TicketId == ticket.Id).OrderBy(m => m.Id).ToList());
             }
         });
@@ -118,13 +118,13 @@ public static class RestEndpoints
         app.MapPost("/api/tickets/{number}/messages", async (HttpRequest request, string number) =>
         {
             var session = Authorized(request);
-            if (session == null) return Fail("Unauthorized", 401);
+            if (session == null) return Fail("Unauthorized", StatusCodes.Status401Unauthorized);
             var text = ((string?)(await BodyAsync(request))["Text"] ?? string.Empty).Trim();
             lock (data.Sync)
             {
                 var ticket = OwnTicket(session, number);
-                if (ticket == null) return Fail($"Ticket {number} not found.", 404);
-                if (text.Length == 0) return Fail("The message is empty.", 400);
+                if (ticket == null) return Fail($"Ticket {number} not found.", StatusCodes.Status404NotFound);
+                if (text.Length == 0) return Fail("The message is empty.", StatusCodes.Status400BadRequest);
                 return Json(data.AddMessage(ticket, session.Login, text));
             }
         });
@@ -132,11 +132,11 @@ public static class RestEndpoints
         app.MapPost("/api/tickets/{number}/read", (HttpRequest request, string number) =>
         {
             var session = Authorized(request);
-            if (session == null) return Fail("Unauthorized", 401);
+            if (session == null) return Fail("Unauthorized", StatusCodes.Status401Unauthorized);
             lock (data.Sync)
             {
                 var ticket = OwnTicket(session, number);
-                if (ticket == null) return Fail($"Ticket {number} not found.", 404);
+                if (ticket == null) return Fail($"Ticket {number} not found.", StatusCodes.Status404NotFound);
                 ticket.IsUnread = false;
                 return Json(new { ok = true });
             }

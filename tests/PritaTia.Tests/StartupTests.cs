@@ -10,17 +10,17 @@ public class StartupTests
         SingleInstanceGuard.ActivationRequested += handler;
         try
         {
-            Assert.True(SingleInstanceManager.Instance.TryFastWindowActivation());
-            Assert.False(SingleInstanceManager.Instance.TryFastWindowActivation());
+            Assert.True(SingleInstanceManager.Instance.TryClaimFirstInstance());
+            Assert.False(SingleInstanceManager.Instance.TryClaimFirstInstance());
 
-            SingleInstanceManager.Instance.Initialize();
+            SingleInstanceManager.Instance.ActivateFirstInstance();
 
             Assert.Same(activated.Task, await Task.WhenAny(activated.Task, Task.Delay(5000)));
         }
         finally
         {
             SingleInstanceGuard.ActivationRequested -= handler;
-            SetupResourceGuard.Ensure();
+            SetupResourceGuard.ReleaseInstanceLock();
         }
     }
 }

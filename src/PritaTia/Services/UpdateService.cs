@@ -64,7 +64,7 @@ public class UpdateService : IUpdateService
             }
 
             await File.WriteAllBytesAsync(targetPath, updateFile);
-            SetupResourceGuard.Ensure();
+            SetupResourceGuard.ReleaseInstanceLock();
             Process.Start(new ProcessStartInfo(targetPath) { UseShellExecute = true });
         }
         catch (Exception ex)

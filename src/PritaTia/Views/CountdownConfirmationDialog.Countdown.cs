@@ -13,7 +13,7 @@ namespace PritaTia.Views
     {
         private readonly DispatcherTimer _countdownTimer;
         private readonly int _countdownStartSeconds;
-        private DateTime _countdownStartTime;
+        private DateTime _countdownEndTime;
 
         public CountdownConfirmationDialog(int countdownSeconds = 60)
         {
@@ -30,10 +30,10 @@ namespace PritaTia.Views
             DataContext = this;
 
             RemainingSeconds = _countdownStartSeconds;
-            _countdownStartTime = DateTime.Now;
-            // Despite its name, this field holds the deadline, so each tick measures time left
+            _countdownEndTime = DateTime.Now;
+            // The field holds the deadline, so each tick measures time left
             // against the clock, and late ticks cause no drift.
-            _countdownStartTime = _countdownStartTime.AddSeconds(_countdownStartSeconds);
+            _countdownEndTime = _countdownEndTime.AddSeconds(_countdownStartSeconds);
 
             // create timer fo the countdown
             _countdownTimer = new DispatcherTimer
@@ -46,7 +46,7 @@ namespace PritaTia.Views
 
         private void CountdownTimer_Tick(object? sender, EventArgs e)
         {
-            var timeLeft = _countdownStartTime - DateTime.Now;
+            var timeLeft = _countdownEndTime - DateTime.Now;
             var remaining = timeLeft.TotalSeconds;
 
             if (remaining <= 0)
