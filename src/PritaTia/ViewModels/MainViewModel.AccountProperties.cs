@@ -29,8 +29,8 @@ public partial class MainViewModel : ObservableObject, IDisposable
 
     public int RecentModulesCount
     {
-        get => unreadTicketCount;
-        set => SetProperty(ref unreadTicketCount, value);
+        get => recentModulesCount;
+        set => SetProperty(ref recentModulesCount, value);
     }
 
     public ObservableCollection<RecentModuleInfo> RecentModules
@@ -66,21 +66,21 @@ public partial class MainViewModel : ObservableObject, IDisposable
 
     public bool IsSessionLocked
     {
-        get => isModulePanelOpen;
-        set => SetProperty(ref isModulePanelOpen, value);
+        get => isSessionLocked;
+        set => SetProperty(ref isSessionLocked, value);
     }
 
     public int UnreadTicketsCount
     {
-        get => unreadNotificationCount;
+        get => unreadTicketsCount;
         set
         {
             // Repeating the same count raises nothing, so HasUnreadTickets is only re-raised
             // on a real change.
-            if (!EqualityComparer<int>.Default.Equals(unreadNotificationCount, value))
+            if (!EqualityComparer<int>.Default.Equals(unreadTicketsCount, value))
             {
                 OnPropertyChanging();
-                unreadNotificationCount = value;
+                unreadTicketsCount = value;
                 OnUnreadTicketsCountChanged(value);
                 OnPropertyChanged();
             }
@@ -119,8 +119,8 @@ public partial class MainViewModel : ObservableObject, IDisposable
 
     public string ResellerName
     {
-        get => searchQuery;
-        set => SetProperty(ref searchQuery, value);
+        get => resellerName;
+        set => SetProperty(ref resellerName, value);
     }
 
     public string ResellerColorStyle

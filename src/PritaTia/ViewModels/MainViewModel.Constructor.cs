@@ -221,7 +221,7 @@ namespace PritaTia.ViewModels
             supportMessage = "Nicio informație disponibilă";
             sessionStatus = "Nicio informație disponibilă";
             pendingFeatureName = "N/A";
-            searchQuery = "Standard";
+            resellerName = "Standard";
             activeFeatureName = "#607D8B";
             this.authenticationService = authenticationService;
             this.dialogService = dialogService;

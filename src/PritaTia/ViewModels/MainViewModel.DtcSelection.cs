@@ -8,10 +8,8 @@ namespace PritaTia.ViewModels
 {
     public partial class MainViewModel : ObservableObject, IDisposable
     {
-        private void SelectModuleByName(string moduleName)
+        private void SelectModuleByName(string methodName)
         {
-            string methodName;
-            methodName = moduleName;
             if (string.IsNullOrWhiteSpace(methodName))
                 return;
             // The first case-insensitive match in brand order wins; a blank name leaves the

@@ -99,8 +99,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
     [ObservableProperty]
     private DeviceType connectedDeviceType;
 
-    [ObservableProperty]
-    private int unreadTicketCount;
+    private int recentModulesCount;
 
     [ObservableProperty]
     private ObservableCollection<RecentModuleInfo> recentModuleList;
@@ -111,11 +110,9 @@ public partial class MainViewModel : ObservableObject, IDisposable
     [ObservableProperty]
     private bool isTicketPanelOpen;
 
-    [ObservableProperty]
-    private bool isModulePanelOpen;
+    private bool isSessionLocked;
 
-    [ObservableProperty]
-    private int unreadNotificationCount;
+    private int unreadTicketsCount;
 
     [ObservableProperty]
     private bool isNotificationsVisible;
@@ -132,8 +129,7 @@ public partial class MainViewModel : ObservableObject, IDisposable
     [ObservableProperty]
     private string pendingFeatureName;
 
-    [ObservableProperty]
-    private string searchQuery;
+    private string resellerName;
 
     [ObservableProperty]
     private string activeFeatureName;
@@ -142,8 +138,8 @@ public partial class MainViewModel : ObservableObject, IDisposable
 
     private void ShowLoadingStatus(string message)
     {
-        // The message is set before IsBusy turns on, and IsBusy turns off before the message is
-        // cleared. A view bound to both never shows a busy state with an empty message.
+        // The message is set before IsLoading turns on, and IsLoading turns off before the message
+        // is cleared. A view bound to both never shows a busy state with an empty message.
         LoadingStatus = message;
         IsLoading = true;
     }
