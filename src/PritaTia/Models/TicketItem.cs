@@ -1,6 +1,6 @@
 namespace PritaTia.Models
 {
-    public class TicketItem : ITicketIdentity
+    public class TicketItem
     {
         public string Number { get; set; } = string.Empty;
         public string Outcome { get; set; } = string.Empty;
@@ -36,12 +36,5 @@ namespace PritaTia.Models
             "closed" => "Closed",
             _ => Checked ? "Checked" : "Pending"
         } ?? "Unknown";
-
-        string ITicketIdentity.GetTicketNumber() => Number;
-    }
-
-    public interface ITicketIdentity
-    {
-        string GetTicketNumber();
     }
 }

@@ -21,15 +21,7 @@ using MaterialDesignThemes.Wpf;
 
 namespace PritaTia.Services;
 
-/// <summary>
-/// Where the unread ticket count is shown; the view model reaches the tray through this.
-/// </summary>
-public interface IUnreadCountDisplay
-{
-    void UpdateUnreadCount(int count);
-}
-
-public class TrayIconService : IDisposable, IUnreadCountDisplay
+public class TrayIconService : IDisposable
 {
     private NotifyIcon? _notifyIcon;
     /// <summary>

@@ -135,7 +135,7 @@ namespace PritaTia.ViewModels
                 // updated, but tickets are refreshed only when the count changed.
                 bool changed = unread != ((IUnreadCounter)Owner).GetUnreadCount();
                 ((IReadStateWriter)Owner).SetUnreadCount(unread);
-                ((IUnreadCountDisplay)Owner.trayIcon).UpdateUnreadCount(unread);
+                Owner.trayIcon.UpdateUnreadCount(unread);
                 if (!changed)
                     return;
 
@@ -202,7 +202,7 @@ namespace PritaTia.ViewModels
             internal bool IsSameTicket(TicketItem t)
             {
                 // Tickets match by ticket number, not by reference.
-                return string.Equals(((ITicketIdentity)t).GetTicketNumber(), ((ITicketIdentity)ticket).GetTicketNumber());
+                return string.Equals(t.Number, ticket.Number);
             }
         }
 
@@ -218,7 +218,7 @@ namespace PritaTia.ViewModels
             internal bool MatchesMethodName(ModuleViewModel m)
             {
                 // The module's method name is compared without regard to case.
-                return string.Equals(((IModuleInfo)m).GetMethodName(), methodName, StringComparison.OrdinalIgnoreCase);
+                return string.Equals(m.MethodName, methodName, StringComparison.OrdinalIgnoreCase);
             }
         }
 
@@ -333,8 +333,8 @@ namespace PritaTia.ViewModels
                 // When the brand already matched, every module passes. Otherwise the shared search
                 // text is looked for in the module's normalized brand name or method name.
                 return brandMatches
-                    || (((IModuleBrandInfo)ecu).GetBrandName() ?? string.Empty).ToLowerInvariant().Contains(Search.search)
-                    || (((IModuleInfo)ecu).GetMethodName() ?? string.Empty).ToLowerInvariant().Contains(Search.search);
+                    || (ecu.Brand ?? string.Empty).ToLowerInvariant().Contains(Search.search)
+                    || (ecu.MethodName ?? string.Empty).ToLowerInvariant().Contains(Search.search);
             }
         }
 

@@ -24,8 +24,6 @@ namespace PritaTia.ViewModels
     internal interface IDtcTextTarget { void SetDescription(string description); }
     internal interface IDtcHighlightTarget { void SetIsHighlighted(bool value); }
     internal interface IDtcFilterTarget { void SetIsSelected(bool value); }
-    internal interface IModuleInfo { string GetMethodName(); }
-    internal interface IModuleBrandInfo { string GetBrandName(); }
 
     public partial class MainViewModel : IUnreadCounter, IReadStateWriter, INotificationHost, IDtcErrorHost,
         IEcologyFeatureSource, IPremiumFeatureSource, IResultMessageHost, IWarningHost, IDtcDescriber
@@ -107,12 +105,6 @@ namespace PritaTia.ViewModels
             void IDtcTextTarget.SetDescription(string description) => Code = description;
             void IDtcHighlightTarget.SetIsHighlighted(bool value) => IsHighlighted = value;
             void IDtcFilterTarget.SetIsSelected(bool value) => IsSelected = value;
-        }
-
-        public partial class ModuleViewModel : IModuleInfo, IModuleBrandInfo
-        {
-            string IModuleInfo.GetMethodName() => MethodName;
-            string IModuleBrandInfo.GetBrandName() => Brand;
         }
     }
 }
